@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DeveloperMenuButton : MonoBehaviour
+{
+
+    void Awake()
+    {
+        gameObject.SetActive(ProjectSettings.GameSettings.IsDeveloperMenuOn);
+    }
+}

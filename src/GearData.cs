@@ -1,0 +1,8 @@
+/*
+ * Collectable asset type that adds nothing to the base description and key.
+ */
+using UnityEngine;
+
+public class GearData : CollectableData
+{
+}

@@ -1,0 +1,71 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+
+namespace GliderFlight
+{
+    public class GliderFlightRecorder : MonoBehaviour
+    {
+        public class FlightPath
+        {
+            [SerializeField]
+            public List<Vector3> path = new List<Vector3>();
+
+            [SerializeField]
+            public List<Quaternion> rotation = new List<Quaternion>();
+        }
+
+        [SerializeField]
+        private float samplesPerSecond = 5f;
+
+        [SerializeField]
+        private float recordTime = 60f;
+
+        FlightPath path = new FlightPath();
+
+        [SerializeField]
+        bool loadSceneWhenDone;
+
+        bool fileWritten = false;
+
+        // Use this for initialization
+        IEnumerator Start()
+        {
+            while (recordTime > 0f)
+            {
+                float startWait = Time.time;
+                yield return new WaitForSeconds(1f / samplesPerSecond);
+
+                recordTime -= Time.time - startWait;
+
+                path.path.Add(transform.position);
+                path.rotation.Add(transform.localRotation);
+            }
+
+            WriteFile();
+        }
+
+        void OnDestroy()
+        {
+            WriteFile();
+        }
+
+        void WriteFile()
+        {
+            if (fileWritten)
+                return;
+
+            fileWritten = true;
+
+            string json = JsonUtility.ToJson(path);
+            File.WriteAllText(Application.persistentDataPath + "/flightRecord.txt", json);
+
+            if (loadSceneWhenDone)
+            {
+                SceneManager.LoadScene(0);
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace GliderGame
+{
+	public class GliderCharacterAnimation : MonoBehaviour
+	{
+		public void OnRingFlownThrough(CollectedFuelEvent fuelEvent)
+		{
+		}
+	}
+}

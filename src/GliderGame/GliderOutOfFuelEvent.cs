@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace GliderGame
+{
+    public class GliderOutOfFuelEvent : GameEvent
+    {
+
+    }
+}

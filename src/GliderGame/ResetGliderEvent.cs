@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace GliderGame
+{
+    public class ResetGliderEvent : GameEvent {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "GlobalTimerSettings", menuName = "Global Timer Settings")]
+public class GlobalTimerSettings : ScriptableObject
+{
+	[SerializeField]
+	public bool testMode;
+
+	[SerializeField]
+	public float[] timeToWait = new float[] { 0, 5, 10, 15 };
+}

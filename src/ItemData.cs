@@ -1,0 +1,10 @@
+/*
+ * Collectable asset that also flags whether the item is major.
+ */
+using UnityEngine;
+
+public class ItemData : CollectableData
+{
+    public bool isMajor;
+
+}

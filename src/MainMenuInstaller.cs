@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class MainMenuInstaller : MonoBehaviour
+{
+	[SerializeField]
+	private PolicyPopUp policyPopup;
+
+	[SerializeField]
+	private Canvas mainMenuCanvas;
+
+	private Transform privacyPolicyPopup;
+
+	private Transform termsOfUsePopup;
+
+	public void Construct(Transform privacyPolicyPopup, Transform termsOfUsePopup)
+	{
+		this.privacyPolicyPopup = privacyPolicyPopup;
+		this.termsOfUsePopup = termsOfUsePopup;
+	}
+
+	private void Awake()
+	{
+		Menu2DInstaller instance = SceneSingleton<Menu2DInstaller>.Instance;
+
+		instance.ConstructMainMenuInstaller(this);
+
+		policyPopup.Construct(privacyPolicyPopup, termsOfUsePopup);
+	}
+}

@@ -1,0 +1,20 @@
+/*
+ * Empty component: Start and Update do nothing, so attaching it adds no behaviour.
+ */
+using UnityEngine;
+
+public class Player : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+        
+    }
+    
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,15 @@
+/*
+ * Fuel-specific event whose constructor passes the raw and scaled values unchanged to
+ * ValueSetEvent.
+ */
+using UnityEngine;
+
+public class PlayerFuelSetEvent  : ValueSetEvent
+{
+
+    //the argNewValue is the new fuel value
+	public PlayerFuelSetEvent(float argNewValue, float argScaledValue):
+    base(argNewValue, argScaledValue){
+
+    }
+}

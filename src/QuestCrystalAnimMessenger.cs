@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class QuestCrystalAnimMessenger : MonoBehaviour 
+{
+    [SerializeField]
+    private QuestUnlockButton button;
+
+    public void CrystalShakeFinished()
+    {
+        button.OnCrystalShakeFinished();
+    }
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class ResetGazeTargetsEvent : GameEvent {}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class SequenceElementBase : MonoBehaviour
+{
+	public abstract void TriggerElement(Sequencer seq);
+}

@@ -1,0 +1,17 @@
+namespace SnowFight
+{
+    using UnityEngine;
+    
+    public class DodgeChanceModifier : ModifierBase
+    {
+        [SerializeField]
+        [Range(0.0f, 1.0f)]
+        private float newDodgeChance = 0.5f;
+        
+        public override void ApplyModifier(GameObject target)
+        {
+            PenguinEnemy temp = target.GetComponent<PenguinEnemy>();
+            temp.SetDodgeChance(newDodgeChance);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace SnowFight
+{
+    public class EnergyUnlockEvent : GameEvent
+    {
+        public EnergyUnlockEvent()
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace SnowFight
+{
+    public class GliderFlightStartingEvent : GameEvent
+    {
+    }
+}

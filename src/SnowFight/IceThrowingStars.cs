@@ -1,0 +1,22 @@
+namespace SnowFight
+{
+    using System.Collections.Generic;
+    using UnityEngine;
+
+    public class IceThrowingStars : MonoBehaviour
+    {
+        public void DropPenguinsRoutine()
+        {
+            List<Enemy> enemyList = Enemy.GetEnemiesList();
+            int maxAmmount = ((SnowballGlobalValues)SceneSingleton<GlobalValues>.Instance).maxNumberOfEnemiesToKill;
+
+            int limit = Mathf.Min(enemyList.Count, maxAmmount);
+
+            for (int i = 0; i < limit; i++)
+            {
+                enemyList[0].SendMessage("SM_HitByStar");
+                enemyList[0].QuickKill();
+            }
+        }
+    }
+}

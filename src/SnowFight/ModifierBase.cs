@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace SnowFight
+{
+    public class ModifierBase : MonoBehaviour
+    {
+        public virtual void ApplyModifier(GameObject ob)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace SnowFight
+{
+    public class PowerUpUsedEvent : GameEvent
+    {
+
+    }
+}

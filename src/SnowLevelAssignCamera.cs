@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+[RequireComponent(typeof(SequenceSplinePlay))]
+public class SnowLevelAssignCamera : MonoBehaviour {
+
+	void OnEnable()
+	{
+	}
+}

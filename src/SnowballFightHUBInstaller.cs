@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SnowballFightHUBInstaller : MonoBehaviour
+{
+    void Awake()
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class StorySceneDataSet : ScriptableObject
+{
+	[SerializeField]
+	public StorySceneData[] individualEntries;
+
+	[SerializeField]
+	public string title;
+}

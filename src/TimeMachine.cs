@@ -1,0 +1,37 @@
+using UnityEngine;
+using System.Collections;
+
+public class TimeMachine : SpecialPowerBase
+{
+    TimeLockBehaviour timeLock = null;
+
+	public override void Execute ()
+	{
+		Debug.Log ("TimeMachine.Execute()");
+        timeLock = TimeLockBehaviour.Create(this, TimePriority.SPECIAL);
+        StopAllCoroutines();
+        StartCoroutine(SetTimeScale(SceneSingleton<GlobalValues>.Instance.gameSpeed));
+	}
+    IEnumerator SetTimeScale(float newValue, bool clearLock=false)
+    {
+        float speed = 0f;
+
+        float t = Singleton<TimeManager>.Instance.TimeScale;
+        while (Mathf.Abs(t - newValue) > 0.01f)
+        {
+            t = Mathf.SmoothDamp(t, newValue, ref speed, 1f);
+            timeLock.SetScale(t);
+            yield return null;
+        }
+        if (clearLock && timeLock != null)
+        {
+            timeLock.FreeLock();
+            timeLock = null;
+        }
+    }
+    public void Stop()
+    {
+        StopAllCoroutines();
+        StartCoroutine(SetTimeScale(1f, true));
+    }
+}

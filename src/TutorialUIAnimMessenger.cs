@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TutorialUIAnimMessenger : MonoBehaviour
+{
+    private void OnCloseAnimationComplete()
+    {
+        TutorialUI.Instance.OnCloseAnimationComplete();
+    }    
+}
