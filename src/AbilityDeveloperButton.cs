@@ -17,7 +17,7 @@ public class AbilityDeveloperButton : MonoBehaviour
     {
 		int value = 0;
 
-		if (specialPowerData.abilityType == SPECIAL_POWER_ABILITY_TYPE.ACTIVE)
+		if (specialPowerData.abilityType == ABILITY_TYPE.Active)
         {
 			value = PlayerPrefs.GetInt(((ACTIVE_POWER_UPS)specialPowerData.chosenEnumIndex).ToString(), 0);
 		}
@@ -41,7 +41,7 @@ public class AbilityDeveloperButton : MonoBehaviour
     {
 		if (selected)
         {
-			if (specialPowerData.abilityType == SPECIAL_POWER_ABILITY_TYPE.ACTIVE)
+			if (specialPowerData.abilityType == ABILITY_TYPE.Active)
             {
 				PlayerPrefs.SetInt(((ACTIVE_POWER_UPS)specialPowerData.chosenEnumIndex).ToString(), 1);
 				
@@ -56,7 +56,7 @@ public class AbilityDeveloperButton : MonoBehaviour
 		}
 		else
         {
-			if (specialPowerData.abilityType == SPECIAL_POWER_ABILITY_TYPE.ACTIVE)
+			if (specialPowerData.abilityType == ABILITY_TYPE.Active)
             {
 				PlayerPrefs.SetInt(((ACTIVE_POWER_UPS)specialPowerData.chosenEnumIndex).ToString(), 0);
 				

@@ -283,7 +283,7 @@ public class AudioManager : SceneSingleton<AudioManager> {
     /// is written to spatialBlend, where 0 is fully 2D and 1 fully 3D. Returns null for a null
     /// clip.
     /// </summary>
-    public AudioSource CreateAndPlayAudio(AudioClip clip, Vector3 location, bool loop, float spread = 1, float volume = 1)
+    public AudioSource CreateAndPlayAudio(AudioClip clip, Vector3 location, bool loop = false, float spread = 1, float volume = 1)
     {
         if (clip != null)
         {

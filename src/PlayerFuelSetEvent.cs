@@ -1,10 +1,10 @@
 /*
  * Fuel-specific event whose constructor passes the raw and scaled values unchanged to
- * ValueSetEvent.
+ * PlayerValueSetEvent.
  */
 using UnityEngine;
 
-public class PlayerFuelSetEvent  : ValueSetEvent
+public class PlayerFuelSetEvent  : PlayerValueSetEvent
 {
 
     //the argNewValue is the new fuel value

@@ -5,7 +5,7 @@ using I2.Loc;
 public class QuestUnlockUI : MonoBehaviour
 {
     [SerializeField]
-    private QuestGroup group;
+    private QUEST_GROUP group;
     [SerializeField]
     private FadePanelColourChanger darkTint;
     [SerializeField]

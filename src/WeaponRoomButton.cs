@@ -84,7 +84,7 @@ public class WeaponRoomButton : MonoBehaviour
         {
             string playerPrefsKey;
             int tempPref = 0;
-            if (specialPowerData.abilityType == SpecialPowerAbilityType.ACTIVE)
+            if (specialPowerData.abilityType == ABILITY_TYPE.Active)
             {
                 tempPref = PlayerPrefs.GetInt(((ACTIVE_POWER_UPS)specialPowerData.chosenEnumIndex).ToString(), 0);
                 playerPrefsKey = PLAYER_PREFS_KEY + (((ACTIVE_POWER_UPS)specialPowerData.chosenEnumIndex).ToString());
@@ -155,7 +155,7 @@ public class WeaponRoomButton : MonoBehaviour
 
     public void OnSelected()
     {
-        if (specialPowerData.abilityType == SpecialPowerAbilityType.ACTIVE) 
+        if (specialPowerData.abilityType == ABILITY_TYPE.Active) 
         {
             PlayerPrefs.SetInt(((ACTIVE_POWER_UPS)specialPowerData.chosenEnumIndex).ToString(), 1);
         }
@@ -172,7 +172,7 @@ public class WeaponRoomButton : MonoBehaviour
 
     public void OnDeselected()
     {
-        if (specialPowerData.abilityType == SpecialPowerAbilityType.ACTIVE) 
+        if (specialPowerData.abilityType == ABILITY_TYPE.Active) 
         {
             PlayerPrefs.SetInt(((ACTIVE_POWER_UPS)specialPowerData.chosenEnumIndex).ToString(), 0);
         }

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// The project's settings assets, loaded from Resources ("GameSettings", "GazeInputSettings");
+/// where the build holds none, the defaults apply.
+/// </summary>
+public static class ProjectSettings
+{
+    private static GameSettings gameSettings;
+    private static GazeInputSettings gazeInputSettings;
+
+    public static GameSettings GameSettings
+    {
+        get { return Load(ref gameSettings, "GameSettings"); }
+    }
+
+    public static GazeInputSettings GazeInputSettings
+    {
+        get { return Load(ref gazeInputSettings, "GazeInputSettings"); }
+    }
+
+    private static T Load<T>(ref T settings, string path) where T : ScriptableObject
+    {
+        if (settings == null)
+        {
+            settings = Resources.Load<T>(path);
+            if (settings == null)
+            {
+                settings = ScriptableObject.CreateInstance<T>();
+            }
+        }
+        return settings;
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Asks the tutorial to show its next dialog.
+/// </summary>
+public class ShowTutorialDialog : GameEvent
+{
+}

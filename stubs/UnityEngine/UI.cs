@@ -1,0 +1,111 @@
+// Stand-in for UnityEngine.UI and canvases (Unity does not run here): graphics keep what the game sets;
+// buttons and toggles react to the pointer events the event system sends them.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public sealed class Canvas : Behaviour
+    {
+        public int sortingOrder { get; set; }
+        public Camera worldCamera { get; set; }
+    }
+    public sealed class CanvasGroup : Component
+    {
+        public float alpha { get; set; } = 1f;
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+    }
+    public sealed class RectTransform : Component
+    {
+        public Vector2 sizeDelta { get; set; }
+        public Vector2 anchoredPosition { get; set; }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField] Color m_Color = Color.white;
+        public virtual Color color { get => m_Color; set => m_Color = value; }
+        public bool raycastTarget { get; set; } = true;
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = m_Color; c.a = alpha; m_Color = c; }
+    }
+    public abstract class MaskableGraphic : Graphic { }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        [SerializeField] Sprite m_Sprite;
+        [SerializeField] float m_FillAmount = 1f;
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+        public Type type { get; set; }
+        public bool preserveAspect { get; set; }
+        public void SetNativeSize() { }
+    }
+    public class RawImage : MaskableGraphic { public Texture texture { get; set; } }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] string m_Text = "";
+        public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
+        public int fontSize { get; set; } = 14;
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        [SerializeField] bool m_Interactable = true;
+        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+        public bool IsInteractable() { return m_Interactable && isActiveAndEnabled; }
+        public virtual void Select() { EventSystem.current?.SetSelectedGameObject(gameObject); }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+        public virtual void OnPointerClick(PointerEventData eventData) { if (IsInteractable()) m_OnClick.Invoke(); }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+        [SerializeField] bool m_IsOn;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        public bool isOn
+        {
+            get => m_IsOn;
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+        public virtual void OnPointerClick(PointerEventData eventData) { if (IsInteractable()) isOn = !isOn; }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+        [SerializeField] float m_Value;
+        public float minValue { get; set; }
+        public float maxValue { get; set; } = 1f;
+        public SliderEvent onValueChanged = new SliderEvent();
+        public float value
+        {
+            get => m_Value;
+            set
+            {
+                var v = Mathf.Clamp(value, minValue, maxValue);
+                if (v == m_Value) return;
+                m_Value = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+    }
+}
