@@ -1,5 +1,8 @@
 using UnityEngine;
 
+/// <summary>
+/// The parental lock's play-time choices, in minutes (seconds in test mode).
+/// </summary>
 [CreateAssetMenu(fileName = "GlobalTimerSettings", menuName = "Global Timer Settings")]
 public class GlobalTimerSettings : ScriptableObject
 {

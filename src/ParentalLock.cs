@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The parental play-time lock. StartTiming starts counting play time; when the allowed time has
+/// The parental play-time lock. StartTiming starts counting play time; when the allowed time (the
+/// chosen entry of GlobalTimerSettings.timeToWait, in minutes, or seconds in test mode) has
 /// run out at a point where the game may lock (ParentalCanBeLockedEvent), the lock engages for the
 /// lock-out time, raising ParentalLockEvent. The end of the lock-out is kept in PlayerPrefs, so a
 /// restart does not lift it.
@@ -11,7 +12,8 @@ public class ParentalLock : Singleton<ParentalLock>
 {
     private const string LOCKED_UNTIL_KEY = "ParentalLockUntil";
 
-    [SerializeField] private float allowedPlaySeconds = 30f * 60f;
+    /// <summary>Index of the allowed play time in GlobalTimerSettings.timeToWait.</summary>
+    [SerializeField] private int timerChoice = 3;
     [SerializeField] private float lockOutSeconds = 60f * 60f;
 
     public bool isLocked { get; set; }
@@ -19,6 +21,7 @@ public class ParentalLock : Singleton<ParentalLock>
     private bool timing;
     private bool canBeLocked;
     private float playStart;
+    private float allowedPlaySeconds;
 
     private void Awake()
     {
@@ -27,6 +30,8 @@ public class ParentalLock : Singleton<ParentalLock>
 
     public void StartTiming()
     {
+        GlobalTimerSettings settings = ProjectSettings.GlobalTimerSettings;
+        allowedPlaySeconds = settings.timeToWait[timerChoice] * (settings.testMode ? 1f : 60f);
         timing = true;
         playStart = Time.realtimeSinceStartup;
     }

@@ -15,12 +15,12 @@ public class PauseManager : Singleton<PauseManager>
     private void Awake()
     {
         IS_PAUSED = false;
-        EventListener.Add<UserHoldEvent>(gameObject, evt => SetPause(!IS_PAUSED, !IS_PAUSED));
+        EventListener.Add<UserHoldEvent>(gameObject, evt => SetPause(!IS_PAUSED, true));
     }
 
     /// <summary>
     /// Pauses or resumes. showFade puts the pause canvas in front of the fade on a pause, and on a
-    /// resume tells the fade to clear it.
+    /// resume puts it back behind and clears the view (the frame-rate warning sets up its own pause view).
     /// </summary>
     public void SetPause(bool paused, bool showFade)
     {

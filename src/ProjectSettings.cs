@@ -1,13 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// The project's settings assets, loaded from Resources ("GameSettings", "GazeInputSettings");
-/// where the build holds none, the defaults apply.
+/// The project's settings assets, loaded from Resources ("GameSettings", "GazeInputSettings",
+/// "GlobalTimerSettings"); where the build holds none, the defaults apply.
 /// </summary>
 public static class ProjectSettings
 {
     private static GameSettings gameSettings;
     private static GazeInputSettings gazeInputSettings;
+    private static GlobalTimerSettings globalTimerSettings;
 
     public static GameSettings GameSettings
     {
@@ -17,6 +18,11 @@ public static class ProjectSettings
     public static GazeInputSettings GazeInputSettings
     {
         get { return Load(ref gazeInputSettings, "GazeInputSettings"); }
+    }
+
+    public static GlobalTimerSettings GlobalTimerSettings
+    {
+        get { return Load(ref globalTimerSettings, "GlobalTimerSettings"); }
     }
 
     private static T Load<T>(ref T settings, string path) where T : ScriptableObject

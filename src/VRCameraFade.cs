@@ -5,8 +5,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// A colour overlay in front of the VR camera that fades the view to a colour and back to clear.
-/// OnFadeComplete is raised at the end of each fade. The pause canvas is put in front of the
-/// overlay while paused.
+/// OnFadeComplete is raised at the end of each fade. Fades run on unscaled time, as they also
+/// run while the game is paused; their bool argument (false in every call of the game's own) changes
+/// nothing here. The pause canvas is put in front of the overlay while paused.
 /// </summary>
 public class VRCameraFade : SceneSingleton<VRCameraFade>
 {
@@ -18,26 +19,26 @@ public class VRCameraFade : SceneSingleton<VRCameraFade>
 
     private Coroutine fadeRoutine;
 
-    public void FadeToClear(float duration, bool realTime)
+    public void FadeToClear(float duration, bool unusedFlag)
     {
         Color clear = fadeImage.color;
         clear.a = 0f;
-        StartFade(fadeImage.color, clear, duration, realTime);
+        StartFade(fadeImage.color, clear, duration);
     }
 
-    public void FadeToBlack(float duration, bool realTime)
+    public void FadeToBlack(float duration, bool unusedFlag)
     {
-        FadeToColor(duration, realTime, Color.black);
+        FadeToColor(duration, unusedFlag, Color.black);
     }
 
-    public void FadeToColor(float duration, bool realTime, Color colour)
+    public void FadeToColor(float duration, bool unusedFlag, Color colour)
     {
-        StartFade(fadeImage.color, colour, duration, realTime);
+        StartFade(fadeImage.color, colour, duration);
     }
 
-    public void FadeToColor(Color from, Color to, float duration, bool realTime)
+    public void FadeToColor(Color from, Color to, float duration, bool unusedFlag)
     {
-        StartFade(from, to, duration, realTime);
+        StartFade(from, to, duration);
     }
 
     public void SetCanvasForPause()
@@ -60,18 +61,18 @@ public class VRCameraFade : SceneSingleton<VRCameraFade>
         }
     }
 
-    private void StartFade(Color from, Color to, float duration, bool realTime)
+    private void StartFade(Color from, Color to, float duration)
     {
         if (fadeRoutine != null)
         {
             StopCoroutine(fadeRoutine);
         }
-        fadeRoutine = StartCoroutine(FadeRoutine(from, to, duration, realTime));
+        fadeRoutine = StartCoroutine(FadeRoutine(from, to, duration));
     }
 
-    private IEnumerator FadeRoutine(Color from, Color to, float duration, bool realTime)
+    private IEnumerator FadeRoutine(Color from, Color to, float duration)
     {
-        for (float t = 0f; t < duration; t += realTime ? Time.unscaledDeltaTime : Time.deltaTime)
+        for (float t = 0f; t < duration; t += Time.unscaledDeltaTime)
         {
             fadeImage.color = Color.Lerp(from, to, t / duration);
             yield return null;
