@@ -1,9 +1,8 @@
-using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Checks for the Android expansion file (OBB) and asks the Play Store downloader for it when it
-/// is missing.
+/// Checks for the Android expansion file (OBB) through the Play Store downloader plugin, and asks
+/// it to download the file, with this app's public key, when it is missing.
 /// </summary>
 public class OBBDownloader
 {
@@ -24,8 +23,7 @@ public class OBBDownloader
     /// </summary>
     public string GetExpansionFilePath()
     {
-        string path = Path.Combine(Application.persistentDataPath, "obb");
-        return Directory.Exists(Application.persistentDataPath) ? path : null;
+        return GooglePlayDownloader.GetExpansionFilePath();
     }
 
     /// <summary>
@@ -33,12 +31,11 @@ public class OBBDownloader
     /// </summary>
     public string GetMainOBBPath(string expansionFilePath)
     {
-        string path = Path.Combine(expansionFilePath, "main.obb");
-        return File.Exists(path) ? path : null;
+        return GooglePlayDownloader.GetMainOBBPath(expansionFilePath);
     }
 
     public void FetchOBB()
     {
-        Debug.Log("Fetching the expansion file (key " + publicKey.Length + " characters)");
+        GooglePlayDownloader.FetchOBB(publicKey);
     }
 }
