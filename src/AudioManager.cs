@@ -110,6 +110,7 @@ public class AudioManager : SceneSingleton<AudioManager> {
     public void PlayUIAudio(AudioClip clip, float volume = 0.5f)
     {
         maxUIClipVolume = volume;
+        uiAudioSource.volume = maxUIClipVolume * uiGlobalMultipler;
         uiAudioSource.clip = clip;
         uiAudioSource.Play();
     }
@@ -140,6 +141,7 @@ public class AudioManager : SceneSingleton<AudioManager> {
         maxSFXClipVolume = volume;
         sfxTrack.Stop();
         sfxTrack.clip = newClip;
+        sfxTrack.volume = maxSFXClipVolume * sfxGlobalMultiplier;
         sfxTrack.Play();
     }
 
@@ -202,7 +204,7 @@ public class AudioManager : SceneSingleton<AudioManager> {
 
     /// <summary>
     /// Starts the new clip at the source's current volume and ramps up at the fade-out rate until
-    /// the volume reaches targetVolume. It then sets targetVolume times the multiplier. For
+    /// the volume reaches targetVolume times the multiplier, which it then sets exactly. For
     /// example, with trackSwitchTime 1, a start at 0 and a target of 0.8, the ramp takes about 0.8
     /// s.
     /// </summary>
@@ -217,7 +219,7 @@ public class AudioManager : SceneSingleton<AudioManager> {
         while (timer < switchTime) {
             timer += Time.deltaTime;
             volumeNormalized = timer / trackSwitchTime;
-            source.volume = volumeNormalized;
+            source.volume = volumeNormalized * volumeMultiplier;
             yield return null;
         }
         source.volume = targetVolume * volumeMultiplier;

@@ -25,7 +25,7 @@ public class QuitDialog : MonoBehaviour
         if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "UI Scene")
             return;
 
-        pauseManagerAllowedToPause = PauseManager.Instance.allowedToPause;
+        if (timeLock == null) pauseManagerAllowedToPause = PauseManager.Instance.allowedToPause;
         PauseManager.Instance.allowedToPause = false;
 
 

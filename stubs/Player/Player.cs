@@ -6,14 +6,14 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public static class Player
+public static class UnityPlayer
 {
     const float SplashClipSeconds = 3f;
     const float MenuAnimateInSeconds = 1f;
 
     static AudioClip Clip(string name, float seconds) { return AudioClip.Create(name, (int)(seconds * 44100), 2, 44100, false); }
 
-    static T Add<T>(string name, Transform parent = null) where T : Component { return Panel(name, parent, true).AddComponent<T>(); }
+    static T Add<T>(string name, Transform parent = null, bool active = true) where T : Component { return Panel(name, parent, active).AddComponent<T>(); }
 
     static GameObject Panel(string name, Transform parent, bool active = false)
     {
@@ -23,9 +23,9 @@ public static class Player
         return go;
     }
 
-    public static int Main()
+    /// <summary>Registers what the first scenes hold, and the build order.</summary>
+    public static void Scenes()
     {
-        Host.Echo = true;
         Host.Scene("Boot", () =>
         {
             var open = Host.Set(Add<OpenScene>("CheckOBB"), "sceneName", "Splash");
@@ -51,7 +51,7 @@ public static class Player
             var installer = Add<Menu2DInstaller>("Menu 2D");
             foreach (var name in new[] { "privacyPolicy", "termsOfUse", "credits" })
             {
-                Host.Set(installer, name + "Popup", Panel(name, installer.transform).transform);
+                Host.Set(installer, name + "Popup", Add<PolicyScreen>(name, installer.transform, false).transform);
             }
             Host.Set(installer, "showTermsOfUseButton", Add<Button>("Terms Button", installer.transform));
             Host.Set(installer, "showPrivacyPolicyButton", Add<Button>("Privacy Button", installer.transform));
@@ -60,7 +60,7 @@ public static class Player
         Host.Scene("Main Menu", () =>
         {
             var menu = Add<MainMenu>("Main Menu");
-            var policy = Panel("Policy Pop-up", menu.transform).AddComponent<PolicyPopUp>();
+            var policy = Add<PolicyPopUp>("Policy Pop-up", menu.transform, false);
             Host.Set(menu, "policyPopUp", policy.gameObject);
             Host.Set(menu, "healthPopUp", Panel("Health Pop-up", menu.transform));
             var installer = menu.gameObject.AddComponent<MainMenuInstaller>();
@@ -68,7 +68,12 @@ public static class Player
             Host.Set(installer, "mainMenuCanvas", menu.gameObject.AddComponent<Canvas>());
         });
         Host.BuildOrder("Boot", "Splash", "UI Scene", "Main Menu");
+    }
 
+    public static int Main()
+    {
+        Host.Echo = true;
+        Scenes();
         SceneManager.LoadScene(0);
         if (!Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<Splash>() != null)) return Fail("no splash");
         Host.Seconds(SplashClipSeconds);
