@@ -43,6 +43,7 @@ namespace UnityEngine
             Resources.registered.Clear();
             Log.Clear();
             breaks = 0;
+            Echo = false;
             GazeTarget = null;
             GazePoint = Vector3.zero;
             Application.platform = RuntimePlatform.LinuxPlayer;
