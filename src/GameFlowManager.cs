@@ -61,6 +61,14 @@ public class GameFlowManager : SceneSingleton<GameFlowManager>
 		transform.SetParent(null);
 		// Make persistent
 		DontDestroyOnLoad(gameObject);
+		// Tell the level which hub to come back to
+		LevelLoadObject levelLoad = FindObjectOfType<LevelLoadObject>();
+		if (levelLoad == null)
+		{
+			levelLoad = new GameObject("LevelLoadObject").AddComponent<LevelLoadObject>();
+			DontDestroyOnLoad(levelLoad.gameObject);
+		}
+		levelLoad.levelToLoad = SceneManager.GetActiveScene().name;
 		// Load desired scene
 		SceneManager.LoadScene(pendingLevel);
 		if (!string.IsNullOrEmpty(genericScene))
