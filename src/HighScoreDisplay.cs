@@ -7,14 +7,12 @@ public class HighScoreDisplay : SceneSingleton<HighScoreDisplay>
 {
     public HighScoreEntry[] entries = new HighScoreEntry[0];
 
-    [SerializeField] private Animator animator;
-
     private void Start()
     {
         Build();
     }
 
-    public void Build()
+    private void Build()
     {
         var board = SceneSingleton<SaveManager>.Instance.LeaderBoard;
         for (int i = 0; i < entries.Length; i++)
@@ -32,10 +30,6 @@ public class HighScoreDisplay : SceneSingleton<HighScoreDisplay>
         foreach (HighScoreEntry entry in entries)
         {
             entry.anim.SetBool("Highlight", false);
-        }
-        if (animator != null)
-        {
-            animator.SetTrigger("Close");
         }
     }
 }

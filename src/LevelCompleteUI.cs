@@ -271,7 +271,7 @@ public class LevelCompleteUI : MonoBehaviour
 
  
 
-        SceneSingleton<StoryDialogueManager>.Instance.SetEntries(entries);
+        SceneSingleton<StoryDialogueManager>.Instance.SetEntries(System.Array.FindAll(entries, e => e != null));
 
    
 
@@ -365,7 +365,7 @@ public class LevelCompleteUI : MonoBehaviour
                 totalScoreBracketLength = SceneSingleton<GlobalValues>.Instance.GetScoreThreshold(data.level, data.starsUnlocked + 1);
             }
 
-            float distancePercentage = starFillLevels[thresholdIndex] * Mathf.Clamp(scoreIntoBracket / totalScoreBracketLength, 0, 0.93f);
+            float distancePercentage = (starFillLevels[thresholdIndex] - (thresholdIndex > 0 ? starFillLevels[thresholdIndex - 1] : 0)) * Mathf.Clamp(scoreIntoBracket / totalScoreBracketLength, 0, 0.93f);
 
             float speed = distancePercentage * fillStarDuration;
 

@@ -2,12 +2,14 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
 /// The snowball hub as its scene holds it: saves, prizes, level select, summary and leaderboard.
-/// Snowball prizes: level 1 Jake (1 star) and Bubblegum (2, quest), level 2 Marceline (3, a pack
+/// Snowball prizes: level 1 Jake (1 star) and Bubblegum (2), level 2 Marceline (3, a pack
 /// not owned); glider level 1 Jake. Jake's alternate is Jake Glider.
 /// </summary>
 public abstract class HubTest : GameTest
@@ -42,6 +44,7 @@ public abstract class HubTest : GameTest
 
     protected static Sprite Sprite(string name) { var s = UnityEngine.Sprite.Create(null, default, default); s.name = name; return s; }
     protected static AudioClip Clip() { return AudioClip.Create("clip", 100, 1, 1000, false); }
+    protected static Image Img() { return Add<Image>(null, null); }
     protected static Text Label(string text = "") { return Add<Text>(null, null, "m_Text", text); }
     protected static string Shown(IEnumerable<Image> images) { return string.Concat(images.Select(i => i.sprite?.name ?? ".")); }
 
@@ -55,6 +58,7 @@ public abstract class HubTest : GameTest
         Host.Scene(HUB, BuildHub);
         Host.Resource("Prizes/Jake", Host.Prefab("Jake"));
         Host.Resource("Prizes/Bubblegum", Host.Prefab("Bubblegum"));
+        Host.Resource("Prizes/Jake Glider", Host.Prefab("Jake Glider"));
         Host.Resource("Locked/Marceline", Host.Prefab("Locked Marceline"));
     }
 
@@ -69,7 +73,7 @@ public abstract class HubTest : GameTest
         var prizes = Add<PrizeManager>(null, null, "folderName", "Prizes", "lockedFolderName", "Locked");
         PrizeEntry Prize(string name, QUEST_GROUP group = QUEST_GROUP.NULL) => Add<PrizeEntry>(prizes.gameObject, name, "prizeName", name, "questGroup", group, "dataForDialogueUI", new StoryDialogueEntry { term = name + " Term" });
         jake = Prize("Jake");
-        gum = Prize("Bubblegum", QUEST_GROUP.PARTY_PAT);
+        gum = Prize("Bubblegum");
         marceline = Prize("Marceline");
         marceline.dlcPack = (DLCCode)1;
         jakeGlider = Prize("Jake Glider");
@@ -80,9 +84,9 @@ public abstract class HubTest : GameTest
             new PrizeManager.PrizeEntriesForMode { prizes = new[] { Prizes(jake, 1, gum, 2), Prizes(marceline, 3), Prizes() } },
         };
 
-        var elements = Enumerable.Range(1, 3).Select(id => Add<LevelSelectElement>(null, "Level " + id, "levelID", id, "selectionButtonImage", Add<Image>(null, null), "stars", Stars(), "activeGraphic", new GameObject("Open"), "inactiveGraphic", new GameObject("Locked"), "selectedAudioClip", Clip(), "lockedAudioClips", new[] { Clip() })).ToArray();
+        var elements = Enumerable.Range(1, 3).Select(id => Add<LevelSelectElement>(null, "Level " + id, "levelID", id, "selectionButtonImage", Img(), "stars", Stars(), "activeGraphic", new GameObject("Open"), "inactiveGraphic", new GameObject("Locked"), "selectedAudioClip", Clip(), "lockedAudioClips", new[] { Clip() })).ToArray();
         foreach (var e in elements) e.anim = On<Animator>(e, "Base Layer", "NotPlayed", "Disabled");
-        startCanvas = Add<LevelStartCanvas>(null, null, "levelTitleTxt", Label(), "topScoreTxt", Label(), "stars", Enumerable.Range(0, 3).Select(i => Add<Image>(null, null)).ToArray());
+        startCanvas = Add<LevelStartCanvas>(null, null, "levelTitleTxt", Label(), "topScoreTxt", Label(), "stars", Enumerable.Range(0, 3).Select(i => Img()).ToArray());
         On<Animator>(startCanvas);
         select = Add<LevelSelectContainer>(null, null, "gameMode", PrizeManagerGameMode.SNOWBALL, "startCanvas", startCanvas, "levelGraphic", elements, "canvas", Add<CanvasGroup>(null, null));
         On<Animator>(select);
@@ -94,13 +98,15 @@ public abstract class HubTest : GameTest
         Add<HUBInstaller>(null, null, "gameNavigationButtons", nav, "levelCompleteSequencer", window);
         hub = Add<HubCanvasController>(null, null, "completeScreen", window, "characters", new Collider[] { Add<BoxCollider>(null, "Finn") });
 
-        dialogue = Add<StoryDialogueUI>(null, null, "characterImage", Add<Image>(null, null), "text", On<I2.Loc.Localize>(Label()), "revealTrigger", "Reveal", "hideTrigger", "Hide");
+        dialogue = Add<StoryDialogueUI>(null, null, "characterImage", Img(), "text", On<I2.Loc.Localize>(Label()), "revealTrigger", "Reveal", "hideTrigger", "Hide");
         On<Animator>(dialogue);
         Add<StoryDialogueManager>(null, null, "ui", dialogue);
-        var rows = Enumerable.Range(0, 3).Select(i => Add<HighScoreEntry>(null, "Row " + i, "levelNameTxt", Label(), "highScoreValuetxt", Label(), "avartar", Add<Image>(null, null), "stars", Enumerable.Range(0, 3).Select(s => Add<Image>(null, null)).ToArray())).ToArray();
+        var rows = Enumerable.Range(0, 3).Select(i => Add<HighScoreEntry>(null, "Row " + i, "levelNameTxt", Label(), "highScoreValuetxt", Label(), "avartar", Img(), "stars", Enumerable.Range(0, 3).Select(s => Img()).ToArray())).ToArray();
         foreach (var row in rows) row.anim = On<Animator>(row);
         board = Add<HighScoreDisplay>(null, null, "entries", rows);
         avatars = Add<AvartarSelectManager>(null, null);
+        Add<VRCameraFade>(null, null, "fadeImage", Img());
+        new GameObject("Quest").tag = "QuestPos";
 
         var crystals = Enumerable.Range(0, 2).Select(i => Add<LevelCompleteIceCrystalAnimationCallback>(null, "Crystal " + i, "iceParticle", Add<ParticleSystem>(null, null), "snowParticle", Add<ParticleSystem>(null, null), "objectParentLocation", new GameObject("Prize").transform, "container", new GameObject("Container"), "prizeRevealMaterial", new Material(), "itemUnlockAnimator", Add<Animator>(null, null))).ToArray();
         var gems = Enumerable.Range(0, 3).Select(i => { var g = Add<Animator>(null, "Gem " + i).gameObject; g.SetActive(false); return g; }).ToArray();
@@ -109,20 +115,20 @@ public abstract class HubTest : GameTest
         On<Image>(continueButton);
         summary = Add<LevelCompleteUI>(null, null, "stars", Stars(), "starAnimators", Enumerable.Range(0, 3).Select(i => Add<Animator>(null, null)).ToArray(), "gems", gems, "prizeCrystals", crystals, "prizeCrystalAnimators", crystals.Select(c => On<Animator>(c)).ToArray(),
             "starFillLevels", new[] { 0.3f, 0.6f, 1f }, "gameMode", PrizeManagerGameMode.SNOWBALL, "scoreTxt", Label(), "levelSelect", select, "iceCrystalLeft", new GameObject("Left"), "iceCrystalRight", new GameObject("Right"),
-            "fillBar", Add<Image>(null, null), "barFillClip", Clip(), "continueButton", continueButton, "fanfareClip", Clip(), "particleEffectSFX", Clip(), "confetti", Add<ParticleSystem>(null, null),
+            "fillBar", Img(), "barFillClip", Clip(), "continueButton", continueButton, "fanfareClip", Clip(), "particleEffectSFX", Clip(), "confetti", Add<ParticleSystem>(null, null),
             "multiplierBonusText", Label(), "healthBonusText", Label("HEALTH BONUS: "), "passivePower", Host.Asset<SpecialPowerDataFloat>(p => { p.chosenEnumIndex = 0; p.targetValueWithoutPassiveBoost = 1.5f; }), "selectAvartarUI", avatars);
-        Host.Listen(continueButton.GetComponent<Button>().onClick, (UnityEngine.Events.UnityAction)summary.CloseScoreSummary);
+        Host.Listen(continueButton.GetComponent<Button>().onClick, (UnityAction)summary.CloseScoreSummary);
     }
 
-    /// <summary>What a finished level saved (as PlayerScoreManager saves it); returns the rank.</summary>
-    protected static int Played(int level, int score, int stars, int health = 0)
+    /// <summary>What a finished level saved (as PlayerScoreManager saves it), on the leaderboard or off it.</summary>
+    protected static void Played(int level, int score, int stars, int health = 0, bool ranked = true)
     {
         var save = Make<SaveManager>();
-        save.AddToLeaderBoard(level, score, stars, CharacterAvartar.FINN, out int rank);
+        int rank = -1;
+        if (ranked) save.AddToLeaderBoard(level, score, stars, CharacterAvartar.FINN, out rank);
         save.StoreLastGameData(level, score, stars, rank, health);
         save.Save();
         Object.DestroyImmediate(save.gameObject);
-        return rank;
     }
 
     protected void EnterHub()
@@ -215,21 +221,21 @@ public class HubTests : HubTest
         Host.LoadScene("Night Hub");
         Host.Frame();
         ExecuteEvents.Execute(select.levelGraphic[0].gameObject, null, ExecuteEvents.selectHandler);
-        var canPlay = new UnityEngine.Events.UnityEvent();
+        var canPlay = new UnityEvent();
         var play = Host.Build(() => Add<PlayButton>(null, null, "canPlay", canPlay));
         var transition = Host.Build(() => Add<Sequencer>(null, null, "steps", new[] { new Sequencer.Step { element = Add<SequenceEvent>(null, null, "gameEventString", "OnTransitionFromSnowHub") } }));
-        Host.Listen(canPlay, (UnityEngine.Events.UnityAction)transition.Play);
+        Host.Listen(canPlay, (UnityAction)transition.Play);
 
         play.OnPressed();
         Host.Frame(3);
 
-        Assert.Equal("Snowball 1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("Generic Level").IsValid());
+        Assert.Equal("Snowball 1", SceneManager.GetActiveScene().name);
+        Assert.True(SceneManager.GetSceneByName("Generic Level").IsValid());
         Assert.Equal(1, LevelNumberManager.Instance.GetLevelNumber());
         Assert.True(SceneSingleton<LevelSaveManager>.Instance.GetLevel(1).levelPlayed);
         EventsManager.Raise(new LoadNextSceneEvent());
         Host.Frame();
-        Assert.Equal("Night Hub", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal("Night Hub", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
@@ -265,7 +271,7 @@ public class HubTests : HubTest
     public void InstructionsPage_PagesThroughItsTerms()
     {
         var page = Host.Build(() => Add<InstructionsPage>(null, null, "pageEntries", new[] { "A", "B", "C" }.Select(t => new InstructionsPageEntry { description = t }).ToArray(),
-            "descriptionLocalize", On<I2.Loc.Localize>(Label()), "spriteImage", Add<Image>(null, null), "leftButton", Add<Button>(null, null), "rightButton", Add<Button>(null, null)));
+            "descriptionLocalize", On<I2.Loc.Localize>(Label()), "spriteImage", Img(), "leftButton", Add<Button>(null, null), "rightButton", Add<Button>(null, null)));
         Assert.False(Host.Get<Button>(page, "leftButton").interactable);
         page.OnArrowPressed(1);
         page.OnArrowPressed(1);
@@ -288,6 +294,6 @@ public class HubTests : HubTest
         Host.Seconds(2.1f);
         Assert.True(canvas.gameObject.activeSelf);
         Host.Seconds(2.1f);
-        Assert.Equal("Main Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal("Main Menu", SceneManager.GetActiveScene().name);
     }
 }
