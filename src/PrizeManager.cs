@@ -45,7 +45,8 @@ public class PrizeManager : SceneSingleton<PrizeManager>
     }
 
     /// <summary>
-    /// Unlocks a prize for a mode; one already unlocked in the other mode unlocks its alternate.
+    /// Unlocks a prize for a mode; one already unlocked in the other mode unlocks its alternate. A
+    /// prize of a content pack that is not unlocked (DLCManager) stays locked.
     /// </summary>
     public void UnlockPrize(PrizeEntry entry, PrizeManagerGameMode gameMode)
     {
@@ -53,7 +54,9 @@ public class PrizeManager : SceneSingleton<PrizeManager>
         {
             entry = entry.alternatePrizeEntries;
         }
-        if (entry.unlocked)
+        DLCManager dlc = SceneSingleton<DLCManager>.Instance;
+        bool packUnlocked = dlc != null ? dlc.unlockedDLC.unlockedDLC.Contains(entry.dlcPack) : entry.dlcPack == DLCCode.INCLUDED;
+        if (entry.unlocked || !packUnlocked)
         {
             return;
         }

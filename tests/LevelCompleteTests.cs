@@ -70,10 +70,14 @@ public class LevelCompleteTests : HubTest
     }
 
     [Fact]
-    public void Summary_PrizeOfAPackNotOwned_ShowsItsLockedModel()
+    public void Summary_PrizeOfAPackNotOwned_ShowsItsLockedModel_AndStaysLocked()
     {
         Summary(2, 300, 3);
         Assert.Equal("Locked Marceline(Clone)", Model);
+        Crystal.SendMessage("OnIceCrystalAnimationFinished");
+        Host.Seconds(2);
+        Close();
+        Assert.False(marceline.unlocked);
     }
 
     [Fact]
@@ -117,9 +121,9 @@ public class LevelCompleteTests : HubTest
                 "alphaMaterial", new Material(), "terms", new[] { "All found", "Keep looking" }, "localize", On<I2.Loc.Localize>(Label()));
         }));
         EnterHub();
-        gum.questGroup = marceline.questGroup = QUEST_GROUP.PARTY_PAT;
+        gum.questGroup = jake.questGroup = QUEST_GROUP.PARTY_PAT;
         var selector = Host.Build(() => Add<PartyPatCollectablesSelector>(null, null));
-        foreach (var (prize, term) in new[] { (gum, "Keep looking"), (marceline, "All found") })
+        foreach (var (prize, term) in new[] { (gum, "Keep looking"), (jake, "All found") })
         {
             SceneSingleton<PrizeManager>.Instance.UnlockPrize(prize, PrizeManagerGameMode.SNOWBALL);
             selector.OnSelected();
