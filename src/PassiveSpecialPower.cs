@@ -46,7 +46,7 @@ public class PassiveSpecialPower : MonoBehaviour
 
     public void SetValue(bool passiveBoostEnabled)
     {
-        data.SetValueOnField(false);
+        data.SetValueOnField(passiveBoostEnabled);
     }
 
     void ResetToPreviousValue()
