@@ -107,4 +107,226 @@ public class SpecialPowerTests : GameTest
         Assert.Equal(boosted == 1, values.extendedSpecialPowers);
         Assert.Equal(healthToHeal, values.healthToHeal);
     }
+
+    [Fact]
+    public void TheTimeMachine_SlowsTheGameThroughASpecialLock_AndEasesBack()
+    {
+        var slow = Data<SpecialPowerDataFloat>(ABILITY_TYPE.Active, (int)ACTIVE_POWER_UPS.TIME_MACHINE, "GlobalValues", "gameSpeed");
+        slow.targetValueWithoutPassiveBoost = 0.5f;
+        slow.timePeriodWithoutPassiveAbility = 3;
+        var power = Host.Build(() =>
+        {
+            values = new GameObject("GlobalValues").AddComponent<GlobalValues>();
+            values.gameSpeed = 1;
+            var go = new GameObject("TimeMachine");
+            var machine = go.AddComponent<TimeMachine>();
+            var active = go.AddComponent<ActiveSpecialPower>();
+            active.data = slow;
+            Host.Set(active, "eventStartsNoParams", new UnityEvent());
+            Host.Set(active, "eventFinished", new UnityEvent());
+            Host.Listen(Host.Get<UnityEvent>(active, "eventStartsNoParams"), (UnityAction)machine.Execute);
+            Host.Listen(Host.Get<UnityEvent>(active, "eventFinished"), (UnityAction)machine.Stop);
+            return active;
+        });
+        power.Execute(false);
+        Host.Seconds(2.5f);
+        Assert.InRange(Time.timeScale, 0.5f, 0.6f);
+        Assert.Equal(TimePriority.SPECIAL, power.GetComponent<TimeLockBehaviour>().Priority);
+        Host.Seconds(0.6f);
+        Assert.Equal(1f, values.gameSpeed);
+        Assert.True(Host.RunUntil(() => power.GetComponent<TimeLockBehaviour>() == null, 10));
+        Assert.InRange(Time.timeScale, 0.99f, 1f);
+        Assert.Empty(Host.Errors);
+    }
+
+    /// <summary>A weapons-room button for an active power, its prize held by the prize manager.</summary>
+    static WeaponRoomButton WeaponButton(WeaponsRoomButtonSets panel, ACTIVE_POWER_UPS power, Transform prizes)
+    {
+        var entry = new GameObject(power + "Prize").AddComponent<PrizeEntry>();
+        entry.prizeName = power.ToString();
+        entry.transform.SetParent(prizes);
+        var button = new GameObject(power.ToString(), typeof(Image), typeof(Button), typeof(Animator)).AddComponent<WeaponRoomButton>();
+        button.transform.SetParent(panel.transform);
+        button.specialPowerData = Data<SpecialPowerDataBool>(ABILITY_TYPE.Active, (int)power, "", "");
+        button.entry = entry;
+        button.itemName = power + "_NAME";
+        foreach (var f in new[] { "lockedObject", "unlockedObject" })
+        {
+            var part = new GameObject(f, typeof(Animator));
+            part.transform.SetParent(button.transform);
+            Host.Set(button, f, part);
+        }
+        Host.Set(button, "selectedSprite", new Sprite());
+        Host.Listen(button.GetComponent<Button>().onClick, (UnityAction)(() => panel.OnButtonSelected(button)));
+        return button;
+    }
+
+    [Fact]
+    public void TheWeaponsRoom_ShowsEachPowerLockedRevealedOrUnlocked_AndEquipsTheOneSelected()
+    {
+        PlayerPrefsX.SetBool("ICE_THROWING_STARSPrizeUnlocked", true);
+        PlayerPrefsX.SetBool("SHIELDPrizeUnlocked", true);
+        PlayerPrefsX.SetBool("WeaponRoomButtonSHIELD", true);
+        PlayerPrefs.SetInt("SHIELD", 1);
+        WeaponRoomButton sword = null, stars = null, shield = null;
+        var panel = Host.Build(() =>
+        {
+            var prizes = new GameObject("Prizes").AddComponent<PrizeManager>().transform;
+            var sets = new GameObject("Panel", typeof(Animator)).AddComponent<WeaponsRoomButtonSets>();
+            Host.Set(sets, "activeSelectionTransform", new GameObject("Highlight").transform);
+            Host.Set(sets, "title", new GameObject("Title").AddComponent<I2.Loc.Localize>());
+            Host.Set(sets, "description", new GameObject("Text").AddComponent<I2.Loc.Localize>());
+            Host.Set(sets, "revealTriggerName", "Reveal");
+            Host.Set(sets, "hideTriggerName", "Hide");
+            sword = WeaponButton(sets, ACTIVE_POWER_UPS.SWORD, prizes);
+            stars = WeaponButton(sets, ACTIVE_POWER_UPS.ICE_THROWING_STARS, prizes);
+            shield = WeaponButton(sets, ACTIVE_POWER_UPS.SHIELD, prizes);
+            sets.gameObject.SetActive(false);
+            return sets;
+        });
+        panel.Toggle();
+        Assert.True(panel.GetComponent<Animator>().GetBool("Reveal"));
+        Assert.False(sword.GetComponent<Button>().enabled || stars.GetComponent<Button>().enabled);
+        Assert.True(shield.GetComponent<Button>().enabled);
+        Assert.NotEqual(Color.white, sword.GetComponent<Image>().color);
+        Assert.Equal("SHIELD_NAME", Host.Get<I2.Loc.Localize>(panel, "title").Term);
+
+        panel.SendMessage("RevealFinished");
+        Assert.True(stars.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Unlock"));
+        Assert.False(sword.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Unlock"));
+        stars.SendMessage("OnRevealAnimationFinished");
+        Assert.True(stars.GetComponent<Button>().enabled);
+
+        stars.GetComponent<Button>().onClick.Invoke();
+        Assert.Equal(1, PlayerPrefs.GetInt("ICE_THROWING_STARS"));
+        Assert.Equal(0, PlayerPrefs.GetInt("SHIELD"));
+        Assert.Equal("ICE_THROWING_STARS_NAME", Host.Get<I2.Loc.Localize>(panel, "title").Term);
+
+        panel.Toggle();
+        Assert.True(panel.GetComponent<Animator>().GetBool("Hide"));
+        panel.SendMessage("OnHideComplete");
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
+
+    /// <summary>The story dialogue pop-up and its manager.</summary>
+    internal static StoryDialogueUI Dialogue()
+    {
+        var ui = new GameObject("Dialogue", typeof(Animator)).AddComponent<StoryDialogueUI>();
+        Host.Set(ui, "characterImage", new GameObject("Face").AddComponent<Image>());
+        Host.Set(ui, "text", new GameObject("Text").AddComponent<I2.Loc.Localize>());
+        Host.Set(ui, "revealTrigger", "Reveal");
+        Host.Set(ui, "hideTrigger", "Hide");
+        new GameObject("Dialogues").AddComponent<StoryDialogueManager>();
+        return ui;
+    }
+
+    static StoryDialogueEntry[] Entry(string term, UnityAction onShown)
+    {
+        var entry = new StoryDialogueEntry { term = term, onShowComplete = new UnityEvent() };
+        Host.Listen(entry.onShowComplete, onShown);
+        return new[] { entry };
+    }
+
+    [Fact]
+    public void TheWeaponsRoomOnboarding_LeadsThroughItsDialogsToAGame_AndRecordsItDone()
+    {
+        StoryDialogueUI ui = null;
+        Button stars = null;
+        GameObject nav = null, arrow = null;
+        var ftue = Host.Build(() =>
+        {
+            ui = Dialogue();
+            var go = new GameObject("FTUE");
+            stars = new GameObject("Stars").AddComponent<Button>();
+            nav = new GameObject("Nav");
+            arrow = new GameObject("Arrow");
+            var f = go.AddComponent<WeaponsRoomFTUE>();
+            Host.Set(f, "entriesRoomIntroduction", Entry("INTRO", f.OnLastStoryEntryShown));
+            Host.Set(f, "entriesOnSwordSelected", Entry("SWORD", f.OnLastSwordEntryShown));
+            Host.Set(f, "iceThrowingStarsButton", stars);
+            Host.Set(f, "iceThrowingStarsArrow", new GameObject("StarsArrow"));
+            Host.Set(f, "bmoEventTrigger", new GameObject("BMO").AddComponent<UnityEngine.EventSystems.EventTrigger>());
+            Host.Set(f, "bmoArrow", new GameObject("BmoArrow"));
+            Host.Set(f, "arrows", new[] { arrow });
+            Host.Set(f, "gameNavButtons", nav);
+            arrow.SetActive(false);
+            nav.SetActive(false);
+            return f;
+        });
+        Assert.Equal("INTRO", Host.Get<I2.Loc.Localize>(ui, "text").Term);
+        Assert.False(stars.enabled);
+        ui.SendMessage("ShowComplete");
+        Assert.True(stars.enabled);
+
+        stars.onClick.Invoke();
+        Assert.Equal("SWORD", Host.Get<I2.Loc.Localize>(ui, "text").Term);
+        ui.SendMessage("ShowComplete");
+        Assert.True(nav.activeSelf);
+        UnityEngine.EventSystems.ExecuteEvents.Execute(Host.Get<UnityEngine.EventSystems.EventTrigger>(ftue, "bmoEventTrigger").gameObject, null, UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+        Assert.True(arrow.activeSelf);
+
+        ftue.OnGameSelected();
+        Host.Restart();
+        Assert.True(PlayerPrefsX.GetBool("FTUEComplete", false));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void TheWeaponsRoomTransition_StartsItsDialogAfterASecond_ThenPointsAtTheNextButton()
+    {
+        StoryDialogueUI ui = null;
+        var transition = Host.Build(() =>
+        {
+            ui = Dialogue();
+            var t = new GameObject("Transition").AddComponent<WeaponsRoomTransition>();
+            Host.Set(t, "dialogueEntries", Entry("ROOMS", t.EnableSecondButton));
+            Host.Set(t, "roomsButton", new GameObject("Rooms").AddComponent<Button>());
+            Host.Set(t, "firstArrow", new GameObject("First"));
+            Host.Set(t, "secondArrow", new GameObject("Second"));
+            Host.Get<GameObject>(t, "secondArrow").SetActive(false);
+            return t;
+        });
+        Host.Seconds(0.9f);
+        Assert.Equal("", Host.Get<I2.Loc.Localize>(ui, "text").Term);
+        Host.Seconds(0.2f);
+        Assert.Equal("ROOMS", Host.Get<I2.Loc.Localize>(ui, "text").Term);
+        ui.SendMessage("ShowComplete");
+        Assert.False(Host.Get<Button>(transition, "roomsButton").enabled || Host.Get<GameObject>(transition, "firstArrow").activeSelf);
+        Assert.True(Host.Get<GameObject>(transition, "secondArrow").activeSelf);
+    }
+
+    [Fact]
+    public void TheHub_ShowsTheEquippedPower_AndItsDescriptionDialog()
+    {
+        PlayerPrefs.SetInt("SHIELD", 1);
+        StoryDialogueUI ui = null;
+        var selector = Host.Build(() =>
+        {
+            ui = Dialogue();
+            var power = new GameObject("Shield").AddComponent<ActiveSpecialPower>();
+            power.data = Data<SpecialPowerDataBool>(ABILITY_TYPE.Active, (int)ACTIVE_POWER_UPS.SHIELD, "PlayerHealthManager", "shield", "SnowFight");
+            power.model = Host.Prefab("ShieldModel");
+            var description = power.gameObject.AddComponent<SpecialPowerHubDescription>();
+            description.displayName = "SHIELD_NAME";
+            description.dialogText = "SHIELD_TEXT";
+            var s = new GameObject("Selector", typeof(Animator)).AddComponent<SpecialPowerImageSelector>();
+            Host.Set(s, "placementContainer", new GameObject("Container").transform);
+            Host.Set(s, "text", new GameObject("Name").AddComponent<I2.Loc.Localize>());
+            return s;
+        });
+        var container = Host.Get<Transform>(selector, "placementContainer");
+        Assert.NotEqual(Vector3.zero, selector.transform.position);
+
+        EventsManager.Raise(new OnSceneTransitionToSelect(true));
+        Assert.Equal("ShieldModel(Clone)", container.GetChild(0).name);
+        Assert.Equal("SHIELD_NAME", Host.Get<I2.Loc.Localize>(selector, "text").Term);
+        Assert.True(selector.GetComponent<Animator>().GetBool("Open"));
+        Host.Seconds(0.3f);
+        Assert.Equal(Vector3.zero, selector.transform.position);
+
+        selector.ShowDialog();
+        Assert.Equal("SHIELD_TEXT", Host.Get<I2.Loc.Localize>(ui, "text").Term);
+        Assert.Empty(Host.Errors);
+    }
 }
