@@ -139,8 +139,18 @@ public class SpecialPowerTests : GameTest
         Assert.Empty(Host.Errors);
     }
 
+    internal static WeaponsRoomButtonSets Panel()
+    {
+        var sets = new GameObject("Panel", typeof(Animator)).AddComponent<WeaponsRoomButtonSets>();
+        Host.Set(sets, "activeSelectionTransform", new GameObject("Highlight").transform);
+        Host.Set(sets, "title", new GameObject("Title").AddComponent<I2.Loc.Localize>());
+        Host.Set(sets, "description", new GameObject("Text").AddComponent<I2.Loc.Localize>());
+        Host.Set(sets, "revealTriggerName", "Reveal");
+        return Host.Set(sets, "hideTriggerName", "Hide");
+    }
+
     /// <summary>A weapons-room button for an active power, its prize held by the prize manager.</summary>
-    static WeaponRoomButton WeaponButton(WeaponsRoomButtonSets panel, ACTIVE_POWER_UPS power, Transform prizes)
+    internal static WeaponRoomButton WeaponButton(WeaponsRoomButtonSets panel, ACTIVE_POWER_UPS power, Transform prizes)
     {
         var entry = new GameObject(power + "Prize").AddComponent<PrizeEntry>();
         entry.prizeName = power.ToString();
@@ -172,12 +182,7 @@ public class SpecialPowerTests : GameTest
         var panel = Host.Build(() =>
         {
             var prizes = new GameObject("Prizes").AddComponent<PrizeManager>().transform;
-            var sets = new GameObject("Panel", typeof(Animator)).AddComponent<WeaponsRoomButtonSets>();
-            Host.Set(sets, "activeSelectionTransform", new GameObject("Highlight").transform);
-            Host.Set(sets, "title", new GameObject("Title").AddComponent<I2.Loc.Localize>());
-            Host.Set(sets, "description", new GameObject("Text").AddComponent<I2.Loc.Localize>());
-            Host.Set(sets, "revealTriggerName", "Reveal");
-            Host.Set(sets, "hideTriggerName", "Hide");
+            var sets = Panel();
             sword = WeaponButton(sets, ACTIVE_POWER_UPS.SWORD, prizes);
             stars = WeaponButton(sets, ACTIVE_POWER_UPS.ICE_THROWING_STARS, prizes);
             shield = WeaponButton(sets, ACTIVE_POWER_UPS.SHIELD, prizes);
