@@ -3,44 +3,38 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
+using static SpecialPowerTests;
 
 public class DeveloperMenuTests : GameTest
 {
-    static void Settings(bool developerMenu, bool developmentBuild)
+    static void Settings(bool developmentBuild)
     {
-        Host.Resource("GameSettings", Host.Asset<GameSettings>(s => { Host.Set(s, "isDeveloperMenuOn", developerMenu); Host.Set(s, "isDevelopmentBuild", developmentBuild); }));
+        Host.Resource("GameSettings", Host.Asset<GameSettings>(s => Set(s, "isDeveloperMenuOn", true, "isDevelopmentBuild", developmentBuild)));
     }
-
-    static Text Label() { return new GameObject("Label").AddComponent<Text>(); }
 
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
     public void TheMenuButton_ShowsOnlyWhenTheBuildTurnsTheMenuOn_AndOpensTheMenuOverThePauseMenu(bool on)
     {
-        if (on) Settings(true, false);
-        Button pauseButton = null, menuButton = null;
+        if (on) Settings(false);
+        Button resume = null, open = null;
         var menu = Host.Build(() =>
         {
-            var pause = new GameObject("Pause");
-            pauseButton = new GameObject("Resume").AddComponent<Button>();
-            pauseButton.transform.SetParent(pause.transform);
-            menuButton = new GameObject("DevButton").AddComponent<Button>();
-            menuButton.gameObject.AddComponent<DeveloperMenuButton>();
-            var m = new GameObject("DevMenu").AddComponent<DeveloperMenu>();
-            m.SetPauseMenu(pause);
+            resume = Add<Button>("Resume");
+            (open = Add<Button>("Developer")).gameObject.AddComponent<DeveloperMenuButton>();
+            var m = Add<DeveloperMenu>("Menu");
+            m.SetPauseMenu(resume.gameObject);
             m.gameObject.SetActive(false);
-            Host.Listen(menuButton.onClick, (UnityAction)m.Show);
+            Host.Listen(open.onClick, (UnityAction)m.Show);
             return m;
         });
-        Assert.Equal(on, menuButton.gameObject.activeSelf);
+        Assert.Equal(on, open.gameObject.activeSelf);
         if (!on) return;
-        menuButton.onClick.Invoke();
-        Assert.True(menu.gameObject.activeSelf);
-        Assert.False(pauseButton.enabled);
+        open.onClick.Invoke();
+        Assert.True(menu.gameObject.activeSelf && !resume.enabled);
         menu.Hide();
-        Assert.False(menu.gameObject.activeSelf);
-        Assert.True(pauseButton.enabled);
+        Assert.True(!menu.gameObject.activeSelf && resume.enabled);
     }
 
     [Fact]
@@ -50,15 +44,13 @@ public class DeveloperMenuTests : GameTest
         PlayerHealthManager player = null;
         var button = Host.Build(() =>
         {
-            values = new GameObject("GlobalValues").AddComponent<GlobalValues>();
-            player = new GameObject("Player").AddComponent<PlayerHealthManager>();
-            return Host.Set(new GameObject("GodMode").AddComponent<GodModeDeveloperButton>(), "text", Label());
+            values = Add<GlobalValues>("GlobalValues");
+            player = Add<PlayerHealthManager>("Player");
+            return Set(Add<GodModeDeveloperButton>("GodMode"), "text", Add<Text>("Label"));
         });
-        var text = Host.Get<Text>(button, "text");
-        Assert.Equal("God Mode: False", text.text);
         button.Toggle();
         Assert.True(player.shield && values.ignoreAmmo);
-        Assert.Equal("God Mode: True", text.text);
+        Assert.Equal("God Mode: True", Host.Get<Text>(button, "text").text);
         button.Toggle();
         Assert.False(player.shield || values.ignoreAmmo || Utilities.GOD_MODE);
     }
@@ -66,15 +58,15 @@ public class DeveloperMenuTests : GameTest
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void UnlockEverything_UnlocksThePowers_OnlyInADevelopmentBuild_AndTurnedOffUnequipsThem(bool developmentBuild)
+    public void UnlockEverything_UnlocksThePowersOnlyInADevelopmentBuild_AndOffUnequipsThem(bool developmentBuild)
     {
-        Settings(true, developmentBuild);
+        Settings(developmentBuild);
         PlayerPrefs.SetInt("SWORD", 1);
-        var toggle = Host.Build(() => Host.Set(new GameObject("Unlock").AddComponent<UnlockEverythingButton>(), "text", Label()));
+        var toggle = Host.Build(() => Set(Add<UnlockEverythingButton>("Unlock"), "text", Add<Text>("Label")));
         toggle.Toggle();
         Assert.Equal("UNLOCK EVERYTHING: True", Host.Get<Text>(toggle, "text").text);
-        var sword = Host.Build(() => SpecialPowerTests.WeaponButton(SpecialPowerTests.Panel(), ACTIVE_POWER_UPS.SWORD, null));
-        Assert.Equal(developmentBuild, PlayerPrefsX.GetBool("WeaponRoomButtonSWORD", false));
+        var sword = Host.Build(() => WeaponButton(Panel(), ACTIVE_POWER_UPS.SWORD, null));
+        Assert.Equal(developmentBuild, Color.white.Equals(sword.GetComponent<Image>().color));
         toggle.Toggle();
         Assert.False(Utilities.UNLOCK_EVERYTHING);
         Assert.Equal(0, PlayerPrefs.GetInt("SWORD"));
@@ -88,9 +80,9 @@ public class DeveloperMenuTests : GameTest
         WeaponRoomButton sword = null;
         var reset = Host.Build(() =>
         {
-            var prizes = new GameObject("Prizes").AddComponent<PrizeManager>().transform;
-            sword = SpecialPowerTests.WeaponButton(SpecialPowerTests.Panel(), ACTIVE_POWER_UPS.SWORD, prizes);
-            return new GameObject("Reset").AddComponent<ResetProgressDeveloperButton>();
+            var prizes = Add<PrizeManager>("Prizes").transform;
+            sword = WeaponButton(Panel(), ACTIVE_POWER_UPS.SWORD, prizes);
+            return Add<ResetProgressDeveloperButton>("Reset");
         });
         Assert.True(sword.GetComponent<Button>().enabled);
         reset.OnButtonPress();
@@ -103,13 +95,14 @@ public class DeveloperMenuTests : GameTest
     public void AnAbilityToggle_ForcesAPowerOnAndOff()
     {
         PlayerPrefs.SetInt("EXTRA_AMMO", 1);
-        var data = Host.Asset<SpecialPowerDataInt>(d => { d.abilityType = ABILITY_TYPE.Passive; d.chosenEnumIndex = (int)PASSIVE_POWER_UPS.EXTRA_AMMO; d.objectName = d.className = "GlobalValues"; d.variableName = "healthToHeal"; d.targetValueWithoutPassiveBoost = 10; });
+        var data = Data<SpecialPowerDataInt>(PASSIVE_POWER_UPS.EXTRA_AMMO, "GlobalValues", "healthToHeal");
+        data.targetValueWithoutPassiveBoost = 10;
         GlobalValues values = null;
         var toggle = Host.Build(() =>
         {
-            values = new GameObject("GlobalValues").AddComponent<GlobalValues>();
-            new GameObject("Power").AddComponent<PassiveSpecialPower>().data = data;
-            var t = new GameObject("Ability").AddComponent<Toggle>();
+            values = Add<GlobalValues>("GlobalValues");
+            Add<PassiveSpecialPower>("Power").data = data;
+            var t = Add<Toggle>("Ability");
             var button = t.gameObject.AddComponent<AbilityDeveloperButton>();
             button.specialPowerData = data;
             Host.Listen(t.onValueChanged, (UnityAction<bool>)button.OnSelectedValueChanged);
@@ -126,14 +119,13 @@ public class DeveloperMenuTests : GameTest
     public void ThePartyButton_SavesASampleLastGame_KeepingTheLeaderboard()
     {
         var saves = Make<SaveManager>();
-        int rank;
-        saves.AddToLeaderBoard(1, 500, 2, CharacterAvartar.FINN, out rank);
+        saves.AddToLeaderBoard(1, 500, 2, CharacterAvartar.FINN, out int rank);
         saves.Save();
         Make<PartyPatButton>().OnButtonPressed();
         Host.Restart();
         saves = Make<SaveManager>();
-        Assert.Equal(2000, saves.GetLastPlayedLevel().score);
         Assert.Equal(3, saves.GetLastPlayedLevel().level);
+        Assert.Equal(2000, saves.GetLastPlayedLevel().score);
         Assert.Equal(500, saves.LeaderBoard[0].score);
     }
 

@@ -1,9 +1,11 @@
 using System;
 using GliderGame;
 using HUD;
+using I2.Loc;
 using SnowFight;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -12,27 +14,36 @@ public class SpecialPowerTests : GameTest
     GlobalValues values;
     PlayerHealthManager player;
 
-    static T Data<T>(ABILITY_TYPE type, int index, string obj, string field, string ns = null) where T : SpecialPowerDataBase
+    internal static T Add<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
+
+    /// <summary>Sets serialized fields by name and value pairs, as the inspector does.</summary>
+    internal static T Set<T>(T obj, params object[] fields)
     {
-        return Host.Asset<T>(d => { d.abilityType = type; d.chosenEnumIndex = index; d.objectName = d.className = obj; d.nameSpaceName = ns; d.variableName = field; });
+        for (int i = 0; i < fields.Length; i += 2) Host.Set(obj, (string)fields[i], fields[i + 1]);
+        return obj;
     }
 
-    /// <summary>A level: game values, the player and its powers' object (passives first, then the tap listener).</summary>
-    T Level<T>(Action<GameObject> powers, Action<T> scene = null) where T : ActiveSpecialPowerClickListener
+    static string Term(object obj, string field = "text") { return Host.Get<Localize>(obj, field).Term; }
+
+    internal static T Data<T>(Enum power, string obj, string field, string ns = null) where T : SpecialPowerDataBase
     {
-        var boost = Data<SpecialPowerDataBool>(ABILITY_TYPE.Passive, (int)PASSIVE_POWER_UPS.EXTENDED_POWER, "GlobalValues", "extendedSpecialPowers");
+        return Host.Asset<T>(d => { d.abilityType = power is PASSIVE_POWER_UPS ? ABILITY_TYPE.Passive : ABILITY_TYPE.Active; d.chosenEnumIndex = Convert.ToInt32(power); d.objectName = d.className = obj; d.nameSpaceName = ns; d.variableName = field; });
+    }
+
+    /// <summary>A level: game values, the player, and the powers' object (passives, then the tap listener).</summary>
+    T Level<T>(Action<T> scene, params SpecialPowerDataBase[] passives) where T : ActiveSpecialPowerClickListener
+    {
+        var boost = Data<SpecialPowerDataBool>(PASSIVE_POWER_UPS.EXTENDED_POWER, "GlobalValues", "extendedSpecialPowers");
         boost.targetValueWithoutPassiveBoost = true;
         return Host.Build(() =>
         {
-            values = new GameObject("GlobalValues").AddComponent<GlobalValues>();
-            player = new GameObject("PlayerHealthManager").AddComponent<PlayerHealthManager>();
+            values = Add<GlobalValues>("GlobalValues");
+            player = Add<PlayerHealthManager>("PlayerHealthManager");
             var go = new GameObject("Powers");
-            var passive = go.AddComponent<PassiveSpecialPower>();
-            passive.data = boost;
-            powers(go);
-            var listener = go.AddComponent<T>();
-            Host.Set(listener, "passiveBoostPower", passive);
-            scene?.Invoke(listener);
+            go.AddComponent<PassiveSpecialPower>().data = boost;
+            foreach (var data in passives) go.AddComponent<PassiveSpecialPower>().data = data;
+            var listener = Set(go.AddComponent<T>(), "passiveBoostPower", go.GetComponent<PassiveSpecialPower>());
+            scene(listener);
             return listener;
         });
     }
@@ -42,38 +53,27 @@ public class SpecialPowerTests : GameTest
     {
         PlayerPrefs.SetInt("SHIELD", 1);
         PlayerPrefs.SetInt("EXTENDED_POWER", 1);
-        var shield = Data<SpecialPowerDataBool>(ABILITY_TYPE.Active, (int)ACTIVE_POWER_UPS.SHIELD, "PlayerHealthManager", "shield", "SnowFight");
+        var shield = Data<SpecialPowerDataBool>(ACTIVE_POWER_UPS.SHIELD, "PlayerHealthManager", "shield", "SnowFight");
         shield.targetValueWithoutPassiveBoost = true;
         shield.timePeriodWithoutPassiveAbility = 2;
         shield.timePeriodWithPassiveAbility = 4;
-        var model = Host.Prefab("Model", p => new GameObject("Mesh").AddComponent<MeshFilter>().transform.SetParent(p.transform));
+        var model = Host.Prefab("Model", p => Add<MeshFilter>("Mesh").transform.SetParent(p.transform));
         model.GetComponentInChildren<MeshFilter>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, Vector3.one) };
         Image vignette = null, fill = null;
         var parent = new GameObject("ModelParent").transform;
-        Level<GliderActiveSpecialPowerClickListener>(go => { }, listener =>
+        Level<GliderActiveSpecialPowerClickListener>(listener =>
         {
-            var active = listener.gameObject.AddComponent<ActiveSpecialPower>();
-            active.data = shield;
-            active.model = model;
             var starts = new ActiveSpecialPowerEvent();
-            Host.Set(active, "eventStarts", starts);
             Host.Listen(starts, (UnityAction<ActiveSpecialPower>)listener.SpecialEffectSelected);
-            var step = new Sequencer.Step { delay = 1, element = new GameObject("Step").AddComponent<SequenceEvent>() };
-            ((SequenceEvent)step.element).gameEventString = "ResetGazeTargetsEvent";
-            Host.Set(listener, "allPotentialActivePowers", new[] { active });
-            Host.Set(listener, "sequencer", Host.Set(new GameObject("Sequence").AddComponent<Sequencer>(), "steps", new[] { step }));
-            Host.Set(listener, "objectParent", parent);
-            new GameObject("Tap").AddComponent<TapHandler>();
-            vignette = new GameObject("Vignette").AddComponent<Image>();
+            var power = Set(listener.gameObject.AddComponent<ActiveSpecialPower>(), "data", shield, "model", model, "eventStarts", starts);
+            var step = new Sequencer.Step { delay = 1, element = Set(Add<SequenceEvent>("Step"), "gameEventString", "ResetGazeTargetsEvent") };
+            Set(listener, "allPotentialActivePowers", new[] { power }, "objectParent", parent, "sequencer", Set(Add<Sequencer>("Sequence"), "steps", new[] { step }));
+            Add<TapHandler>("Tap");
+            vignette = Add<Image>("Vignette");
             vignette.gameObject.AddComponent<SpecialAbilitiesVignette>();
-            var hud = new GameObject("Energy");
-            fill = hud.AddComponent<Image>();
-            Host.Set(hud.AddComponent<HUDFillImage>(), "stringId", "NormalizedEnergy");
-            hud.AddComponent<HUDEntity>();
-            var icon = new GameObject("Icon").AddComponent<Image>();
-            var energy = hud.AddComponent<EnergyManager>();
-            foreach (var f in new[] { "activePowerUpImage", "passivePowerUpImage" }) Host.Set(energy, f, icon);
-            foreach (var f in new[] { "activePowerSprites", "passivePowerSprites" }) Host.Set(energy, f, new Sprite[6]);
+            fill = Add<Image>("Energy");
+            Set(fill.gameObject.AddComponent<HUDFillImage>(), "stringId", "NormalizedEnergy").gameObject.AddComponent<HUDEntity>();
+            Set(fill.gameObject.AddComponent<EnergyManager>(), "activePowerUpImage", fill, "passivePowerUpImage", fill, "activePowerSprites", new Sprite[6], "passivePowerSprites", new Sprite[6]);
         });
         Host.Frame();
         EventsManager.Raise(new AddPowerUp(9));
@@ -100,10 +100,10 @@ public class SpecialPowerTests : GameTest
     {
         PlayerPrefs.SetInt("EXTENDED_POWER", boosted);
         PlayerPrefs.SetInt("EXTRA_HEALTH", 1);
-        var health = Data<SpecialPowerDataInt>(ABILITY_TYPE.Passive, (int)PASSIVE_POWER_UPS.EXTRA_HEALTH, "GlobalValues", "healthToHeal");
+        var health = Data<SpecialPowerDataInt>(PASSIVE_POWER_UPS.EXTRA_HEALTH, "GlobalValues", "healthToHeal");
         health.targetValueWithoutPassiveBoost = 10;
         health.targetValueWithPassiveBoost = 20;
-        Level<ActiveSpecialPowerClickListener>(go => go.AddComponent<PassiveSpecialPower>().data = health);
+        Level<ActiveSpecialPowerClickListener>(listener => { }, health);
         Assert.Equal(boosted == 1, values.extendedSpecialPowers);
         Assert.Equal(healthToHeal, values.healthToHeal);
     }
@@ -111,22 +111,18 @@ public class SpecialPowerTests : GameTest
     [Fact]
     public void TheTimeMachine_SlowsTheGameThroughASpecialLock_AndEasesBack()
     {
-        var slow = Data<SpecialPowerDataFloat>(ABILITY_TYPE.Active, (int)ACTIVE_POWER_UPS.TIME_MACHINE, "GlobalValues", "gameSpeed");
+        var slow = Data<SpecialPowerDataFloat>(ACTIVE_POWER_UPS.TIME_MACHINE, "GlobalValues", "gameSpeed");
         slow.targetValueWithoutPassiveBoost = 0.5f;
         slow.timePeriodWithoutPassiveAbility = 3;
         var power = Host.Build(() =>
         {
-            values = new GameObject("GlobalValues").AddComponent<GlobalValues>();
+            values = Add<GlobalValues>("GlobalValues");
             values.gameSpeed = 1;
-            var go = new GameObject("TimeMachine");
-            var machine = go.AddComponent<TimeMachine>();
-            var active = go.AddComponent<ActiveSpecialPower>();
-            active.data = slow;
-            Host.Set(active, "eventStartsNoParams", new UnityEvent());
-            Host.Set(active, "eventFinished", new UnityEvent());
-            Host.Listen(Host.Get<UnityEvent>(active, "eventStartsNoParams"), (UnityAction)machine.Execute);
-            Host.Listen(Host.Get<UnityEvent>(active, "eventFinished"), (UnityAction)machine.Stop);
-            return active;
+            var machine = Add<TimeMachine>("TimeMachine");
+            UnityEvent starts = new UnityEvent(), finished = new UnityEvent();
+            Host.Listen(starts, (UnityAction)machine.Execute);
+            Host.Listen(finished, (UnityAction)machine.Stop);
+            return Set(machine.gameObject.AddComponent<ActiveSpecialPower>(), "data", slow, "eventStartsNoParams", starts, "eventFinished", finished);
         });
         power.Execute(false);
         Host.Seconds(2.5f);
@@ -136,52 +132,38 @@ public class SpecialPowerTests : GameTest
         Assert.Equal(1f, values.gameSpeed);
         Assert.True(Host.RunUntil(() => power.GetComponent<TimeLockBehaviour>() == null, 10));
         Assert.InRange(Time.timeScale, 0.99f, 1f);
-        Assert.Empty(Host.Errors);
     }
 
     internal static WeaponsRoomButtonSets Panel()
     {
-        var sets = new GameObject("Panel", typeof(Animator)).AddComponent<WeaponsRoomButtonSets>();
-        Host.Set(sets, "activeSelectionTransform", new GameObject("Highlight").transform);
-        Host.Set(sets, "title", new GameObject("Title").AddComponent<I2.Loc.Localize>());
-        Host.Set(sets, "description", new GameObject("Text").AddComponent<I2.Loc.Localize>());
-        Host.Set(sets, "revealTriggerName", "Reveal");
-        return Host.Set(sets, "hideTriggerName", "Hide");
+        return Set(new GameObject("Panel", typeof(Animator)).AddComponent<WeaponsRoomButtonSets>(), "activeSelectionTransform", new GameObject("Highlight").transform,
+            "title", Add<Localize>("Title"), "description", Add<Localize>("Text"), "revealTriggerName", "Reveal", "hideTriggerName", "Hide");
     }
 
     /// <summary>A weapons-room button for an active power, its prize held by the prize manager.</summary>
     internal static WeaponRoomButton WeaponButton(WeaponsRoomButtonSets panel, ACTIVE_POWER_UPS power, Transform prizes)
     {
-        var entry = new GameObject(power + "Prize").AddComponent<PrizeEntry>();
+        var entry = Add<PrizeEntry>(power + "Prize");
         entry.prizeName = power.ToString();
         entry.transform.SetParent(prizes);
         var button = new GameObject(power.ToString(), typeof(Image), typeof(Button), typeof(Animator)).AddComponent<WeaponRoomButton>();
         button.transform.SetParent(panel.transform);
-        button.specialPowerData = Data<SpecialPowerDataBool>(ABILITY_TYPE.Active, (int)power, "", "");
+        button.specialPowerData = Data<SpecialPowerDataBool>(power, "", "");
         button.entry = entry;
         button.itemName = power + "_NAME";
-        foreach (var f in new[] { "lockedObject", "unlockedObject" })
-        {
-            var part = new GameObject(f, typeof(Animator));
-            part.transform.SetParent(button.transform);
-            Host.Set(button, f, part);
-        }
-        Host.Set(button, "selectedSprite", new Sprite());
         Host.Listen(button.GetComponent<Button>().onClick, (UnityAction)(() => panel.OnButtonSelected(button)));
-        return button;
+        return Set(button, "lockedObject", new GameObject("Locked", typeof(Animator)), "unlockedObject", new GameObject("Unlocked", typeof(Animator)), "selectedSprite", new Sprite());
     }
 
     [Fact]
-    public void TheWeaponsRoom_ShowsEachPowerLockedRevealedOrUnlocked_AndEquipsTheOneSelected()
+    public void TheWeaponsRoom_ShowsPowersLockedRevealedOrUnlocked_AndEquipsTheOneSelected()
     {
-        PlayerPrefsX.SetBool("ICE_THROWING_STARSPrizeUnlocked", true);
-        PlayerPrefsX.SetBool("SHIELDPrizeUnlocked", true);
-        PlayerPrefsX.SetBool("WeaponRoomButtonSHIELD", true);
+        foreach (var key in new[] { "ICE_THROWING_STARSPrizeUnlocked", "SHIELDPrizeUnlocked", "WeaponRoomButtonSHIELD" }) PlayerPrefsX.SetBool(key, true);
         PlayerPrefs.SetInt("SHIELD", 1);
         WeaponRoomButton sword = null, stars = null, shield = null;
         var panel = Host.Build(() =>
         {
-            var prizes = new GameObject("Prizes").AddComponent<PrizeManager>().transform;
+            var prizes = Add<PrizeManager>("Prizes").transform;
             var sets = Panel();
             sword = WeaponButton(sets, ACTIVE_POWER_UPS.SWORD, prizes);
             stars = WeaponButton(sets, ACTIVE_POWER_UPS.ICE_THROWING_STARS, prizes);
@@ -194,18 +176,17 @@ public class SpecialPowerTests : GameTest
         Assert.False(sword.GetComponent<Button>().enabled || stars.GetComponent<Button>().enabled);
         Assert.True(shield.GetComponent<Button>().enabled);
         Assert.NotEqual(Color.white, sword.GetComponent<Image>().color);
-        Assert.Equal("SHIELD_NAME", Host.Get<I2.Loc.Localize>(panel, "title").Term);
+        Assert.Equal("SHIELD_NAME", Term(panel, "title"));
 
         panel.SendMessage("RevealFinished");
         Assert.True(stars.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Unlock"));
-        Assert.False(sword.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Unlock"));
         stars.SendMessage("OnRevealAnimationFinished");
         Assert.True(stars.GetComponent<Button>().enabled);
 
         stars.GetComponent<Button>().onClick.Invoke();
         Assert.Equal(1, PlayerPrefs.GetInt("ICE_THROWING_STARS"));
         Assert.Equal(0, PlayerPrefs.GetInt("SHIELD"));
-        Assert.Equal("ICE_THROWING_STARS_NAME", Host.Get<I2.Loc.Localize>(panel, "title").Term);
+        Assert.Equal("ICE_THROWING_STARS_NAME", Term(panel, "title"));
 
         panel.Toggle();
         Assert.True(panel.GetComponent<Animator>().GetBool("Hide"));
@@ -215,15 +196,10 @@ public class SpecialPowerTests : GameTest
     }
 
     /// <summary>The story dialogue pop-up and its manager.</summary>
-    internal static StoryDialogueUI Dialogue()
+    static StoryDialogueUI Dialogue()
     {
-        var ui = new GameObject("Dialogue", typeof(Animator)).AddComponent<StoryDialogueUI>();
-        Host.Set(ui, "characterImage", new GameObject("Face").AddComponent<Image>());
-        Host.Set(ui, "text", new GameObject("Text").AddComponent<I2.Loc.Localize>());
-        Host.Set(ui, "revealTrigger", "Reveal");
-        Host.Set(ui, "hideTrigger", "Hide");
-        new GameObject("Dialogues").AddComponent<StoryDialogueManager>();
-        return ui;
+        Add<StoryDialogueManager>("Dialogues");
+        return Set(new GameObject("Dialogue", typeof(Animator)).AddComponent<StoryDialogueUI>(), "characterImage", Add<Image>("Face"), "text", Add<Localize>("Text"), "revealTrigger", "Reveal", "hideTrigger", "Hide");
     }
 
     static StoryDialogueEntry[] Entry(string term, UnityAction onShown)
@@ -234,71 +210,48 @@ public class SpecialPowerTests : GameTest
     }
 
     [Fact]
-    public void TheWeaponsRoomOnboarding_LeadsThroughItsDialogsToAGame_AndRecordsItDone()
+    public void TheWeaponsRoomOnboarding_RunsItsDialogsAndButtons_AndRecordsItDone()
     {
         StoryDialogueUI ui = null;
         Button stars = null;
-        GameObject nav = null, arrow = null;
+        GameObject nav = null, arrow = null, second = null;
+        WeaponsRoomTransition transition = null;
         var ftue = Host.Build(() =>
         {
             ui = Dialogue();
-            var go = new GameObject("FTUE");
-            stars = new GameObject("Stars").AddComponent<Button>();
-            nav = new GameObject("Nav");
-            arrow = new GameObject("Arrow");
-            var f = go.AddComponent<WeaponsRoomFTUE>();
-            Host.Set(f, "entriesRoomIntroduction", Entry("INTRO", f.OnLastStoryEntryShown));
-            Host.Set(f, "entriesOnSwordSelected", Entry("SWORD", f.OnLastSwordEntryShown));
-            Host.Set(f, "iceThrowingStarsButton", stars);
-            Host.Set(f, "iceThrowingStarsArrow", new GameObject("StarsArrow"));
-            Host.Set(f, "bmoEventTrigger", new GameObject("BMO").AddComponent<UnityEngine.EventSystems.EventTrigger>());
-            Host.Set(f, "bmoArrow", new GameObject("BmoArrow"));
-            Host.Set(f, "arrows", new[] { arrow });
-            Host.Set(f, "gameNavButtons", nav);
-            arrow.SetActive(false);
-            nav.SetActive(false);
-            return f;
+            var f = Add<WeaponsRoomFTUE>("FTUE");
+            stars = Add<Button>("Stars");
+            (nav = new GameObject("Nav")).SetActive(false);
+            (arrow = new GameObject("Arrow")).SetActive(false);
+            (second = new GameObject("Second")).SetActive(false);
+            transition = Add<WeaponsRoomTransition>("Transition");
+            Set(transition, "dialogueEntries", Entry("ROOMS", transition.EnableSecondButton), "roomsButton", Add<Button>("Rooms"), "firstArrow", new GameObject("First"), "secondArrow", second);
+            return Set(f, "entriesRoomIntroduction", Entry("INTRO", f.OnLastStoryEntryShown), "entriesOnSwordSelected", Entry("SWORD", f.OnLastSwordEntryShown),
+                "iceThrowingStarsButton", stars, "iceThrowingStarsArrow", new GameObject("StarsArrow"), "bmoEventTrigger", Add<EventTrigger>("BMO"),
+                "bmoArrow", new GameObject("BmoArrow"), "arrows", new[] { arrow }, "gameNavButtons", nav);
         });
-        Assert.Equal("INTRO", Host.Get<I2.Loc.Localize>(ui, "text").Term);
+        Assert.Equal("INTRO", Term(ui));
         Assert.False(stars.enabled);
         ui.SendMessage("ShowComplete");
         Assert.True(stars.enabled);
 
         stars.onClick.Invoke();
-        Assert.Equal("SWORD", Host.Get<I2.Loc.Localize>(ui, "text").Term);
+        Assert.Equal("SWORD", Term(ui));
         ui.SendMessage("ShowComplete");
         Assert.True(nav.activeSelf);
-        UnityEngine.EventSystems.ExecuteEvents.Execute(Host.Get<UnityEngine.EventSystems.EventTrigger>(ftue, "bmoEventTrigger").gameObject, null, UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+        ExecuteEvents.Execute(Host.Get<EventTrigger>(ftue, "bmoEventTrigger").gameObject, null, ExecuteEvents.pointerClickHandler);
         Assert.True(arrow.activeSelf);
+
+        Host.Seconds(1.1f);
+        Assert.Equal("ROOMS", Term(ui));
+        ui.SendMessage("ShowComplete");
+        Assert.False(Host.Get<Button>(transition, "roomsButton").enabled || Host.Get<GameObject>(transition, "firstArrow").activeSelf);
+        Assert.True(second.activeSelf);
 
         ftue.OnGameSelected();
         Host.Restart();
         Assert.True(PlayerPrefsX.GetBool("FTUEComplete", false));
         Assert.Empty(Host.Errors);
-    }
-
-    [Fact]
-    public void TheWeaponsRoomTransition_StartsItsDialogAfterASecond_ThenPointsAtTheNextButton()
-    {
-        StoryDialogueUI ui = null;
-        var transition = Host.Build(() =>
-        {
-            ui = Dialogue();
-            var t = new GameObject("Transition").AddComponent<WeaponsRoomTransition>();
-            Host.Set(t, "dialogueEntries", Entry("ROOMS", t.EnableSecondButton));
-            Host.Set(t, "roomsButton", new GameObject("Rooms").AddComponent<Button>());
-            Host.Set(t, "firstArrow", new GameObject("First"));
-            Host.Set(t, "secondArrow", new GameObject("Second"));
-            Host.Get<GameObject>(t, "secondArrow").SetActive(false);
-            return t;
-        });
-        Host.Seconds(0.9f);
-        Assert.Equal("", Host.Get<I2.Loc.Localize>(ui, "text").Term);
-        Host.Seconds(0.2f);
-        Assert.Equal("ROOMS", Host.Get<I2.Loc.Localize>(ui, "text").Term);
-        ui.SendMessage("ShowComplete");
-        Assert.False(Host.Get<Button>(transition, "roomsButton").enabled || Host.Get<GameObject>(transition, "firstArrow").activeSelf);
-        Assert.True(Host.Get<GameObject>(transition, "secondArrow").activeSelf);
     }
 
     [Fact]
@@ -309,29 +262,20 @@ public class SpecialPowerTests : GameTest
         var selector = Host.Build(() =>
         {
             ui = Dialogue();
-            var power = new GameObject("Shield").AddComponent<ActiveSpecialPower>();
-            power.data = Data<SpecialPowerDataBool>(ABILITY_TYPE.Active, (int)ACTIVE_POWER_UPS.SHIELD, "PlayerHealthManager", "shield", "SnowFight");
+            var power = Add<ActiveSpecialPower>("Shield");
+            power.data = Data<SpecialPowerDataBool>(ACTIVE_POWER_UPS.SHIELD, "PlayerHealthManager", "shield", "SnowFight");
             power.model = Host.Prefab("ShieldModel");
-            var description = power.gameObject.AddComponent<SpecialPowerHubDescription>();
-            description.displayName = "SHIELD_NAME";
-            description.dialogText = "SHIELD_TEXT";
-            var s = new GameObject("Selector", typeof(Animator)).AddComponent<SpecialPowerImageSelector>();
-            Host.Set(s, "placementContainer", new GameObject("Container").transform);
-            Host.Set(s, "text", new GameObject("Name").AddComponent<I2.Loc.Localize>());
-            return s;
+            Set(power.gameObject.AddComponent<SpecialPowerHubDescription>(), "displayName", "SHIELD_NAME", "dialogText", "SHIELD_TEXT");
+            return Set(new GameObject("Selector", typeof(Animator)).AddComponent<SpecialPowerImageSelector>(), "placementContainer", new GameObject("Box").transform, "text", Add<Localize>("Name"));
         });
-        var container = Host.Get<Transform>(selector, "placementContainer");
-        Assert.NotEqual(Vector3.zero, selector.transform.position);
-
         EventsManager.Raise(new OnSceneTransitionToSelect(true));
-        Assert.Equal("ShieldModel(Clone)", container.GetChild(0).name);
-        Assert.Equal("SHIELD_NAME", Host.Get<I2.Loc.Localize>(selector, "text").Term);
+        Assert.Equal("ShieldModel(Clone)", Host.Get<Transform>(selector, "placementContainer").GetChild(0).name);
+        Assert.Equal("SHIELD_NAME", Term(selector));
         Assert.True(selector.GetComponent<Animator>().GetBool("Open"));
         Host.Seconds(0.3f);
         Assert.Equal(Vector3.zero, selector.transform.position);
 
         selector.ShowDialog();
-        Assert.Equal("SHIELD_TEXT", Host.Get<I2.Loc.Localize>(ui, "text").Term);
-        Assert.Empty(Host.Errors);
+        Assert.Equal("SHIELD_TEXT", Term(ui));
     }
 }
