@@ -4,11 +4,17 @@ using UnityEngine.Events;
 
 /// <summary>
 /// A tutorial step that waits for the player to do something. Run starts it, polls
-/// CheckIfActionComplete each frame and completes it.
+/// CheckIfActionComplete each frame and completes it; a step runs when it is enabled (by its
+/// sequence, SequenceEnableBehaviour).
 /// </summary>
 public class TutorialWaitForActionBehaviour : MonoBehaviour
 {
     [SerializeField] protected UnityEvent onActionCompleted = new UnityEvent();
+
+    private void OnEnable()
+    {
+        StartCoroutine(Run());
+    }
 
     public virtual void Initialize()
     {

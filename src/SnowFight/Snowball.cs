@@ -4,8 +4,7 @@ namespace SnowFight
 {
     /// <summary>
     /// A pooled snowball. Fired at a target it flies its ballistic arc; on hitting something it
-    /// sends SM_HitBySnowball to it, shows an impact and goes back to the pool. Sounds playing on
-    /// it are left behind to finish.
+    /// sends SM_HitBySnowball to it, shows an impact and goes back to the pool.
     /// </summary>
     [RequireComponent(typeof(Rigidbody))]
     public class Snowball : MonoBehaviour
@@ -87,10 +86,6 @@ namespace SnowFight
             }
             other.SendMessage("SM_HitBySnowball", SendMessageOptions.DontRequireReceiver);
             PoolManager.SnowballImpactParticlesPool.Spawn(transform.position);
-            foreach (AudioSource source in GetComponentsInChildren<AudioSource>())
-            {
-                source.transform.SetParent(null, true);
-            }
             PoolManager.SnowballPool.PoolSnowball(gameObject);
         }
     }

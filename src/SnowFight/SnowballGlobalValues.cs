@@ -7,10 +7,11 @@ namespace SnowFight
     public class SnowballGlobalValues : GlobalValues
     {
         /// <summary>Upper distances of the super close, close and medium bands.</summary>
-        public float[] distanceThresholds = { 5f, 10f, 20f };
+        public float[] distanceThresholds = { 1f, 4f, 7f };
         /// <summary>Score multipliers of the super close, close, medium and far bands.</summary>
-        public float[] distanceMultipliers = { 1f, 1.5f, 2f, 3f };
-        public float giftSnowballDelay = 3f;
-        public int damagePerHit = 10;
+        public float[] distanceMultipliers = { 10f, 20f, 30f, 50f };
+        public float giftSnowballDelay = 1f;
+        /// <summary>Armour pieces a penguin loses per hit.</summary>
+        public int damagePerHit = 1;
     }
 }

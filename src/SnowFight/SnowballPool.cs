@@ -23,8 +23,15 @@ namespace SnowFight
             return snowball;
         }
 
+        /// <summary>
+        /// Takes a ball back; a sound riding on it (the incoming whoosh) ends with its flight.
+        /// </summary>
         public void PoolSnowball(GameObject snowball)
         {
+            foreach (AudioSource source in snowball.GetComponentsInChildren<AudioSource>())
+            {
+                Destroy(source.gameObject);
+            }
             snowball.SetActive(false);
             snowball.transform.SetParent(transform, false);
             Snowball ball = snowball.GetComponent<Snowball>();
