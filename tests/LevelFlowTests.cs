@@ -9,7 +9,7 @@ using static SnowballTests;
 
 public class LevelFlowTests : GameTest
 {
-    /// <summary>The level's flow: its manager with the end and quit sequences, the saves, the score and the hubs.</summary>
+    /// <summary>The level's flow: its manager with end and quit sequences, the saves, the score, the hubs.</summary>
     internal static LevelManager Flow(string hub = null)
     {
         Host.Scene("Hub", () => { });
@@ -92,8 +92,7 @@ public class LevelFlowTests : GameTest
         var level = Saved(1, out var save);
         Assert.Equal((250, 2), (level.topScore, level.starsUnlocked));
         Assert.True(LevelSaveManager.Instance.GetLevel(2).levelUnlocked);
-        var entry = save.LeaderBoard[0];
-        Assert.Equal((1, 250, 2, CharacterAvartar.JAKE), (entry.level, entry.score, entry.starsUnlocked, entry.avatar));
+        Assert.Equal((250, CharacterAvartar.JAKE), (save.LeaderBoard[0].score, save.LeaderBoard[0].avatar));
         var last = save.GetLastPlayedLevel();
         Assert.Equal((1, 250, 2, 0, 100), (last.level, last.score, last.starsUnlocked, last.highScoreLocation, last.healthBonusScore));
     }

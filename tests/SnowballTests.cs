@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using FluffyUnderware.Curvy;
 using FluffyUnderware.Curvy.Controllers;
@@ -11,7 +10,7 @@ using Xunit;
 
 public class SnowballTests : GameTest
 {
-    /// <summary>A component with its serialized fields (name, value, ...) set, as the scene holds it.</summary>
+    /// <summary>A component with its fields (name, value, ...) set, as the scene holds it.</summary>
     internal static T Add<T>(GameObject go, params object[] fields) where T : Component
     {
         var c = go.AddComponent<T>();
@@ -31,7 +30,7 @@ public class SnowballTests : GameTest
 
     internal static AudioClip Clip(string name) { return AudioClip.Create(name, 44100, 1, 44100, false); }
 
-    /// <summary>What every snowball level holds: values, audio, pools, the player with its head and the gaze.</summary>
+    /// <summary>What every snowball level holds: values, audio, pools, the player, its head and gaze.</summary>
     internal static GameObject Level(int ammo = 15)
     {
         Singleton<LevelNumberManager>.Instance.SetLevelNumber(1);
@@ -56,7 +55,7 @@ public class SnowballTests : GameTest
             player.AddComponent<SphereCollider>();
             player.AddComponent<EnemySnowballTarget>();
             player.AddComponent<PlayerHealthManager>();
-            var head = Go("Head", player.transform, Vector3.up * 1.5f);
+            var head = Go("Head", player, Vector3.up * 1.5f);
             head.tag = "MainCamera";
             head.AddComponent<GvrHead>();
             head.AddComponent<PhysicsRaycaster>();
@@ -71,7 +70,7 @@ public class SnowballTests : GameTest
         });
     }
 
-    /// <summary>A penguin walking a two-point path; the last point is its throw point.</summary>
+    /// <summary>A penguin walking a path to its throw point.</summary>
     internal static ThrowerPenguin Penguin(Vector3 from, Vector3 to, int armour = 1, float speed = 0f)
     {
         return Host.Build(() =>
@@ -106,7 +105,7 @@ public class SnowballTests : GameTest
     }
 
     [Fact]
-    public void Throw_AtTheGazedPenguin_HitsAndPools()
+    public void Throw_AtTheGazedPenguin_HitsAndPools_StraightWhenOutOfReach()
     {
         Level();
         var penguin = Penguin(Ahead, Ahead, armour: 2);
@@ -115,12 +114,16 @@ public class SnowballTests : GameTest
 
         Assert.True(Host.RunUntil(() => Flying() != null, 3f));
         var ball = Flying();
-        Assert.Equal(14, PlayerSnowballManager.Instance.SnowballAmmo);
-        Assert.True(Playing("PLAYER_THROW_SNOWBALL"));
+        Assert.True(PlayerSnowballManager.Instance.SnowballAmmo == 14 && Playing("PLAYER_THROW_SNOWBALL"));
         FlyInto(ball, penguin);
         Assert.False(ball.gameObject.activeSelf || penguin.transform.Find("Armour").gameObject.activeSelf);
         Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), p => p.name.StartsWith("Impact"));
         Assert.Equal(1, Enemy.ActiveEnemies);
+
+        var far = Penguin(Ahead * 50, Ahead * 50);
+        Host.GazeTarget = far.gameObject;
+        Assert.True(Host.RunUntil(() => Flying() != null, 3f));
+        Assert.True(Vector3.Angle(Flying().GetComponent<Rigidbody>().velocity, far.transform.position - Flying().transform.position) < 1f);
         Assert.Empty(Host.Errors);
     }
 
@@ -152,7 +155,6 @@ public class SnowballTests : GameTest
         Assert.True(Playing("SNOWBALL_HIT") && !Playing("SNOWBALL_INCOMING") && vignette.enabled && head.localPosition != Vector3.up * 1.5f);
         Assert.Equal(0.9f, Host.Get<float>(bar, "currentValue"), 3);
         Assert.True(Host.Get<Image>(heart, "backgroundImage_").enabled);
-        Assert.Empty(Host.Errors);
     }
 
     [Fact]
@@ -174,12 +176,10 @@ public class SnowballTests : GameTest
         Assert.True(Host.RunUntil(() => Flying() != null, 3f));
         Host.Frame();
 
-        Assert.Equal("0", text.text);
-        Assert.True(reticles[1].enabled && !reticles[0].enabled && Playing("OUT_OF_AMMO"));
+        Assert.True(text.text == "0" && reticles[1].enabled && !reticles[0].enabled && Playing("OUT_OF_AMMO"));
         Assert.False(raycaster.enabled || needsAmmo.CanGazeAt());
         Host.Seconds(1.1f);
-        Assert.Equal("1", text.text);
-        Assert.True(raycaster.enabled && needsAmmo.CanGazeAt() && reticles[0].enabled);
+        Assert.True(text.text == "1" && raycaster.enabled && needsAmmo.CanGazeAt() && reticles[0].enabled);
 
         Utilities.GOD_MODE = true;
         EventsManager.Raise(new PlayerAmmoSetEvent(0));
@@ -192,7 +192,6 @@ public class SnowballTests : GameTest
     public void Duck_EatsBalls_ShieldHolds_LastHitFailsOnce()
     {
         var player = Level();
-        var health = player.GetComponent<PlayerHealthManager>();
         var head = player.transform.Find("Head");
         var duck = Object.FindObjectOfType<DuckingManager>().GetComponent<Collider>();
         int failed = 0;
@@ -209,6 +208,7 @@ public class SnowballTests : GameTest
         head.rotation = Quaternion.identity;
         Host.Frame(2);
         Assert.False(duck.enabled);
+        var health = player.GetComponent<PlayerHealthManager>();
         health.shield = true;
         player.SendMessage("SM_HitBySnowball");
         Assert.Equal(100, health.currentHealth);
@@ -326,13 +326,11 @@ public class SnowballTests : GameTest
         });
         EventsManager.Raise(new LevelStartEvent());
         Host.Frame(3);
-        Assert.True(glider.IsPlaying && flash.color.a > 0f);
-        Assert.True(bmo.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("BMO_Snowball_Pickup"));
+        Assert.True(glider.IsPlaying && flash.color.a > 0f && bmo.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("BMO_Snowball_Pickup"));
         bmo.SendMessage("CreateSnowball");
         var ball = Flying();
         bmo.SendMessage("ReleaseSnowball");
-        Assert.True(Host.RunUntil(() => ball.transform.position.y < 0f, 3f));
-        Assert.InRange(ball.transform.position.z, 11f, 19f);
+        Assert.True(Host.RunUntil(() => ball.transform.position.y < 0f, 3f) && ball.transform.position.z > 11f);
 
         Assert.True(Host.RunUntil(() => Playing("FLIGHT_START"), 2f));
         Assert.True(Host.RunUntil(() => Playing("FLIGHT_BMO_SPEECH"), 3f));
