@@ -77,7 +77,7 @@ public class GameObjectActivateDeactivate : MonoBehaviour
 		if(rnd != null){
 			Color set = rnd.sharedMaterial.color;
 			Color newA = set;
-			set.a = group.alpha;
+			newA.a = 1;
 			activeRendererCoroutine = Utilities.LerpToNewColourAlbedo(rnd, newA, FADE_IN_TIME);
 			StartCoroutine(activeRendererCoroutine);
 		}
@@ -95,7 +95,7 @@ public class GameObjectActivateDeactivate : MonoBehaviour
 		yield return new WaitForSeconds(closeDownDelay);
 
 		if(isShowing == true){
-			GameObjectActivateDeactivate.isShowing = true;
+			GameObjectActivateDeactivate.isShowing = false;
 			if(activeCanvasGroupCoroutine != null){
 				StopCoroutine(activeCanvasGroupCoroutine);
 			}
@@ -107,7 +107,7 @@ public class GameObjectActivateDeactivate : MonoBehaviour
 				startingColour.a = group.alpha;
 				Color endColour = startingColour;
 				endColour.a = 0;
-				activeRendererCoroutine = Utilities.LerpToNewColourAlbedo(rnd, endColour, FADE_IN_TIME);
+				activeRendererCoroutine = Utilities.LerpToNewColourAlbedo(rnd, endColour, FADE_OUT_TIME);
 				StartCoroutine(activeRendererCoroutine);
 			}
 			

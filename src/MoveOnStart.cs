@@ -21,7 +21,7 @@ public class MoveOnStart : MonoBehaviour
         {
             transform.position = Vector3.Lerp(from, to, timer/duration);
             yield return null;
-            timer += speed * Time.deltaTime;
+            timer += Time.deltaTime;
         }
 
         transform.position = to;

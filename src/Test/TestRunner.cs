@@ -36,6 +36,8 @@ namespace Test {
                 tests[testIndex].Run();
             }
             else {
+                if (timeoutRoutine != null)
+                    StopCoroutine(timeoutRoutine);
                 Debug.Log("All tests finished");
             }
         }
