@@ -126,6 +126,7 @@ namespace UnityEngine.SceneManagement
             if (!sourceScene.isLoaded || !destinationScene.isLoaded || sourceScene == destinationScene)
                 throw new ArgumentException("MergeScenes needs two different loaded scenes");
             foreach (var root in sourceScene.GetRootGameObjects()) root.sceneData = destinationScene.data;
+            if (active == sourceScene.data) active = destinationScene.data;
             Unload(sourceScene.data);
         }
 
