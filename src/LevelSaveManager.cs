@@ -31,6 +31,7 @@ public class LevelSaveManager : SceneSingleton<LevelSaveManager>
     private void Awake()
     {
         Load();
+        EventListener.Add<Utilities.CheckUnlockEvent>(gameObject, evt => Load());
     }
 
     private void Load()

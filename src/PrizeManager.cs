@@ -24,10 +24,20 @@ public class PrizeManager : SceneSingleton<PrizeManager>
 
     private void Awake()
     {
+        Load();
+        EventListener.Add<Utilities.CheckUnlockEvent>(gameObject, evt => Load());
+    }
+
+    /// <summary>
+    /// Reads which prizes are unlocked, and in which mode; again when unlocks are checked anew (as
+    /// after the saved progress is wiped).
+    /// </summary>
+    private void Load()
+    {
         foreach (PrizeEntry entry in GetComponentsInChildren<PrizeEntry>(true))
         {
-            entry.unlocked = PlayerPrefsX.GetBool(entry.prizeName + UNLOCKED_KEY, entry.unlocked);
-            entry.gameModeUnlocked = (PrizeManagerGameMode)PlayerPrefs.GetInt(entry.prizeName + MODE_KEY, (int)entry.gameModeUnlocked);
+            entry.unlocked = PlayerPrefsX.GetBool(entry.prizeName + UNLOCKED_KEY, false);
+            entry.gameModeUnlocked = (PrizeManagerGameMode)PlayerPrefs.GetInt(entry.prizeName + MODE_KEY, 0);
         }
     }
 

@@ -78,15 +78,21 @@ public class DeveloperMenuTests : GameTest
         PlayerPrefsX.SetBool("WeaponRoomButtonSWORD", true);
         PlayerPrefsX.SetBool("SWORDPrizeUnlocked", true);
         WeaponRoomButton sword = null;
+        LevelSaveManager levels = null;
         var reset = Host.Build(() =>
         {
+            levels = Add<LevelSaveManager>("Levels");
             var prizes = Add<PrizeManager>("Prizes").transform;
             sword = WeaponButton(Panel(), ACTIVE_POWER_UPS.SWORD, prizes);
             return Add<ResetProgressDeveloperButton>("Reset");
         });
         Assert.True(sword.GetComponent<Button>().enabled);
+        levels.GetLevel(2).levelUnlocked = true;
+        levels.Save();
         reset.OnButtonPress();
         Assert.False(sword.GetComponent<Button>().enabled);
+        Assert.Equal(Host.Get<Color>(sword, "inactiveColor"), sword.GetComponent<Image>().color);
+        Assert.False(levels.GetLevel(2).levelUnlocked);
         Host.Restart();
         Assert.False(PlayerPrefs.HasKey("SWORDPrizeUnlocked"));
     }
