@@ -5,6 +5,7 @@ using FluffyUnderware.Curvy.Controllers;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -343,5 +344,80 @@ public class SequenceTests : GameTest
         Make<HUD.HUDEntity>(null, h => Set(new GameObject("Ammo").AddComponent<HUD.HUDBase>(), ("stringId", "Ammo")).transform.SetParent(h.transform));
         Element<EnableHUDBehaviour>(("itemName", "Ammo")).EnableHudBehaviour(false);
         Assert.Null(GameObject.Find("Ammo"));
+    }
+
+    [Fact]
+    public void CanvasToggle_ItsButtonHidesAndShowsTheCanvas()
+    {
+        var toggle = Filled<CanvasToggle>();
+        var canvas = Host.Get<GameObject>(toggle, "canvasToToggle");
+        var button = Make<Button>(null, b => Host.Listen(b.onClick, (UnityAction)toggle.ToggleCanvas));
+        button.onClick.Invoke();
+        Assert.False(canvas.activeSelf);
+        button.onClick.Invoke();
+        Assert.True(canvas.activeSelf);
+    }
+
+    [Fact]
+    public void SpriteSwaps_FollowThePointer()
+    {
+        Sprite normal = new Sprite(), lit = new Sprite(), off = new Sprite();
+        var swap = Make<SwapSpriteOnHighlight>(null, s => Set(s, ("normalSprite", normal), ("highlightedSprite", lit), ("image", s.gameObject.AddComponent<Image>())));
+        var swapper = Make<SpriteSwapper>(null, s =>
+        {
+            Set(s, ("normalSprite", normal), ("highlightedSprite", lit), ("disabledSprite", off)).gameObject.AddComponent<Image>();
+            var trigger = s.gameObject.AddComponent<EventTrigger>();
+            foreach (var (id, show) in new (EventTriggerType, UnityAction)[] { (EventTriggerType.PointerEnter, s.ShowHighlighted), (EventTriggerType.PointerExit, s.ShowNormal), (EventTriggerType.PointerClick, s.ShowDisabled) })
+            {
+                trigger.triggers.Add(new EventTrigger.Entry { eventID = id });
+                Host.Listen(trigger.triggers[trigger.triggers.Count - 1].callback, show);
+            }
+        });
+        (Sprite, Sprite) Point<T>(ExecuteEvents.EventFunction<T> pointer) where T : IEventSystemHandler
+        {
+            foreach (var c in new Component[] { swap, swapper }) ExecuteEvents.Execute(c.gameObject, new PointerEventData(null), pointer);
+            return (swap.GetComponent<Image>().sprite, swapper.GetComponent<Image>().sprite);
+        }
+
+        Assert.Equal((lit, lit), Point(ExecuteEvents.pointerEnterHandler));
+        Assert.Equal((normal, normal), Point(ExecuteEvents.pointerExitHandler));
+        Assert.Equal((normal, off), Point(ExecuteEvents.pointerClickHandler));
+    }
+
+    [Fact]
+    public void StoryRibbon_ShowsItsCaption_FadingIn()
+    {
+        var ribbon = Filled<StoryRibbonManager>();
+        var group = Host.Get<CanvasGroup>(ribbon, "canvasGroup");
+        ribbon.gameObject.SetActive(false);
+        ribbon.Show("Finn!", 3f);
+        Host.Seconds(0.5f);
+        Assert.InRange(group.alpha, 0.4f, 0.6f);
+        Host.Seconds(0.6f);
+        Assert.Equal((true, "Finn!", 1f), (ribbon.gameObject.activeSelf, ribbon.GetComponentInChildren<Text>().text, group.alpha));
+    }
+
+    [Fact]
+    public void ImageFlasher_PulsesForItsDuration_ThenEndsTheCycleHidden()
+    {
+        var image = Make<Image>();
+        Element<ImageFlasher>(("image", image)).Flash(1f);
+        float Alpha(float seconds) { Host.Seconds(seconds); return image.color.a; }
+        Assert.InRange(Alpha(0.25f), 0.95f, 1f);
+        Assert.InRange(Alpha(0.5f), 0f, 0.05f);
+        Assert.InRange(Alpha(0.5f), 0.95f, 1f);
+        Assert.Equal(0f, Alpha(1f));
+    }
+
+    [Fact]
+    public void PrizeBobble_PlaysItsSoundWhenTheCrystalOpens()
+    {
+        var audio = Filled<AudioManager>();
+        Make<PrizeManager>();
+        Host.Resource("Bobble", Host.Prefab("Bobble", p => Set(new GameObject().AddComponent<UISoundEffect>(), ("audioClip", Clip("Pop"))).transform.SetParent(p.transform)));
+        var crystal = Filled<LevelCompleteIceCrystalAnimationCallback>(c => Set(c, ("prizeRevealMaterial", new Material())));
+        crystal.SetUpCrystal("Bobble", Vector3.one, Vector3.zero, null, true, false);
+        crystal.SendMessage("OnIceCrystalAnimationFinished");
+        Assert.True(audio.uiAudioSource.isPlaying && audio.uiAudioSource.clip.name == "Pop");
     }
 }
