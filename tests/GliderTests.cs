@@ -1,0 +1,293 @@
+using System.Linq;
+using FluffyUnderware.Curvy;
+using FluffyUnderware.Curvy.Controllers;
+using GliderGame;
+using HUD;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class GliderTests : GameTest
+{
+    GliderFollower glider;
+    TargetController target;
+    HeadFlyer flyer;
+    Transform head;
+    GliderFuel fuel;
+    GliderHealth health;
+    GliderScore score;
+    GliderObstacleRemover remover;
+    Collider body, sensor;
+    Image fuelBar, heart;
+    Text scoreText;
+    int fails;
+
+    static T Add<T>(GameObject go, string field = null, object value = null) where T : Component
+    {
+        var c = go.AddComponent<T>();
+        if (field != null) Host.Set(c, field, value);
+        return c;
+    }
+
+    static GameObject Go(string name, Transform parent = null, Vector3 position = default(Vector3))
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        go.transform.position = position;
+        return go;
+    }
+
+    static AudioClip Clip(string name) { return AudioClip.Create(name, 44100, 1, 44100, false); }
+
+    /// <summary>The glider level's main scene, as it holds the glider, its installer, HUD and audio.</summary>
+    void BuildGlider(int level = 1, bool legacyCamera = false, float fuelTime = 10f)
+    {
+        Singleton<LevelNumberManager>.Instance.SetLevelNumber(level);
+        EventListener.Add<LevelFailedEvent>(new GameObject("Fail counter"), e => fails++);
+        Host.Build(() =>
+        {
+            var installer = Add<GliderInstaller>(Go("Installer"));
+            var hud = Add<HUDEntity>(Go("HUD"));
+            var bar = Go("NormalizedFuel", hud.transform);
+            fuelBar = Add<Image>(bar);
+            Add<HUDFillImage>(bar, "stringId", "NormalizedFuel");
+            var text = Go("Score", hud.transform);
+            scoreText = Add<Text>(text);
+            Add<HUDText>(text, "stringId", "Score");
+            heart = Add<Image>(Go("Heart"));
+            Add<PriralixHeartUI>(heart.gameObject, "hearts", new[] { heart });
+            Add<GliderGlobalValues>(Go("Values"), "scoreThresholds", new[] { new ScoreThresholds { thresholds = new[] { 100, 200, 300 } } });
+            var values = Object.FindObjectOfType<GliderGlobalValues>();
+            values.fuelToAdd = 30; values.chargePerPickup = 9; values.healthToHeal = 20;
+            Add<ValueMonitor>(Go("Monitor"));
+            var audio = Go("Audio");
+            var sources = new[] { Add<AudioSource>(audio), Add<AudioSource>(audio), Add<AudioSource>(audio) };
+            Host.Set(Host.Set(Host.Set(Add<AudioManager>(audio), "uiAudioSource", sources[0]), "musicSource", sources[1]), "sfxTrack", sources[2]);
+            var gliderAudio = Add<GliderAudioManager>(audio, "windTracks", new[] { Clip("Sky wind"), Clip("Valley wind"), Clip("Tunnel wind") });
+            Host.Set(gliderAudio, "audioClips", Enumerable.Range(0, (int)GliderAudioManager.SFX_TYPE.MAX)
+                .Select(i => Host.Set(new AudioClassArrayHolder(), "clips", new[] { Clip(((GliderAudioManager.SFX_TYPE)i).ToString()) })).ToArray());
+
+            flyer = Add<HeadFlyer>(Go("Head rig", null, new Vector3(0, 50, -50)), "headSpeed", 100f);
+            head = Add<GvrHead>(Go("Head", flyer.transform)).transform;
+            Add<SplineController>(Go("Target"));
+            target = Add<TargetController>(Object.FindObjectOfType<SplineController>().gameObject, "distanceFromHead", 150f);
+            target.SetMinMaxHeight(0f, 300f);
+            target.SetLeftRightBounds(-300f, 300f);
+
+            var g = Go("Glider", null, new Vector3(0, 50, 0));
+            Add<Rigidbody>(g).useGravity = false;
+            body = Add<BoxCollider>(g);
+            Go("Model", g.transform);
+            glider = Add<GliderFollower>(g, "target", target.transform);
+            fuel = Add<GliderFuel>(g, "fuelDecayTime", fuelTime);
+            Host.Set(Host.Set(fuel, "extraDecayTime", fuelTime / 4), "outOfFuelLifetime", 0.5f);
+            health = Add<GliderHealth>(g, "impactDamage", 25f);
+            remover = Add<GliderObstacleRemover>(g);
+            score = Add<GliderScore>(g);
+            Add<GliderCollider>(g);
+            Add<GliderWrongWayChecker>(g, "timeToFailiure", 1f);
+            sensor = Add<BoxCollider>(Go("Sensor", g.transform));
+            sensor.isTrigger = true;
+            Add<GliderTrigger>(sensor.gameObject);
+
+            Host.Set(installer, "systemSettings", new GliderSystemSettings { useLegacyCamera = legacyCamera });
+            foreach (var zone in new[] { "cave", "valley", "sky" })
+                Host.Set(installer, zone + "Settings", new GliderSettings { minTargetHeight = 0, maxTargetHeight = 300, minHeadHeight = 0, maxHeadHeight = 300, leftBound = -300, rightBound = 300, leftHeadBound = -300, rightHeadBound = 300, initialSpeed = zone == "sky" ? 120 : 100, useFuel = zone != "cave" });
+            var parts = new object[] { hud, target, glider, flyer, fuel, health, remover };
+            var names = new[] { "hudEntity", "targetController", "gliderFollower", "headFlyer", "gliderFuel", "gliderHealth", "obstacleRemover" };
+            for (int i = 0; i < parts.Length; i++) Host.Set(installer, names[i], parts[i]);
+        });
+    }
+
+    [Fact]
+    public void Fly_TheGliderTurnsAfterTheHead()
+    {
+        BuildGlider();
+        head.localRotation = Quaternion.Euler(0, 30, 0);
+        Host.Seconds(1f);
+
+        Assert.True(target.transform.position.x > 50f);
+        Assert.True(glider.transform.position.x > 5f && glider.Velocity.x > 0f);
+        Assert.True(flyer.transform.position.x > 5f);
+        Assert.Equal(0, fails);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void Fly_LegacyCamera_LocksTheTargetBeforeTheGlider_AndTheHeadFollowsIt()
+    {
+        BuildGlider(legacyCamera: true);
+        Host.Set(target, "distanceFromGlider", 100f);
+        head.localRotation = Quaternion.Euler(0, 30, 0);
+        Host.Seconds(1f);
+
+        Assert.True(Vector3.Distance(target.transform.position, glider.transform.position + head.forward * 100f) < 5f);
+        Assert.True(glider.transform.position.x > 5f);
+        Assert.InRange(Vector3.Distance(flyer.transform.position, glider.transform.position), 45f, 55f);
+    }
+
+    /// <summary>An obstacle or zone the glider meets: a trigger collider (or a solid one) with a tag.</summary>
+    static Collider Thing(string name, string tag = "Untagged", bool trigger = true)
+    {
+        return Host.Build(() =>
+        {
+            var c = Add<BoxCollider>(Go(name));
+            c.gameObject.tag = tag;
+            c.isTrigger = trigger;
+            return c;
+        });
+    }
+
+    Collider Pickup(TriggerPickup.PickupType type, int points = 0)
+    {
+        var c = Thing("Pickup", "Pickup");
+        Host.Set(Add<TriggerPickup>(c.gameObject, "type", type), "score", points);
+        return c;
+    }
+
+    [Fact]
+    public void AutoPath_TakesOverUntilTheSplineEnds_ThenGivesControlBack()
+    {
+        BuildGlider();
+        var sc = target.GetComponent<SplineController>();
+        Host.Set(sc, "m_Speed", 1000f);
+        Host.Listen(sc.OnEndReached, (UnityEngine.Events.UnityAction)target.SplineEndReached);
+        var zone = Thing("Auto path");
+        var spline = Host.Build(() => Add<CurvySpline>(Go("Spline", zone.transform)));
+        Host.Build(() =>
+        {
+            for (int i = 0; i < 3; i++) Add<CurvySplineSegment>(Go("Point", spline.transform, new Vector3(0, 80, 100 + 100 * i)));
+            Add<GliderAutoPath>(zone.gameObject);
+        });
+        head.localRotation = Quaternion.Euler(0, 30, 0);
+        Host.Frame(2);
+
+        Host.Contact(zone, body);
+        Host.Frame();
+        float fuelOnPath = fuel.CurrentFuel;
+        Host.Contact(Thing("Rock"), sensor);
+        Host.Frame(5);
+        Assert.Equal(100f, health.Health);
+        Assert.Equal(fuelOnPath, fuel.CurrentFuel);
+        Assert.Equal(0f, target.transform.position.x, 3);
+
+        Host.Seconds(0.3f);
+        Assert.True(spline == null);
+        Assert.True(fuel.CurrentFuel < fuelOnPath);
+        Assert.True(target.transform.position.x > 50f);
+        Host.Contact(Thing("Rock"), sensor);
+        Assert.Equal(75f, health.Health);
+    }
+
+    [Fact]
+    public void Fuel_DrainsFasterInADarkCloud_APickupRefillsIt_AndEmptyFailsTheLevel()
+    {
+        BuildGlider(fuelTime: 1f);
+        var effects = Host.Build(() =>
+        {
+            var go = Go("Effects", glider.transform);
+            Add<ParticleSystem>(go);
+            Add<GliderSpeedParticles>(go);
+            Add<TrailRenderer>(go);
+            Add<MapTrailsToGliderFuel>(go, "outOfFuelAnimation", AnimationCurve.Linear(0, 1, 1, 0));
+            Add<GliderPropellers>(go);
+            Add<GliderEngineAudioInitializer>(go);
+            return go;
+        });
+        Host.Seconds(0.25f);
+        Assert.InRange(fuel.CurrentFuel, 70f, 80f);
+        Assert.Equal(fuel.CurrentFuel / 100f, fuelBar.fillAmount, 3);
+
+        var cloud = Thing("Cloud", "DarkCloud");
+        Host.Contact(cloud, sensor);
+        Host.Seconds(0.1f);
+        Host.ContactEnd(cloud, sensor);
+        Assert.InRange(fuel.CurrentFuel, 25f, 45f);
+        Host.Contact(Pickup(TriggerPickup.PickupType.FUEL), body);
+        Assert.InRange(fuel.CurrentFuel, 55f, 75f);
+
+        Host.Seconds(0.8f);
+        var engine = Object.FindObjectsOfType<AudioSource>().Single(a => a.name == "ENGINE_SOUND");
+        Assert.Equal(0f, fuel.CurrentFuel);
+        Assert.False(effects.GetComponent<ParticleSystem>().isPlaying);
+        Assert.False(engine.isPlaying);
+        Assert.True(effects.GetComponent<TrailRenderer>().time < 0.75f);
+        Host.Contact(Pickup(TriggerPickup.PickupType.FUEL), body);
+        Assert.True(engine.isPlaying && effects.GetComponent<ParticleSystem>().isPlaying);
+        Assert.Equal(0.75f, effects.GetComponent<TrailRenderer>().time);
+        Assert.Equal(0, fails);
+
+        Host.Seconds(0.5f);
+        Assert.Equal(0, fails);
+        Host.Seconds(0.6f);
+        Assert.Equal(1, fails);
+    }
+
+    [Fact]
+    public void Health_AHitCostsHealthUnlessShielded_APickupHeals_AndNoHealthFails()
+    {
+        BuildGlider();
+        Host.Frame();
+        Host.Contact(Thing("Rock"), sensor);
+        Assert.Equal(75f, health.Health);
+        Assert.Equal(0.75f, heart.fillAmount);
+        Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.name == "CRASH_IMPACT_SFX");
+
+        health.Shield = true;
+        Host.Contact(Thing("Rock"), sensor);
+        health.Shield = false;
+        Host.Contact(Thing("Wall", "CaveWall", false), body);
+        Assert.Equal(75f, health.Health);
+        Host.Contact(Pickup(TriggerPickup.PickupType.HEALTH), body);
+        Assert.Equal(95f, health.Health);
+        Assert.Equal(0.95f, heart.fillAmount, 3);
+
+        for (int i = 0; i < 3; i++) Host.Contact(Thing("Tree", trigger: false), body);
+        Assert.Equal(0, fails);
+        Host.Contact(Thing("Tree", trigger: false), body);
+        Assert.Equal(0f, health.Health);
+        Assert.False(glider.gameObject.activeSelf);
+        Assert.Equal(1, fails);
+    }
+
+    [Fact]
+    public void Health_TooSlowFailsTheLevel()
+    {
+        BuildGlider();
+        Host.Frame();
+        glider.GetComponent<Rigidbody>().velocity = Vector3.forward;
+        Host.Frame();
+        Assert.Equal(0f, heart.fillAmount);
+        Assert.Equal(1, fails);
+    }
+
+    [Fact]
+    public void Score_PointsRaiseTheScoreAndTheHud()
+    {
+        BuildGlider();
+        Host.Frame();
+        Host.Contact(Pickup(TriggerPickup.PickupType.SCORE, 50), body);
+        Host.Contact(Pickup(TriggerPickup.PickupType.SCORE, 100), body);
+        Assert.Equal(150, score.Score);
+        Assert.Equal("150", scoreText.text);
+        Assert.Equal(0.5f, score.GetScaledScore(), 3);
+        Assert.Equal(1, score.GetStars(0));
+    }
+
+    [Fact]
+    public void WrongWay_WarnsAndFailsTheLevel()
+    {
+        BuildGlider();
+        var warning = Host.Build(() => Add<GliderWrongWayWarning>(Add<CanvasGroup>(Go("Wrong way")).gameObject, "flashRate", 10f)).GetComponent<CanvasGroup>();
+        warning.alpha = 0f;
+        Host.Frame();
+        head.localRotation = Quaternion.Euler(0, 180, 0);
+        glider.transform.rotation = Quaternion.Euler(0, 180, 0);
+        glider.GetComponent<Rigidbody>().velocity = Vector3.back * 100f;
+        Host.Seconds(0.5f);
+        Assert.True(warning.alpha > 0f);
+        Assert.Equal(0, fails);
+        Host.Seconds(0.6f);
+        Assert.Equal(1, fails);
+    }
+}
