@@ -56,7 +56,7 @@ public class GliderTests : GameTest
             Add<HUDText>(text, "stringId", "Score");
             heart = Add<Image>(Go("Heart"));
             Add<PriralixHeartUI>(heart.gameObject, "hearts", new[] { heart });
-            Add<GliderGlobalValues>(Go("Values"), "scoreThresholds", new[] { new ScoreThresholds { thresholds = new[] { 100, 200, 300 } } });
+            Add<GliderGlobalValues>(Go("Values"), "scoreThresholds", Enumerable.Repeat(new ScoreThresholds { thresholds = new[] { 100, 200, 300 } }, 6).ToArray());
             var values = Object.FindObjectOfType<GliderGlobalValues>();
             values.fuelToAdd = 30; values.chargePerPickup = 9; values.healthToHeal = 20;
             Add<ValueMonitor>(Go("Monitor"));
@@ -289,5 +289,102 @@ public class GliderTests : GameTest
         Assert.Equal(0, fails);
         Host.Seconds(0.6f);
         Assert.Equal(1, fails);
+    }
+
+    static Sequencer Sequence(string name, params SequenceElementBase[] elements)
+    {
+        return Host.Build(() => Add<Sequencer>(Go(name), "steps", elements.Select(e => new Sequencer.Step { element = e }).ToArray()));
+    }
+
+    static SequenceEvent Raiser(string gameEvent)
+    {
+        return Host.Build(() => { var e = Add<SequenceEvent>(Go(gameEvent)); e.gameEventString = gameEvent; return e; });
+    }
+
+    [Fact]
+    public void Hazards_ComeOnLaterLevels_AndTheChargedPowerClearsThemOnATap()
+    {
+        BuildGlider(level: 6);
+        var gnomes = Host.Build(() => new[] { Add<Gnome>(Go("Gnome")), Add<Gnome>(Go("Early gnome"), "maxLevelNumber", 6) });
+        var spawner = Thing("Eyeballs");
+        spawner.transform.position = new Vector3(0, 50, 600);
+        var eyeball = Host.Prefab("Eyeball", go => go.AddComponent<EyeballMonster>());
+        Host.Build(() => Host.Set(Host.Set(Host.Set(Add<EyeballMonsterSpawner>(spawner.gameObject, "prefab", eyeball), "number", 2), "lifeTime", 5f), "initailDirectionRandomness", 0f));
+        var swarmer = Host.Build(() => Add<Swarmer>(Go("Bee", Go("Swarm").transform), "speed", 10f));
+        Host.Set(swarmer, "swarmRadius", 5f);
+
+        var data = Host.Asset<SpecialPowerDataBase>(d => d.className = "");
+        var model = Host.Prefab("Star", go => Go("Mesh", go.transform).AddComponent<MeshFilter>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, Vector3.one) });
+        var sequence = Sequence("Power sequence", Raiser("IceThrowingStarEvent"));
+        Host.Build(() =>
+        {
+            var powers = Go("Powers");
+            var power = Add<ActiveSpecialPower>(powers, "data", data);
+            power.isActive = true; power.model = model;
+            var passive = Add<PassiveSpecialPower>(Go("Boost", powers.transform), "data", data);
+            var listener = Add<GliderActiveSpecialPowerClickListener>(powers, "allPotentialActivePowers", new[] { power });
+            Host.Set(Host.Set(Host.Set(listener, "sequencer", sequence), "objectParent", powers.transform), "passiveBoostPower", passive);
+            var energy = Add<SnowFight.EnergyManager>(powers, "activePowerSprites", new Sprite[1]);
+            Host.Set(Host.Set(energy, "activePowerUpImage", Add<Image>(Go("Active"))), "passivePowerUpImage", Add<Image>(Go("Passive")));
+            Add<TapHandler>(powers);
+        });
+        Host.Frame();
+        Assert.True(gnomes[1] == null && gnomes[0] != null);
+        Host.Contact(spawner, body);
+        Host.Seconds(0.3f);
+        var monsters = Object.FindObjectsOfType<EyeballMonster>();
+        Assert.Equal(2, monsters.Length);
+        float far = Vector3.Distance(spawner.transform.position, glider.transform.position) - 30f;
+        Assert.All(monsters, m => Assert.True(Vector3.Distance(m.transform.position, glider.transform.position) < far));
+        Assert.InRange(Vector3.Distance(swarmer.transform.position, swarmer.transform.parent.position), 0f, 5.5f);
+
+        Host.TouchBegin(); Host.Frame(); Host.TouchEnd(); Host.Frame(3);
+        Assert.Equal(2, Object.FindObjectsOfType<EyeballMonster>().Length);
+        Host.Contact(Pickup(TriggerPickup.PickupType.SPECIAL_POWER), body);
+        Host.TouchBegin(); Host.Frame(); Host.TouchEnd(); Host.Frame(3);
+        Assert.Empty(Object.FindObjectsOfType<EyeballMonster>());
+        Assert.True(spawner == null);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void LegacyStack_FliesAfterTheHeadOrItsTarget_AboveTheFloor_OnItsFuel()
+    {
+        Image bar = null;
+        var g = Host.Build(() =>
+        {
+            var hud = Add<HUDEntity>(Go("HUD"));
+            bar = Add<Image>(Go("Fuel", hud.transform));
+            Add<HUDFillImage>(bar.gameObject, "stringId", "NormalizedFuel");
+            Add<ValueMonitor>(Go("Monitor"));
+            var cam = Add<Rigidbody>(Go("Camera"));
+            Add<GliderCameraMover>(cam.gameObject);
+            var go = Go("Glider", null, new Vector3(0, 5, 0));
+            head = Go("Head").transform;
+            Add<Rigidbody>(go);
+            Add<BoxCollider>(go);
+            Host.Set(Add<GliderController>(go, "head", head), "camera", cam);
+            Add<GliderFlightForces>(go, "fuelPowerCurve", AnimationCurve.Linear(0, 0, 1, 1));
+            Host.Set(go.GetComponent<GliderFlightForces>(), "decayTime", 1f);
+            Add<GliderFloor>(Go("Floor"), "floorRange", new FloatRange(0, 100, 10, 30));
+            Add<GliderCeiling>(Go("Ceiling", null, new Vector3(0, 200, 0)));
+            return go;
+        });
+        EventListener.Add<LevelFailedEvent>(g, e => fails++);
+        var path = Thing("Target");
+        Host.Build(() => { Go("Waypoint", path.transform, new Vector3(-100, 30, 100)); Add<GliderTarget>(path.gameObject); });
+        head.localRotation = Quaternion.Euler(0, 30, 0);
+        Host.Seconds(0.3f);
+        Assert.True(g.transform.position.y > 9.5f && g.transform.position.x > 0f);
+        Assert.InRange(bar.fillAmount, 0.6f, 0.75f);
+
+        Host.Contact(path, g.GetComponent<Collider>());
+        Host.Seconds(0.2f);
+        Assert.True(g.transform.forward.x < 0f);
+        Assert.InRange(bar.fillAmount, 0.6f, 0.75f);
+        Host.Contact(Pickup(TriggerPickup.PickupType.FUEL), g.GetComponent<Collider>());
+        Host.Frame();
+        Assert.Equal(1f, bar.fillAmount, 2);
+        Assert.Equal(0, fails);
     }
 }
