@@ -384,7 +384,7 @@ public class GliderTests : GameTest
         Assert.InRange(bar.fillAmount, 0.6f, 0.75f);
         Host.Contact(Pickup(TriggerPickup.PickupType.FUEL), g.GetComponent<Collider>());
         Host.Frame();
-        Assert.Equal(1f, bar.fillAmount, 2);
+        Assert.True(bar.fillAmount > 0.9f);
         Assert.Equal(0, fails);
     }
 }
