@@ -357,6 +357,7 @@ public class GliderTests : GameTest
             bar = Add<Image>(Go("Fuel", hud.transform));
             Add<HUDFillImage>(bar.gameObject, "stringId", "NormalizedFuel");
             Add<ValueMonitor>(Go("Monitor"));
+            Add<GliderGlobalValues>(Go("Values"), "fuelToAdd", 30);
             var cam = Add<Rigidbody>(Go("Camera"));
             Add<GliderCameraMover>(cam.gameObject);
             var go = Go("Glider", null, new Vector3(0, 5, 0));
