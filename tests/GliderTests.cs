@@ -291,9 +291,9 @@ public class GliderTests : GameTest
         Assert.Equal(1, fails);
     }
 
-    static Sequencer Sequence(string name, params SequenceElementBase[] elements)
+    static Sequencer Sequence(string name, SequenceElementBase element, float delay = 0f)
     {
-        return Host.Build(() => Add<Sequencer>(Go(name), "steps", elements.Select(e => new Sequencer.Step { element = e }).ToArray()));
+        return Host.Build(() => Add<Sequencer>(Go(name), "steps", new[] { new Sequencer.Step { element = element, delay = delay } }));
     }
 
     static SequenceEvent Raiser(string gameEvent)
@@ -387,5 +387,65 @@ public class GliderTests : GameTest
         Host.Frame();
         Assert.True(bar.fillAmount > 0.9f);
         Assert.Equal(0, fails);
+    }
+
+    GameObject withJake, withoutJake;
+
+    /// <summary>The glider level's main scene with its chain of sub-levels, each ending in a transition trigger; the hub has left its LevelLoadObject.</summary>
+    void BuildLevel(bool fromHub, params string[] subLevels)
+    {
+        BuildGlider();
+        foreach (var name in subLevels) Host.Scene(name, () => Add<TriggerLevelTransition>(Thing("Exit").gameObject));
+        Host.Build(() =>
+        {
+            if (fromHub) Object.DontDestroyOnLoad(Add<LevelLoadObject>(Go("Level load"), "levelToLoad", "Hub").gameObject);
+            Add<TransitionLevelList>(Go("Levels"), "levels", subLevels.ToList());
+            Add<SaveManager>(Go("Save"));
+            Add<LevelSaveManager>(Go("Level save"), "saveKey", "GliderLevels");
+            withJake = Go("With Jake"); withoutJake = Go("Without Jake");
+            Host.Set(Add<TrioSelector>(Go("Trio"), "withJake", withJake), "withoutJake", withoutJake);
+            Add<TransitionManager>(Go("Transitions"));
+        });
+        foreach (var name in new[] { "levelQuitSequence", "levelFailedSequence", "TransitionSequence", "levelCompleteSuccessSequence", "StartSequence" })
+            Sequence(name, Host.Build(() => Add<GliderSequencePlayAudio>(Go("Sound"), "type", GliderAudioManager.SFX_TYPE.JAKE_POSITIVE_VO)), 0.2f);
+    }
+
+    static string Active() { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
+
+    static Collider Exit() { return Object.FindObjectsOfType<TriggerLevelTransition>().Single().GetComponent<Collider>(); }
+
+    [Fact]
+    public void SubLevels_LoadInTurn_WithTheirZone_AndTheLastSavesTheResultAndReturnsToTheHub()
+    {
+        BuildLevel(true, "VT1", "C2");
+        Host.Frame(2);
+        Assert.Equal("VT1", Active());
+        Assert.Equal("Valley wind", Object.FindObjectOfType<AudioManager>().sfxTrack.clip.name);
+        Assert.True(withJake == null && withoutJake != null);
+        Assert.False(remover.enabled);
+
+        Host.Contact(Exit(), body);
+        Host.Seconds(0.1f);
+        Assert.Equal("VT1", Active());
+        Host.Seconds(0.2f);
+        Assert.Equal("C2", Active());
+        Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("VT1").IsValid());
+        var rock = Thing("Rock");
+        Host.Contact(rock, sensor);
+        Host.Frame();
+        Assert.True(rock == null);
+
+        Host.Contact(Pickup(TriggerPickup.PickupType.SCORE, 120), body);
+        Host.Contact(Exit(), body);
+        Host.Seconds(0.1f);
+        Assert.Equal("C2", Active());
+        Host.Seconds(0.2f);
+        Assert.Equal("Hub", Active());
+        var levels = Host.Build(() => Add<LevelSaveManager>(Go("Hub levels"), "saveKey", "GliderLevels"));
+        Assert.True(levels.GetLevel(2).levelUnlocked);
+        Assert.Equal(120 + 75 * 5, levels.GetLevel(1).topScore);
+        Assert.Equal(3, levels.GetLevel(1).starsUnlocked);
+        var last = Host.Build(() => Add<SaveManager>(Go("Hub save"))).GetLastPlayedLevel();
+        Assert.Equal(new[] { 1, 495, 0, 375 }, new[] { last.level, last.score, last.highScoreLocation, last.healthBonusScore });
     }
 }

@@ -47,7 +47,7 @@ namespace UnityEngine.SceneManagement
         internal static readonly List<SceneData> scenes = new List<SceneData>();
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         internal static readonly List<string> buildOrder = new List<string>();
-        static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> pending = new List<(string, LoadSceneMode, AsyncOperation)>();
+        static readonly List<(SceneData scene, LoadSceneMode mode, AsyncOperation op)> pending = new List<(SceneData, LoadSceneMode, AsyncOperation)>();
         internal static SceneData DontDestroyScene = new SceneData { name = "DontDestroyOnLoad" };
         static SceneData active;
 
@@ -93,7 +93,10 @@ namespace UnityEngine.SceneManagement
             if (!builders.ContainsKey(sceneName) && !buildOrder.Contains(sceneName))
                 Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
             var op = new AsyncOperation();
-            pending.Add((sceneName, mode, op));
+            // As in Unity, the scene is in the list at once, not loaded until the end of the frame.
+            var scene = new SceneData { name = sceneName, buildIndex = buildOrder.IndexOf(sceneName), loaded = false };
+            scenes.Add(scene);
+            pending.Add((scene, mode, op));
             return op;
         }
 
@@ -133,9 +136,9 @@ namespace UnityEngine.SceneManagement
         {
             while (pending.Count > 0)
             {
-                var (name, mode, op) = pending[0];
+                var (scene, mode, op) = pending[0];
                 pending.RemoveAt(0);
-                Load(name, mode);
+                Load(scene, mode);
                 op.isDone = true;
             }
         }
@@ -143,10 +146,17 @@ namespace UnityEngine.SceneManagement
         /// <summary>Loads a scene now: a single load first destroys what the loaded scenes hold (not DontDestroyOnLoad objects).</summary>
         internal static Scene Load(string name, LoadSceneMode mode)
         {
+            return Load(new SceneData { name = name, buildIndex = buildOrder.IndexOf(name) }, mode);
+        }
+
+        static Scene Load(SceneData scene, LoadSceneMode mode)
+        {
+            string name = scene.name;
             if (mode == LoadSceneMode.Single)
-                foreach (var s in scenes.ToList()) Unload(s);
-            var scene = new SceneData { name = name, buildIndex = buildOrder.IndexOf(name) };
+                foreach (var s in scenes.ToList()) if (s != scene) Unload(s);
+            scenes.Remove(scene);
             scenes.Add(scene);
+            scene.loaded = true;
             Host.Print("[scene] loaded \"" + name + "\"" + (mode == LoadSceneMode.Additive ? " (additive)" : ""));
             var previous = active ?? scene;
             active = scene;
