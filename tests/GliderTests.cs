@@ -3,6 +3,7 @@ using FluffyUnderware.Curvy;
 using FluffyUnderware.Curvy.Controllers;
 using GliderGame;
 using HUD;
+using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -301,21 +302,11 @@ public class GliderTests : GameTest
         return Host.Build(() => { var e = Add<SequenceEvent>(Go(gameEvent)); e.gameEventString = gameEvent; return e; });
     }
 
-    [Fact]
-    public void Hazards_ComeOnLaterLevels_AndTheChargedPowerClearsThemOnATap()
+    /// <summary>The player's active power (its model, its sequence), the energy it charges from, and the tap.</summary>
+    static void Powers(Sequencer sequence)
     {
-        BuildGlider(level: 6);
-        var gnomes = Host.Build(() => new[] { Add<Gnome>(Go("Gnome")), Add<Gnome>(Go("Early gnome"), "maxLevelNumber", 6) });
-        var spawner = Thing("Eyeballs");
-        spawner.transform.position = new Vector3(0, 50, 600);
-        var eyeball = Host.Prefab("Eyeball", go => go.AddComponent<EyeballMonster>());
-        Host.Build(() => Host.Set(Host.Set(Host.Set(Add<EyeballMonsterSpawner>(spawner.gameObject, "prefab", eyeball), "number", 2), "lifeTime", 5f), "initailDirectionRandomness", 0f));
-        var swarmer = Host.Build(() => Add<Swarmer>(Go("Bee", Go("Swarm").transform), "speed", 10f));
-        Host.Set(swarmer, "swarmRadius", 5f);
-
         var data = Host.Asset<SpecialPowerDataBase>(d => d.className = "");
         var model = Host.Prefab("Star", go => Go("Mesh", go.transform).AddComponent<MeshFilter>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, Vector3.one) });
-        var sequence = Sequence("Power sequence", Raiser("IceThrowingStarEvent"));
         Host.Build(() =>
         {
             var powers = Go("Powers");
@@ -328,6 +319,23 @@ public class GliderTests : GameTest
             Host.Set(Host.Set(energy, "activePowerUpImage", Add<Image>(Go("Active"))), "passivePowerUpImage", Add<Image>(Go("Passive")));
             Add<TapHandler>(powers);
         });
+    }
+
+    static void Tap() { Host.TouchBegin(); Host.Frame(); Host.TouchEnd(); Host.Frame(3); }
+
+    [Fact]
+    public void Hazards_ComeOnLaterLevels_AndTheChargedPowerClearsThemOnATap()
+    {
+        BuildGlider(level: 6);
+        var gnomes = Host.Build(() => new[] { Add<Gnome>(Go("Gnome")), Add<Gnome>(Go("Early gnome"), "maxLevelNumber", 6) });
+        var spawner = Thing("Eyeballs");
+        spawner.transform.position = new Vector3(0, 50, 600);
+        var eyeball = Host.Prefab("Eyeball", go => go.AddComponent<EyeballMonster>());
+        Host.Build(() => Host.Set(Host.Set(Host.Set(Add<EyeballMonsterSpawner>(spawner.gameObject, "prefab", eyeball), "number", 2), "lifeTime", 5f), "initailDirectionRandomness", 0f));
+        var swarmer = Host.Build(() => Add<Swarmer>(Go("Bee", Go("Swarm").transform), "speed", 10f));
+        Host.Set(swarmer, "swarmRadius", 5f);
+
+        Powers(Sequence("Power sequence", Raiser("IceThrowingStarEvent")));
         Host.Frame();
         Assert.True(gnomes[1] == null && gnomes[0] != null);
         Host.Contact(spawner, body);
@@ -338,10 +346,10 @@ public class GliderTests : GameTest
         Assert.All(monsters, m => Assert.True(Vector3.Distance(m.transform.position, glider.transform.position) < far));
         Assert.InRange(Vector3.Distance(swarmer.transform.position, swarmer.transform.parent.position), 0f, 5.5f);
 
-        Host.TouchBegin(); Host.Frame(); Host.TouchEnd(); Host.Frame(3);
+        Tap();
         Assert.Equal(2, Object.FindObjectsOfType<EyeballMonster>().Length);
         Host.Contact(Pickup(TriggerPickup.PickupType.SPECIAL_POWER), body);
-        Host.TouchBegin(); Host.Frame(); Host.TouchEnd(); Host.Frame(3);
+        Tap();
         Assert.Empty(Object.FindObjectsOfType<EyeballMonster>());
         Assert.True(spawner == null);
         Assert.Empty(Host.Errors);
@@ -395,6 +403,7 @@ public class GliderTests : GameTest
     void BuildLevel(bool fromHub, params string[] subLevels)
     {
         BuildGlider();
+        Host.Scene("Hub", () => { });
         foreach (var name in subLevels) Host.Scene(name, () => Add<TriggerLevelTransition>(Thing("Exit").gameObject));
         Host.Build(() =>
         {
@@ -447,5 +456,119 @@ public class GliderTests : GameTest
         Assert.Equal(3, levels.GetLevel(1).starsUnlocked);
         var last = Host.Build(() => Add<SaveManager>(Go("Hub save"))).GetLastPlayedLevel();
         Assert.Equal(new[] { 1, 495, 0, 375 }, new[] { last.level, last.score, last.highScoreLocation, last.healthBonusScore });
+    }
+
+    [Fact]
+    public void Failure_AndQuit_PlayTheirSequenceAndReturnToTheHub()
+    {
+        BuildLevel(true, "S1");
+        Host.Frame(2);
+        glider.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        Host.Seconds(0.1f);
+        Assert.Equal("S1", Active());
+        Host.Seconds(0.2f);
+        Assert.Equal("Hub", Active());
+
+        Host.Reset();
+        BuildLevel(false, "X1");
+        Host.Frame(2);
+        Assert.True(Host.Logged("Could not find any glider Settings"));
+        Raiser("LevelQuitEvent").TriggerElement(null);
+        Host.Seconds(0.3f);
+        Assert.True(Host.Logged("Scene '' couldn't be loaded"));
+    }
+
+    GliderTutorialUI ui;
+    Localize dialogText;
+
+    /// <summary>A glider tutorial: its timer with a dialog, a wait for the power's charge and a hint, the manager taking them, and the dialog UI.</summary>
+    GliderTutorialTimer BuildTutorial<T>(int level, float limit = 5f) where T : GliderTutorialTimer
+    {
+        BuildGlider();
+        Powers(Sequence("Power sequence", Raiser("IceThrowingStarEvent")));
+        return Host.Build(() =>
+        {
+            Add<VRCameraFade>(Go("Fade"), "fadeImage", Add<Image>(Go("Fade image")));
+            Add<CanvasGroup>(Go("Group", Add<GliderReticleFader>(Go("Reticle")).transform)).alpha = 0f;
+            var panel = Go("Panel");
+            ui = Add<GliderTutorialUI>(Go("Tutorial UI"), "panel", panel);
+            dialogText = Add<Localize>(Go("Text", panel.transform));
+            Host.Set(Host.Set(Host.Set(ui, "text", dialogText), "image", Add<Image>(panel)), "animator", Add<Animator>(panel));
+            Add<TutorialUIAnimMessenger>(panel);
+            var t = Go("Tutorial");
+            var entries = new GliderTutorialEntry[] { Add<GliderTutorialEntry>(Go("Steer", t.transform)), Add<GliderTutorialEntry>(Go("Charge", t.transform)), Add<GliderTutorialEntryPowerNotUsed>(Go("Use it", t.transform)) };
+            for (int i = 0; i < 3; i++) { entries[i].time = 0.1f * (i + 1); entries[i].entryType = (GliderTutorialEntry.TutorialEntryType)(i % 2); }
+            var timer = Add<T>(t, "tutorialEntries", entries);
+            Host.Set(timer, "levelNumber", level);
+            var step = Add<GliderWaitForSpecialPowerCharge>(t, "timeLimit", limit);
+            Host.Set(step, "chargeRequired", 9);
+            var dialogs = new[] { 0, 2 }.Select(i => new GliderTutorialManager.Dialog { entry = entries[i], term = entries[i].name }).ToArray();
+            Host.Set(Host.Set(Add<GliderTutorialManager>(t, "timer", timer), "dialogs", dialogs), "actions", new TutorialWaitForActionBehaviour[] { step });
+            return timer;
+        });
+    }
+
+    [Fact]
+    public void Tutorial_ShowsItsDialogs_WaitsForTheCharge_AndSkipsTheHintOnceThePowerWasUsed()
+    {
+        BuildTutorial<GliderTutorialTimer>(1);
+        Host.Build(() => Add<GliderTutorialTimer>(Go("Other level"), "levelNumber", 2));
+        Host.Build(() => Add<TutorialHealthListener>(Go("Low health"), "healthCutoff", 50));
+        Host.Set(Object.FindObjectOfType<TutorialHealthListener>(), "term", "Health");
+        var reticle = Object.FindObjectOfType<CanvasGroup>();
+        Host.Seconds(0.15f);
+        Assert.Single(Object.FindObjectsOfType<GliderTutorialTimer>());
+        Assert.Equal("Steer", dialogText.Term);
+        Assert.True(TutorialUI.TUTORIAL_DIALOG_ACTIVE && reticle.alpha == 1f);
+        Host.Contact(Pickup(TriggerPickup.PickupType.SPECIAL_POWER), body);
+        Tap();
+        Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), a => a.name == "SPECIAL_POWER_USE");
+        ui.Close();
+        Object.FindObjectOfType<TutorialUIAnimMessenger>().SendMessage("OnCloseAnimationComplete");
+        Assert.False(TutorialUI.TUTORIAL_DIALOG_ACTIVE);
+        Tap();
+        Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.name == "SPECIAL_POWER_USE");
+
+        var timer = Object.FindObjectOfType<GliderTutorialTimer>();
+        Host.Seconds(0.4f);
+        Assert.True(Host.Get<bool>(timer, "pauseTimerForEvent"));
+        Host.Contact(Pickup(TriggerPickup.PickupType.SPECIAL_POWER), body);
+        Host.Seconds(0.1f);
+        Assert.False(Host.Get<bool>(timer, "pauseTimerForEvent"));
+        Assert.Equal(3, Host.Get<int>(timer, "currentIndex"));
+        Assert.Equal("Steer", dialogText.Term);
+        Assert.False(TutorialUI.TUTORIAL_DIALOG_ACTIVE);
+        for (int i = 0; i < 3; i++) Host.Contact(Thing("Rock"), sensor);
+        Assert.Equal("Health", dialogText.Term);
+    }
+
+    [Fact]
+    public void Tutorial_LevelTwoRunsWhenThePowerIsOwned_AndTheWaitEndsAtItsTimeLimitWithTheCharge()
+    {
+        BuildTutorial<GliderTutorialTimerLevelTwo>(1);
+        Host.Seconds(0.4f);
+        Assert.Equal("", dialogText.Term);
+
+        Host.Reset();
+        PlayerPrefs.SetInt(((ACTIVE_POWER_UPS)0).ToString(), 1);
+        BuildTutorial<GliderTutorialTimerLevelTwo>(1, 0.3f);
+        Host.Seconds(0.35f);
+        Assert.Equal("Use it", dialogText.Term);
+        Assert.False(Host.Get<bool>(Object.FindObjectOfType<GliderActiveSpecialPowerClickListener>(), "canUseSpecialPower"));
+        Host.Seconds(0.2f);
+        Assert.True(Host.Get<bool>(Object.FindObjectOfType<GliderActiveSpecialPowerClickListener>(), "canUseSpecialPower"));
+    }
+
+    [Fact]
+    public void Development_MiscTimerShowsTheTime_AndTheRecorderWritesItsFile()
+    {
+        var text = Make<Text>("Time");
+        Host.Build(() => text.gameObject.AddComponent<MiscTimer>());
+        var recorder = Make<GliderFlight.GliderFlightRecorder>("Glider", r => Host.Set(r, "recordTime", 0.5f));
+        recorder.transform.position = Vector3.up;
+        Host.Seconds(2.1f);
+        Assert.Equal("2", text.text);
+        var file = System.IO.File.ReadAllText(Application.persistentDataPath + "/flightRecord.txt");
+        Assert.Contains("\"y\":1", file);
     }
 }

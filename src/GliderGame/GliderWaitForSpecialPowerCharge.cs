@@ -24,6 +24,12 @@ namespace GliderGame
     		unlocked = true;
     	}
 
+        public override void Initialize()
+        {
+            base.Initialize();
+            Enable();
+        }
+
         public override bool CheckIfActionComplete()
         {
             return  unlocked || base.CheckIfActionComplete();

@@ -97,7 +97,9 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static bool isEditor => false;
         public static bool runInBackground { get; set; }
-        public static string persistentDataPath { get; internal set; } = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-standin");
+        static string dataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-standin");
+        /// <summary>As on a device, the folder is there for the game to write in.</summary>
+        public static string persistentDataPath { get => System.IO.Directory.CreateDirectory(dataPath).FullName; internal set => dataPath = value; }
         public static bool quitRequested { get; internal set; }
         public static void Quit()
         {
