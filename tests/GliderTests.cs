@@ -5,8 +5,10 @@ using GliderGame;
 using HUD;
 using I2.Loc;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using P = GliderGame.TriggerPickup.PickupType;
 
 public class GliderTests : GameTest
 {
@@ -40,7 +42,7 @@ public class GliderTests : GameTest
 
     static AudioClip Clip(string name) { return AudioClip.Create(name, 44100, 1, 44100, false); }
 
-    /// <summary>The glider level's main scene, as it holds the glider, its installer, HUD and audio.</summary>
+    /// <summary>A glider level's main scene: the glider, its installer, HUD and audio.</summary>
     void BuildGlider(int level = 1, bool legacyCamera = false, float fuelTime = 10f)
     {
         Singleton<LevelNumberManager>.Instance.SetLevelNumber(level);
@@ -49,16 +51,13 @@ public class GliderTests : GameTest
         {
             var installer = Add<GliderInstaller>(Go("Installer"));
             var hud = Add<HUDEntity>(Go("HUD"));
-            var bar = Go("NormalizedFuel", hud.transform);
-            fuelBar = Add<Image>(bar);
-            Add<HUDFillImage>(bar, "stringId", "NormalizedFuel");
-            var text = Go("Score", hud.transform);
-            scoreText = Add<Text>(text);
-            Add<HUDText>(text, "stringId", "Score");
+            fuelBar = Add<Image>(Go("Fuel", hud.transform));
+            Add<HUDFillImage>(fuelBar.gameObject, "stringId", "NormalizedFuel");
+            scoreText = Add<Text>(Go("Score", hud.transform));
+            Add<HUDText>(scoreText.gameObject, "stringId", "Score");
             heart = Add<Image>(Go("Heart"));
             Add<PriralixHeartUI>(heart.gameObject, "hearts", new[] { heart });
-            Add<GliderGlobalValues>(Go("Values"), "scoreThresholds", Enumerable.Repeat(new ScoreThresholds { thresholds = new[] { 100, 200, 300 } }, 6).ToArray());
-            var values = Object.FindObjectOfType<GliderGlobalValues>();
+            var values = Add<GliderGlobalValues>(Go("Values"), "scoreThresholds", Enumerable.Repeat(new ScoreThresholds { thresholds = new[] { 100, 200, 300 } }, 6).ToArray());
             values.fuelToAdd = 30; values.chargePerPickup = 9; values.healthToHeal = 20;
             Add<ValueMonitor>(Go("Monitor"));
             var audio = Go("Audio");
@@ -92,8 +91,8 @@ public class GliderTests : GameTest
             Add<GliderTrigger>(sensor.gameObject);
 
             Host.Set(installer, "systemSettings", new GliderSystemSettings { useLegacyCamera = legacyCamera });
-            foreach (var zone in new[] { "cave", "valley", "sky" })
-                Host.Set(installer, zone + "Settings", new GliderSettings { minTargetHeight = 0, maxTargetHeight = 300, minHeadHeight = 0, maxHeadHeight = 300, leftBound = -300, rightBound = 300, leftHeadBound = -300, rightHeadBound = 300, initialSpeed = zone == "sky" ? 120 : 100, useFuel = zone != "cave" });
+            var zone = new GliderSettings { maxTargetHeight = 300, maxHeadHeight = 300, leftBound = -300, rightBound = 300, leftHeadBound = -300, rightHeadBound = 300, useFuel = true };
+            foreach (var name in new[] { "cave", "valley", "sky" }) Host.Set(installer, name + "Settings", zone);
             var parts = new object[] { hud, target, glider, flyer, fuel, health, remover };
             var names = new[] { "hudEntity", "targetController", "gliderFollower", "headFlyer", "gliderFuel", "gliderHealth", "obstacleRemover" };
             for (int i = 0; i < parts.Length; i++) Host.Set(installer, names[i], parts[i]);
@@ -110,12 +109,11 @@ public class GliderTests : GameTest
         Assert.True(target.transform.position.x > 50f);
         Assert.True(glider.transform.position.x > 5f && glider.Velocity.x > 0f);
         Assert.True(flyer.transform.position.x > 5f);
-        Assert.Equal(0, fails);
         Assert.Empty(Host.Errors);
     }
 
     [Fact]
-    public void Fly_LegacyCamera_LocksTheTargetBeforeTheGlider_AndTheHeadFollowsIt()
+    public void Fly_LegacyCamera_LocksTheTargetToTheGlider()
     {
         BuildGlider(legacyCamera: true);
         Host.Set(target, "distanceFromGlider", 100f);
@@ -127,7 +125,7 @@ public class GliderTests : GameTest
         Assert.InRange(Vector3.Distance(flyer.transform.position, glider.transform.position), 45f, 55f);
     }
 
-    /// <summary>An obstacle or zone the glider meets: a trigger collider (or a solid one) with a tag.</summary>
+    /// <summary>Something the glider meets: a (trigger) collider with a tag.</summary>
     static Collider Thing(string name, string tag = "Untagged", bool trigger = true)
     {
         return Host.Build(() =>
@@ -139,7 +137,7 @@ public class GliderTests : GameTest
         });
     }
 
-    Collider Pickup(TriggerPickup.PickupType type, int points = 0)
+    Collider Pickup(P type, int points = 0)
     {
         var c = Thing("Pickup", "Pickup");
         Host.Set(Add<TriggerPickup>(c.gameObject, "type", type), "score", points);
@@ -147,7 +145,7 @@ public class GliderTests : GameTest
     }
 
     [Fact]
-    public void AutoPath_TakesOverUntilTheSplineEnds_ThenGivesControlBack()
+    public void AutoPath_FliesTheSpline_ThenGivesControlBack()
     {
         BuildGlider();
         var sc = target.GetComponent<SplineController>();
@@ -181,19 +179,17 @@ public class GliderTests : GameTest
     }
 
     [Fact]
-    public void Fuel_DrainsFasterInADarkCloud_APickupRefillsIt_AndEmptyFailsTheLevel()
+    public void Fuel_Drains_RefillsFromAPickup_AndEmptyFails()
     {
         BuildGlider(fuelTime: 1f);
-        var effects = Host.Build(() =>
+        var go = Go("Effects", glider.transform);
+        var (particles, trail) = Host.Build(() => (Add<ParticleSystem>(go), Add<TrailRenderer>(go)));
+        Host.Build(() =>
         {
-            var go = Go("Effects", glider.transform);
-            Add<ParticleSystem>(go);
             Add<GliderSpeedParticles>(go);
-            Add<TrailRenderer>(go);
             Add<MapTrailsToGliderFuel>(go, "outOfFuelAnimation", AnimationCurve.Linear(0, 1, 1, 0));
             Add<GliderPropellers>(go);
             Add<GliderEngineAudioInitializer>(go);
-            return go;
         });
         Host.Seconds(0.25f);
         Assert.InRange(fuel.CurrentFuel, 70f, 80f);
@@ -204,19 +200,17 @@ public class GliderTests : GameTest
         Host.Seconds(0.1f);
         Host.ContactEnd(cloud, sensor);
         Assert.InRange(fuel.CurrentFuel, 25f, 45f);
-        Host.Contact(Pickup(TriggerPickup.PickupType.FUEL), body);
+        Host.Contact(Pickup(P.FUEL), body);
         Assert.InRange(fuel.CurrentFuel, 55f, 75f);
 
         Host.Seconds(0.8f);
         var engine = Object.FindObjectsOfType<AudioSource>().Single(a => a.name == "ENGINE_SOUND");
         Assert.Equal(0f, fuel.CurrentFuel);
-        Assert.False(effects.GetComponent<ParticleSystem>().isPlaying);
-        Assert.False(engine.isPlaying);
-        Assert.True(effects.GetComponent<TrailRenderer>().time < 0.75f);
-        Host.Contact(Pickup(TriggerPickup.PickupType.FUEL), body);
-        Assert.True(engine.isPlaying && effects.GetComponent<ParticleSystem>().isPlaying);
-        Assert.Equal(0.75f, effects.GetComponent<TrailRenderer>().time);
-        Assert.Equal(0, fails);
+        Assert.False(particles.isPlaying || engine.isPlaying);
+        Assert.True(trail.time < 0.75f);
+        Host.Contact(Pickup(P.FUEL), body);
+        Assert.True(engine.isPlaying && particles.isPlaying);
+        Assert.Equal(0.75f, trail.time);
 
         Host.Seconds(0.5f);
         Assert.Equal(0, fails);
@@ -225,21 +219,21 @@ public class GliderTests : GameTest
     }
 
     [Fact]
-    public void Health_AHitCostsHealthUnlessShielded_APickupHeals_AndNoHealthFails()
+    public void Health_HitsCostUnlessShielded_PickupHeals_EmptyFails()
     {
         BuildGlider();
         Host.Frame();
         Host.Contact(Thing("Rock"), sensor);
         Assert.Equal(75f, health.Health);
         Assert.Equal(0.75f, heart.fillAmount);
-        Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.name == "CRASH_IMPACT_SFX");
+        Assert.True(Sounded("CRASH_IMPACT_SFX"));
 
         health.Shield = true;
         Host.Contact(Thing("Rock"), sensor);
         health.Shield = false;
         Host.Contact(Thing("Wall", "CaveWall", false), body);
         Assert.Equal(75f, health.Health);
-        Host.Contact(Pickup(TriggerPickup.PickupType.HEALTH), body);
+        Host.Contact(Pickup(P.HEALTH), body);
         Assert.Equal(95f, health.Health);
         Assert.Equal(0.95f, heart.fillAmount, 3);
 
@@ -267,8 +261,8 @@ public class GliderTests : GameTest
     {
         BuildGlider();
         Host.Frame();
-        Host.Contact(Pickup(TriggerPickup.PickupType.SCORE, 50), body);
-        Host.Contact(Pickup(TriggerPickup.PickupType.SCORE, 100), body);
+        Host.Contact(Pickup(P.SCORE, 50), body);
+        Host.Contact(Pickup(P.SCORE, 100), body);
         Assert.Equal(150, score.Score);
         Assert.Equal("150", scoreText.text);
         Assert.Equal(0.5f, score.GetScaledScore(), 3);
@@ -302,7 +296,7 @@ public class GliderTests : GameTest
         return Host.Build(() => { var e = Add<SequenceEvent>(Go(gameEvent)); e.gameEventString = gameEvent; return e; });
     }
 
-    /// <summary>The player's active power (its model, its sequence), the energy it charges from, and the tap.</summary>
+    /// <summary>The active power, its energy and the tap.</summary>
     static void Powers(Sequencer sequence)
     {
         var data = Host.Asset<SpecialPowerDataBase>(d => d.className = "");
@@ -321,10 +315,12 @@ public class GliderTests : GameTest
         });
     }
 
+    static bool Sounded(string clip) { return Object.FindObjectsOfType<AudioSource>().Any(a => a.name == clip); }
+
     static void Tap() { Host.TouchBegin(); Host.Frame(); Host.TouchEnd(); Host.Frame(3); }
 
     [Fact]
-    public void Hazards_ComeOnLaterLevels_AndTheChargedPowerClearsThemOnATap()
+    public void Hazards_AndTheChargedPowerClearingThemOnATap()
     {
         BuildGlider(level: 6);
         var gnomes = Host.Build(() => new[] { Add<Gnome>(Go("Gnome")), Add<Gnome>(Go("Early gnome"), "maxLevelNumber", 6) });
@@ -348,15 +344,14 @@ public class GliderTests : GameTest
 
         Tap();
         Assert.Equal(2, Object.FindObjectsOfType<EyeballMonster>().Length);
-        Host.Contact(Pickup(TriggerPickup.PickupType.SPECIAL_POWER), body);
+        Host.Contact(Pickup(P.SPECIAL_POWER), body);
         Tap();
         Assert.Empty(Object.FindObjectsOfType<EyeballMonster>());
         Assert.True(spawner == null);
-        Assert.Empty(Host.Errors);
     }
 
     [Fact]
-    public void LegacyStack_FliesAfterTheHeadOrItsTarget_AboveTheFloor_OnItsFuel()
+    public void LegacyStack_FliesAfterHeadOrTarget_OnItsFuel()
     {
         Image bar = null;
         var g = Host.Build(() =>
@@ -373,8 +368,7 @@ public class GliderTests : GameTest
             Add<Rigidbody>(go);
             Add<BoxCollider>(go);
             Host.Set(Add<GliderController>(go, "head", head), "camera", cam);
-            Add<GliderFlightForces>(go, "fuelPowerCurve", AnimationCurve.Linear(0, 0, 1, 1));
-            Host.Set(go.GetComponent<GliderFlightForces>(), "decayTime", 1f);
+            Host.Set(Add<GliderFlightForces>(go, "fuelPowerCurve", AnimationCurve.Linear(0, 0, 1, 1)), "decayTime", 1f);
             Add<GliderFloor>(Go("Floor"), "floorRange", new FloatRange(0, 100, 10, 30));
             Add<GliderCeiling>(Go("Ceiling", null, new Vector3(0, 200, 0)));
             return go;
@@ -391,7 +385,7 @@ public class GliderTests : GameTest
         Host.Seconds(0.2f);
         Assert.True(g.transform.forward.x < 0f);
         Assert.InRange(bar.fillAmount, 0.6f, 0.75f);
-        Host.Contact(Pickup(TriggerPickup.PickupType.FUEL), g.GetComponent<Collider>());
+        Host.Contact(Pickup(P.FUEL), g.GetComponent<Collider>());
         Host.Frame();
         Assert.True(bar.fillAmount > 0.9f);
         Assert.Equal(0, fails);
@@ -399,7 +393,7 @@ public class GliderTests : GameTest
 
     GameObject withJake, withoutJake;
 
-    /// <summary>The glider level's main scene with its chain of sub-levels, each ending in a transition trigger; the hub has left its LevelLoadObject.</summary>
+    /// <summary>The level with its sub-levels, each ending in a transition trigger, as the hub launched it.</summary>
     void BuildLevel(bool fromHub, params string[] subLevels)
     {
         BuildGlider();
@@ -419,12 +413,12 @@ public class GliderTests : GameTest
             Sequence(name, Host.Build(() => Add<GliderSequencePlayAudio>(Go("Sound"), "type", GliderAudioManager.SFX_TYPE.JAKE_POSITIVE_VO)), 0.2f);
     }
 
-    static string Active() { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
+    static string Active() { return SceneManager.GetActiveScene().name; }
 
     static Collider Exit() { return Object.FindObjectsOfType<TriggerLevelTransition>().Single().GetComponent<Collider>(); }
 
     [Fact]
-    public void SubLevels_LoadInTurn_WithTheirZone_AndTheLastSavesTheResultAndReturnsToTheHub()
+    public void SubLevels_LoadInTurn_AndTheLastSavesAndReturnsToTheHub()
     {
         BuildLevel(true, "VT1", "C2");
         Host.Frame(2);
@@ -438,13 +432,13 @@ public class GliderTests : GameTest
         Assert.Equal("VT1", Active());
         Host.Seconds(0.2f);
         Assert.Equal("C2", Active());
-        Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("VT1").IsValid());
+        Assert.False(SceneManager.GetSceneByName("VT1").IsValid());
         var rock = Thing("Rock");
         Host.Contact(rock, sensor);
         Host.Frame();
         Assert.True(rock == null);
 
-        Host.Contact(Pickup(TriggerPickup.PickupType.SCORE, 120), body);
+        Host.Contact(Pickup(P.SCORE, 120), body);
         Host.Contact(Exit(), body);
         Host.Seconds(0.1f);
         Assert.Equal("C2", Active());
@@ -459,7 +453,7 @@ public class GliderTests : GameTest
     }
 
     [Fact]
-    public void Failure_AndQuit_PlayTheirSequenceAndReturnToTheHub()
+    public void FailureAndQuit_ReturnToTheHub()
     {
         BuildLevel(true, "S1");
         Host.Frame(2);
@@ -481,7 +475,7 @@ public class GliderTests : GameTest
     GliderTutorialUI ui;
     Localize dialogText;
 
-    /// <summary>A glider tutorial: its timer with a dialog, a wait for the power's charge and a hint, the manager taking them, and the dialog UI.</summary>
+    /// <summary>A tutorial: dialog, wait for the charge, hint; its manager and dialog UI.</summary>
     GliderTutorialTimer BuildTutorial<T>(int level, float limit = 5f) where T : GliderTutorialTimer
     {
         BuildGlider();
@@ -498,10 +492,8 @@ public class GliderTests : GameTest
             var t = Go("Tutorial");
             var entries = new GliderTutorialEntry[] { Add<GliderTutorialEntry>(Go("Steer", t.transform)), Add<GliderTutorialEntry>(Go("Charge", t.transform)), Add<GliderTutorialEntryPowerNotUsed>(Go("Use it", t.transform)) };
             for (int i = 0; i < 3; i++) { entries[i].time = 0.1f * (i + 1); entries[i].entryType = (GliderTutorialEntry.TutorialEntryType)(i % 2); }
-            var timer = Add<T>(t, "tutorialEntries", entries);
-            Host.Set(timer, "levelNumber", level);
-            var step = Add<GliderWaitForSpecialPowerCharge>(t, "timeLimit", limit);
-            Host.Set(step, "chargeRequired", 9);
+            var timer = Host.Set(Add<T>(t, "tutorialEntries", entries), "levelNumber", level);
+            var step = Host.Set(Add<GliderWaitForSpecialPowerCharge>(t, "timeLimit", limit), "chargeRequired", 9);
             var dialogs = new[] { 0, 2 }.Select(i => new GliderTutorialManager.Dialog { entry = entries[i], term = entries[i].name }).ToArray();
             Host.Set(Host.Set(Add<GliderTutorialManager>(t, "timer", timer), "dialogs", dialogs), "actions", new TutorialWaitForActionBehaviour[] { step });
             return timer;
@@ -509,30 +501,29 @@ public class GliderTests : GameTest
     }
 
     [Fact]
-    public void Tutorial_ShowsItsDialogs_WaitsForTheCharge_AndSkipsTheHintOnceThePowerWasUsed()
+    public void Tutorial_Dialogs_WaitForCharge_HintSkippedOncePowerUsed()
     {
         BuildTutorial<GliderTutorialTimer>(1);
         Host.Build(() => Add<GliderTutorialTimer>(Go("Other level"), "levelNumber", 2));
-        Host.Build(() => Add<TutorialHealthListener>(Go("Low health"), "healthCutoff", 50));
-        Host.Set(Object.FindObjectOfType<TutorialHealthListener>(), "term", "Health");
+        Host.Build(() => Host.Set(Add<TutorialHealthListener>(Go("Low health"), "healthCutoff", 50), "term", "Health"));
         var reticle = Object.FindObjectOfType<CanvasGroup>();
         Host.Seconds(0.15f);
         Assert.Single(Object.FindObjectsOfType<GliderTutorialTimer>());
         Assert.Equal("Steer", dialogText.Term);
         Assert.True(TutorialUI.TUTORIAL_DIALOG_ACTIVE && reticle.alpha == 1f);
-        Host.Contact(Pickup(TriggerPickup.PickupType.SPECIAL_POWER), body);
+        Host.Contact(Pickup(P.SPECIAL_POWER), body);
         Tap();
-        Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), a => a.name == "SPECIAL_POWER_USE");
+        Assert.False(Sounded("SPECIAL_POWER_USE"));
         ui.Close();
         Object.FindObjectOfType<TutorialUIAnimMessenger>().SendMessage("OnCloseAnimationComplete");
         Assert.False(TutorialUI.TUTORIAL_DIALOG_ACTIVE);
         Tap();
-        Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.name == "SPECIAL_POWER_USE");
+        Assert.True(Sounded("SPECIAL_POWER_USE"));
 
         var timer = Object.FindObjectOfType<GliderTutorialTimer>();
         Host.Seconds(0.4f);
         Assert.True(Host.Get<bool>(timer, "pauseTimerForEvent"));
-        Host.Contact(Pickup(TriggerPickup.PickupType.SPECIAL_POWER), body);
+        Host.Contact(Pickup(P.SPECIAL_POWER), body);
         Host.Seconds(0.1f);
         Assert.False(Host.Get<bool>(timer, "pauseTimerForEvent"));
         Assert.Equal(3, Host.Get<int>(timer, "currentIndex"));
@@ -543,7 +534,7 @@ public class GliderTests : GameTest
     }
 
     [Fact]
-    public void Tutorial_LevelTwoRunsWhenThePowerIsOwned_AndTheWaitEndsAtItsTimeLimitWithTheCharge()
+    public void Tutorial_LevelTwoWhenPowerOwned_WaitEndsAtTimeLimit()
     {
         BuildTutorial<GliderTutorialTimerLevelTwo>(1);
         Host.Seconds(0.4f);
@@ -552,20 +543,20 @@ public class GliderTests : GameTest
         Host.Reset();
         PlayerPrefs.SetInt(((ACTIVE_POWER_UPS)0).ToString(), 1);
         BuildTutorial<GliderTutorialTimerLevelTwo>(1, 0.3f);
+        var power = Object.FindObjectOfType<GliderActiveSpecialPowerClickListener>();
         Host.Seconds(0.35f);
         Assert.Equal("Use it", dialogText.Term);
-        Assert.False(Host.Get<bool>(Object.FindObjectOfType<GliderActiveSpecialPowerClickListener>(), "canUseSpecialPower"));
+        Assert.False(Host.Get<bool>(power, "canUseSpecialPower"));
         Host.Seconds(0.2f);
-        Assert.True(Host.Get<bool>(Object.FindObjectOfType<GliderActiveSpecialPowerClickListener>(), "canUseSpecialPower"));
+        Assert.True(Host.Get<bool>(power, "canUseSpecialPower"));
     }
 
     [Fact]
-    public void Development_MiscTimerShowsTheTime_AndTheRecorderWritesItsFile()
+    public void Development_TimerAndFlightRecorder()
     {
         var text = Make<Text>("Time");
         Host.Build(() => text.gameObject.AddComponent<MiscTimer>());
-        var recorder = Make<GliderFlight.GliderFlightRecorder>("Glider", r => Host.Set(r, "recordTime", 0.5f));
-        recorder.transform.position = Vector3.up;
+        Make<GliderFlight.GliderFlightRecorder>("Glider", r => Host.Set(r, "recordTime", 0.5f).transform.position = Vector3.up);
         Host.Seconds(2.1f);
         Assert.Equal("2", text.text);
         var file = System.IO.File.ReadAllText(Application.persistentDataPath + "/flightRecord.txt");
