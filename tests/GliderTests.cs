@@ -246,17 +246,6 @@ public class GliderTests : GameTest
     }
 
     [Fact]
-    public void Health_TooSlowFailsTheLevel()
-    {
-        BuildGlider();
-        Host.Frame();
-        glider.GetComponent<Rigidbody>().velocity = Vector3.forward;
-        Host.Frame();
-        Assert.Equal(0f, heart.fillAmount);
-        Assert.Equal(1, fails);
-    }
-
-    [Fact]
     public void Score_PointsRaiseTheScoreAndTheHud()
     {
         BuildGlider();
@@ -270,7 +259,7 @@ public class GliderTests : GameTest
     }
 
     [Fact]
-    public void WrongWay_WarnsAndFailsTheLevel()
+    public void WrongWay_WarnsAndFails_AsDoesFlyingTooSlow()
     {
         BuildGlider();
         var warning = Host.Build(() => Add<GliderWrongWayWarning>(Add<CanvasGroup>(Go("Wrong way")).gameObject, "flashRate", 10f)).GetComponent<CanvasGroup>();
@@ -284,6 +273,10 @@ public class GliderTests : GameTest
         Assert.Equal(0, fails);
         Host.Seconds(0.6f);
         Assert.Equal(1, fails);
+        glider.GetComponent<Rigidbody>().velocity = Vector3.forward;
+        Host.Frame();
+        Assert.Equal(0f, heart.fillAmount);
+        Assert.Equal(2, fails);
     }
 
     static Sequencer Sequence(string name, SequenceElementBase element, float delay = 0f)
@@ -439,6 +432,7 @@ public class GliderTests : GameTest
         Assert.True(rock == null);
 
         Host.Contact(Pickup(P.SCORE, 120), body);
+        PlayerPrefs.SetString("Last Avartar", "BMO");
         Host.Contact(Exit(), body);
         Host.Seconds(0.1f);
         Assert.Equal("C2", Active());
@@ -448,8 +442,10 @@ public class GliderTests : GameTest
         Assert.True(levels.GetLevel(2).levelUnlocked);
         Assert.Equal(120 + 75 * 5, levels.GetLevel(1).topScore);
         Assert.Equal(3, levels.GetLevel(1).starsUnlocked);
-        var last = Host.Build(() => Add<SaveManager>(Go("Hub save"))).GetLastPlayedLevel();
+        var save = Host.Build(() => Add<SaveManager>(Go("Hub save")));
+        var last = save.GetLastPlayedLevel();
         Assert.Equal(new[] { 1, 495, 0, 375 }, new[] { last.level, last.score, last.highScoreLocation, last.healthBonusScore });
+        Assert.Equal(CharacterAvartar.BMO, save.LeaderBoard[0].avatar);
     }
 
     [Fact]
