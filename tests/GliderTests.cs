@@ -490,6 +490,7 @@ public class GliderTests : GameTest
             for (int i = 0; i < 3; i++) { entries[i].time = 0.1f * (i + 1); entries[i].entryType = (GliderTutorialEntry.TutorialEntryType)(i % 2); }
             var timer = Host.Set(Add<T>(t, "tutorialEntries", entries), "levelNumber", level);
             var step = Host.Set(Add<GliderWaitForSpecialPowerCharge>(t, "timeLimit", limit), "chargeRequired", 9);
+            step.enabled = false;
             var dialogs = new[] { 0, 2 }.Select(i => new GliderTutorialManager.Dialog { entry = entries[i], term = entries[i].name }).ToArray();
             Host.Set(Host.Set(Add<GliderTutorialManager>(t, "timer", timer), "dialogs", dialogs), "actions", new TutorialWaitForActionBehaviour[] { step });
             return timer;

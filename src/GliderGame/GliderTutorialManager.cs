@@ -6,7 +6,8 @@ namespace GliderGame
 {
 	/// <summary>
 	/// Takes the tutorial timer's requests in order: ShowTutorialDialog shows the next dialog (unless its
-	/// entry can no longer be shown), WaitForTutorialActionEvent runs the next wait step while the timer waits.
+	/// entry can no longer be shown), WaitForTutorialActionEvent runs the next wait step (kept disabled in
+	/// the scene, so it does not start on its own) while the timer waits.
 	/// </summary>
 	public class GliderTutorialManager : MonoBehaviour
 	{
