@@ -528,6 +528,7 @@ public class GliderTests : GameTest
         Assert.False(TutorialUI.TUTORIAL_DIALOG_ACTIVE);
         for (int i = 0; i < 3; i++) Host.Contact(Thing("Rock"), sensor);
         Assert.Equal("Health", dialogText.Term);
+        TutorialUI.TUTORIAL_DIALOG_ACTIVE = false;
     }
 
     [Fact]
@@ -546,6 +547,7 @@ public class GliderTests : GameTest
         Assert.False(Host.Get<bool>(power, "canUseSpecialPower"));
         Host.Seconds(0.2f);
         Assert.True(Host.Get<bool>(power, "canUseSpecialPower"));
+        TutorialUI.TUTORIAL_DIALOG_ACTIVE = false;
     }
 
     [Fact]
