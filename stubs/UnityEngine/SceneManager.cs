@@ -154,7 +154,7 @@ namespace UnityEngine.SceneManagement
         {
             string name = scene.name;
             if (mode == LoadSceneMode.Single)
-                foreach (var s in scenes.ToList()) if (s != scene) Unload(s);
+                foreach (var s in scenes.ToList()) if (s != scene && s.loaded) Unload(s);
             scenes.Remove(scene);
             scenes.Add(scene);
             scene.loaded = true;
