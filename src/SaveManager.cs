@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Keeps the leaderboard and the last game's result in PlayerPrefs ("SaveData"), loaded on wake.
+/// Keeps the leaderboard and the last game's result in PlayerPrefs ("SaveData"), loaded at first use.
 /// </summary>
 public class SaveManager : SceneSingleton<SaveManager>
 {
@@ -41,12 +41,6 @@ public class SaveManager : SceneSingleton<SaveManager>
             }
             return data;
         }
-    }
-
-    private void Awake()
-    {
-        data = null;
-        data = Data;
     }
 
     public LastPlayedGameData GetLastPlayedLevel()
