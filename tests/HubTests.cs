@@ -42,7 +42,7 @@ public abstract class HubTest : GameTest
         return added;
     }
 
-    protected static Sprite Sprite(string name) { var s = UnityEngine.Sprite.Create(null, default, default); s.name = name; return s; }
+    protected static Sprite Sprite(string name) { return new UnityEngine.Sprite { name = name }; }
     protected static AudioClip Clip() { return AudioClip.Create("clip", 100, 1, 1000, false); }
     protected static Image Img() { return Add<Image>(null, null); }
     protected static Text Label(string text = "") { return Add<Text>(null, null, "m_Text", text); }

@@ -152,7 +152,7 @@ namespace UnityEngine.EventSystems
 
     public class GraphicRaycaster : BaseRaycaster
     {
-        public override Camera eventCamera => GetComponent<Canvas>()?.worldCamera ?? Camera.main;
+        public override Camera eventCamera => Camera.main;
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
             AddHostTarget(resultAppendList, g => g.GetComponents<UI.Graphic>().Any(c => c.raycastTarget && c.isActiveAndEnabled));

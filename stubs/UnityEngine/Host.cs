@@ -163,7 +163,7 @@ namespace UnityEngine
                 if (body != null && body.gameObject != self.gameObject) receivers.Add(body.gameObject);
                 foreach (var go in receivers)
                     go.SendMessage(trigger ? "OnTrigger" + phase : "OnCollision" + phase,
-                        trigger ? (object)other : new Collision { collider = other, relativeVelocity = (other.attachedRigidbody?.velocity ?? Vector3.zero) - (body?.velocity ?? Vector3.zero) },
+                        trigger ? (object)other : new Collision { collider = other },
                         SendMessageOptions.DontRequireReceiver);
             }
         }

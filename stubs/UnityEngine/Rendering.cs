@@ -5,20 +5,11 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Texture : Object { }
-    public class Texture2D : Texture { }
-    public class Shader : Object { }
-
     public class Material : Object
     {
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
-        public Shader shader { get; set; }
-        public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; shader = source.shader; }
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { name = source.name; color = source.color; }
         public Material() { }
-        public void SetColor(string name, Color value) { if (name == "_Color") color = value; }
-        public Color GetColor(string name) { return color; }
     }
 
     public class Renderer : Component
@@ -34,25 +25,16 @@ namespace UnityEngine
             set { shared = instance = value; }
         }
         public Material[] materials { get => new[] { material }; set => material = value.FirstOrDefault(); }
-        public Material[] sharedMaterials { get => new[] { shared }; set => sharedMaterial = value.FirstOrDefault(); }
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
     public sealed class MeshRenderer : Renderer { }
-    public sealed class SkinnedMeshRenderer : Renderer { }
-    public sealed class SpriteRenderer : Renderer { public Sprite sprite { get; set; } }
     public sealed class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
         public void Clear() { }
     }
-    public sealed class LineRenderer : Renderer { }
 
-    public sealed class Sprite : Object
-    {
-        public Rect rect { get; internal set; }
-        public Texture2D texture { get; internal set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
-    }
+    public sealed class Sprite : Object { }
 
     public sealed class Mesh : Object
     {
@@ -75,7 +57,6 @@ namespace UnityEngine
     {
         public Mesh mesh { get; set; }
         public Matrix4x4 transform { get; set; }
-        public int subMeshIndex { get; set; }
     }
     public sealed class MeshFilter : Component
     {
@@ -90,19 +71,10 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public Color backgroundColor { get; set; }
-        public int cullingMask { get; set; } = -1;
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
     }
 
-    public sealed class Light : Behaviour
-    {
-        public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
-    }
+    public sealed class Light : Behaviour { }
 
     public sealed class ParticleSystem : Component
     {
@@ -110,14 +82,10 @@ namespace UnityEngine
         public bool playOnAwake = true;
         bool wasActive;
         public bool isPlaying => playing && !paused;
-        public bool isPaused => paused;
-        public bool isStopped => !playing;
-        public int particleCount { get; private set; }
-        public void Play(bool withChildren = true) { playing = true; paused = false; particleCount = 1; }
+        public void Play(bool withChildren = true) { playing = true; paused = false; }
         public void Pause(bool withChildren = true) { if (playing) paused = true; }
         public void Stop(bool withChildren = true) { playing = paused = false; }
-        public void Clear(bool withChildren = true) { particleCount = 0; }
-        public void Emit(int count) { particleCount += count; }
+        public void Clear(bool withChildren = true) { }
         internal override void OnActiveChanged()
         {
             bool active = gameObject.activeInHierarchy && !destroyed;

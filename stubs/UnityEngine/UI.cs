@@ -9,18 +9,12 @@ namespace UnityEngine
     public sealed class Canvas : Behaviour
     {
         public int sortingOrder { get; set; }
-        public Camera worldCamera { get; set; }
     }
     public sealed class CanvasGroup : Component
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
-    }
-    public sealed class RectTransform : Component
-    {
-        public Vector2 sizeDelta { get; set; }
-        public Vector2 anchoredPosition { get; set; }
     }
 }
 
@@ -31,11 +25,9 @@ namespace UnityEngine.UI
         [SerializeField] Color m_Color = Color.white;
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public bool raycastTarget { get; set; } = true;
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = m_Color; c.a = alpha; m_Color = c; }
     }
-    public abstract class MaskableGraphic : Graphic { }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         [SerializeField] Sprite m_Sprite;
@@ -43,16 +35,13 @@ namespace UnityEngine.UI
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
         public Type type { get; set; }
-        public bool preserveAspect { get; set; }
         public void SetNativeSize() { }
     }
-    public class RawImage : MaskableGraphic { public Texture texture { get; set; } }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] string m_Text = "";
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
-        public int fontSize { get; set; } = 14;
     }
 
     public class Selectable : UIBehaviour
