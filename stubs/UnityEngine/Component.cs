@@ -23,7 +23,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }
         public void SendMessage(string methodName) { go.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
@@ -131,7 +130,6 @@ namespace UnityEngine
                 case WaitForSeconds _: return phase == Engine.Phase.Update && Time.time >= resumeAt;
                 case Coroutine c: return phase == Engine.Phase.Update && c.done;
                 case CustomYieldInstruction y: return phase == Engine.Phase.Update && !y.keepWaiting;
-                case AsyncOperation op: return phase == Engine.Phase.Update && op.isDone;
                 default: return phase == Engine.Phase.Update && Time.frameCount > yieldedFrame;
             }
         }
@@ -187,10 +185,5 @@ namespace UnityEngine
         readonly Func<bool> predicate;
         public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => predicate();
-    }
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
     }
 }

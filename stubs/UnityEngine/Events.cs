@@ -8,7 +8,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
 
@@ -25,9 +24,6 @@ namespace UnityEngine.Events
 
         public int GetPersistentEventCount() { return persistent.Count; }
         public void SetPersistentListenerState(int index, UnityEventCallState state) { persistent[index].state = state; }
-        public UnityEventCallState GetPersistentListenerState(int index) { return persistent[index].state; }
-        public Object GetPersistentTarget(int index) { return persistent[index].call.Target as Object; }
-        public string GetPersistentMethodName(int index) { return persistent[index].call.Method.Name; }
         public void RemoveAllListeners() { runtime.Clear(); }
         internal void AddPersistent(Delegate call) { persistent.Add(new Persistent { call = call }); }
         /// <summary>A copy for a clone: persistent listeners rebound to the remapped targets, runtime ones dropped.</summary>
@@ -62,15 +58,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { runtime.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { runtime.Remove(call); }
         public void Invoke(T0 arg0) { InvokeAll(arg0); }
-    }
-
-    [Serializable]
-    public abstract class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { runtime.Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { runtime.Remove(call); }
-        public void Invoke(T0 arg0, T1 arg1) { InvokeAll(arg0, arg1); }
     }
 }

@@ -81,14 +81,8 @@ namespace UnityEngine
         {
             foreach (var g in Engine.Hierarchy(this).ToList()) g.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (var t = transform; t != null; t = t.parent) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
 
         public static GameObject Find(string name) { return Engine.objects.FirstOrDefault(g => g && g.activeInHierarchy && g.name == name); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject FindWithTag(string tag) { return Engine.objects.FirstOrDefault(g => g && g.activeInHierarchy && g.tag == tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.Where(g => g && g.activeInHierarchy && g.tag == tag).ToArray(); }
+        public static GameObject FindGameObjectWithTag(string tag) { return Engine.objects.FirstOrDefault(g => g && g.activeInHierarchy && g.tag == tag); }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
         static int nextHandle;
         public readonly int handle = ++nextHandle;
         public string name;
-        public int buildIndex = -1;
         public bool loaded = true;
     }
 }
@@ -26,11 +25,9 @@ namespace UnityEngine.SceneManagement
         internal readonly SceneData data;
         internal Scene(SceneData data) { this.data = data; }
         public string name => data?.name;
-        public int buildIndex => data?.buildIndex ?? -1;
         public bool isLoaded => data != null && data.loaded;
         public int handle => data?.handle ?? 0;
         public bool IsValid() { return data != null; }
-        public int rootCount => GetRootGameObjects().Length;
         public GameObject[] GetRootGameObjects()
         {
             var d = data;
@@ -47,12 +44,11 @@ namespace UnityEngine.SceneManagement
         internal static readonly List<SceneData> scenes = new List<SceneData>();
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         internal static readonly List<string> buildOrder = new List<string>();
-        static readonly List<(SceneData scene, LoadSceneMode mode, AsyncOperation op)> pending = new List<(SceneData, LoadSceneMode, AsyncOperation)>();
+        static readonly List<(SceneData scene, LoadSceneMode mode)> pending = new List<(SceneData, LoadSceneMode)>();
         internal static SceneData DontDestroyScene = new SceneData { name = "DontDestroyOnLoad" };
         static SceneData active;
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
 
         internal static SceneData ActiveScene
         {
@@ -66,12 +62,11 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             scenes.Clear(); builders.Clear(); buildOrder.Clear(); pending.Clear();
-            active = null; sceneLoaded = null; sceneUnloaded = null;
+            active = null; sceneLoaded = null;
             DontDestroyScene = new SceneData { name = "DontDestroyOnLoad" };
         }
 
         public static int sceneCount => scenes.Count;
-        public static int sceneCountInBuildSettings => buildOrder.Count;
         public static Scene GetActiveScene() { return new Scene(ActiveScene); }
         public static Scene GetSceneAt(int index) { return new Scene(scenes[index]); }
         public static Scene GetSceneByName(string name) { return new Scene(scenes.FirstOrDefault(s => s.name == name)); }
@@ -85,19 +80,14 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(NameOf(sceneBuildIndex), mode); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(sceneName, mode); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { return Queue(sceneName, mode); }
-
-        static AsyncOperation Queue(string sceneName, LoadSceneMode mode)
+        public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             if (!builders.ContainsKey(sceneName) && !buildOrder.Contains(sceneName))
                 Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
-            var op = new AsyncOperation();
             // As in Unity, the scene is in the list at once, not loaded until the end of the frame.
-            var scene = new SceneData { name = sceneName, buildIndex = buildOrder.IndexOf(sceneName), loaded = false };
+            var scene = new SceneData { name = sceneName, loaded = false };
             scenes.Add(scene);
-            pending.Add((scene, mode, op));
-            return op;
+            pending.Add((scene, mode));
         }
 
         static string NameOf(int index) { return index >= 0 && index < buildOrder.Count ? buildOrder[index] : "#" + index; }
@@ -106,11 +96,6 @@ namespace UnityEngine.SceneManagement
         public static bool UnloadScene(string sceneName) { return Unload(scenes.FirstOrDefault(s => s.name == sceneName)); }
         [Obsolete("Use SceneManager.UnloadSceneAsync.")]
         public static bool UnloadScene(Scene scene) { return Unload(scene.data); }
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            Unload(scenes.FirstOrDefault(s => s.name == sceneName));
-            return new AsyncOperation { isDone = true };
-        }
 
         static bool Unload(SceneData scene)
         {
@@ -120,7 +105,6 @@ namespace UnityEngine.SceneManagement
             scene.loaded = false;
             if (active == scene) active = scenes.FirstOrDefault();
             Host.Print("[scene] unloaded \"" + scene.name + "\"");
-            sceneUnloaded?.Invoke(new Scene(scene));
             return true;
         }
 
@@ -137,17 +121,16 @@ namespace UnityEngine.SceneManagement
         {
             while (pending.Count > 0)
             {
-                var (scene, mode, op) = pending[0];
+                var (scene, mode) = pending[0];
                 pending.RemoveAt(0);
                 Load(scene, mode);
-                op.isDone = true;
             }
         }
 
         /// <summary>Loads a scene now: a single load first destroys what the loaded scenes hold (not DontDestroyOnLoad objects).</summary>
         internal static Scene Load(string name, LoadSceneMode mode)
         {
-            return Load(new SceneData { name = name, buildIndex = buildOrder.IndexOf(name) }, mode);
+            return Load(new SceneData { name = name }, mode);
         }
 
         static Scene Load(SceneData scene, LoadSceneMode mode)

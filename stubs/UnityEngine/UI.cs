@@ -49,7 +49,6 @@ namespace UnityEngine.UI
         [SerializeField] bool m_Interactable = true;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public bool IsInteractable() { return m_Interactable && isActiveAndEnabled; }
-        public virtual void Select() { EventSystem.current?.SetSelectedGameObject(gameObject); }
     }
 
     public class Button : Selectable, IPointerClickHandler
