@@ -7,12 +7,9 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; private set; }
-        public int samples { get; private set; }
-        public int channels { get; private set; }
-        public int frequency { get; private set; }
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = (float)lengthSamples / frequency };
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
         }
     }
 
@@ -27,7 +24,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float spatialBlend { get; set; }
         public float minDistance { get; set; } = 1f;
@@ -37,7 +33,6 @@ namespace UnityEngine
 
         float Elapsed => playedBefore + (paused ? 0f : Time.unscaledTime - startedAt) * Mathf.Abs(pitch);
         public bool isPlaying => playing && !paused && clip != null && isActiveAndEnabled && (loop || Elapsed < clip.length);
-        public float time => clip == null || !playing ? 0f : loop ? Elapsed % Mathf.Max(clip.length, 1e-6f) : Mathf.Min(Elapsed, clip.length);
 
         public void Play()
         {
@@ -71,5 +66,4 @@ namespace UnityEngine
 namespace UnityEngine.Audio
 {
     public class AudioMixerGroup : Object { }
-    public class AudioMixer : Object { }
 }

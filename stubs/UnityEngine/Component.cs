@@ -54,7 +54,6 @@ namespace UnityEngine
         internal bool awoken, started, onEnableCalled;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal readonly List<Engine.Invocation> invokes = new List<Engine.Invocation>();
-        public bool useGUILayout { get; set; } = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -77,16 +76,12 @@ namespace UnityEngine
         }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.Where(c => c.root == routine).ToList()) c.Stop(); }
         public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
-        public void StopCoroutine(string methodName) { foreach (var c in coroutines.Where(c => c.methodName == methodName).ToList()) c.Stop(); }
         public void StopAllCoroutines() { foreach (var c in coroutines.ToList()) c.Stop(); }
 
         public void Invoke(string methodName, float time) { invokes.Add(new Engine.Invocation(methodName, Time.time + time, -1f)); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new Engine.Invocation(methodName, Time.time + time, repeatRate)); }
         public void CancelInvoke() { invokes.Clear(); }
         public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     /// <summary>What a coroutine waits on; the stand-in checks it each frame.</summary>
@@ -96,7 +91,6 @@ namespace UnityEngine
     {
         readonly MonoBehaviour owner;
         internal readonly IEnumerator root;
-        internal readonly string methodName;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         object waitingOn;
         int yieldedFrame;
@@ -107,7 +101,6 @@ namespace UnityEngine
         {
             this.owner = owner;
             root = routine;
-            methodName = routine.GetType().Name.Split('>')[0].TrimStart('<');
             stack.Push(routine);
         }
 
@@ -117,19 +110,14 @@ namespace UnityEngine
             owner.coroutines.Remove(this);
         }
 
-        internal bool WaitsForEndOfFrame => waitingOn is WaitForEndOfFrame;
-        internal bool WaitsForFixedUpdate => waitingOn is WaitForFixedUpdate;
-
         /// <summary>True when what it waits on is over, in the phase given.</summary>
         internal bool Ready(Engine.Phase phase)
         {
             switch (waitingOn)
             {
                 case WaitForEndOfFrame _: return phase == Engine.Phase.EndOfFrame;
-                case WaitForFixedUpdate _: return phase == Engine.Phase.Fixed;
                 case WaitForSeconds _: return phase == Engine.Phase.Update && Time.time >= resumeAt;
                 case Coroutine c: return phase == Engine.Phase.Update && c.done;
-                case CustomYieldInstruction y: return phase == Engine.Phase.Update && !y.keepWaiting;
                 default: return phase == Engine.Phase.Update && Time.frameCount > yieldedFrame;
             }
         }
@@ -160,7 +148,6 @@ namespace UnityEngine
 
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }

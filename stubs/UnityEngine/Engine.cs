@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     internal static class Engine
     {
-        internal enum Phase { Fixed, Update, EndOfFrame }
+        internal enum Phase { Update, EndOfFrame }
 
         internal sealed class Invocation
         {
@@ -30,7 +30,6 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
         internal static int loading;
         internal static bool creatingPrefab;
-        internal static Phase phase = Phase.Update;
 
         internal static void Reset()
         {
@@ -82,8 +81,7 @@ namespace UnityEngine
             c.go = go;
             go.components.Add(c);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && go.GetComponent(t) == null) AddComponent(go, t);
+                if (go.GetComponent(req.m_Type0) == null) AddComponent(go, req.m_Type0);
             if (go.isPrefab) return c;
             if (loading > 0) { if (!deferred.Contains(go)) deferred.Add(go); return c; }
             if (go.activeInHierarchy) { Wake(c); c.OnActiveChanged(); }
@@ -279,7 +277,6 @@ namespace UnityEngine
                 Time.BeginFixed();
                 Each("FixedUpdate");
                 foreach (var rb in Object.FindObjectsOfType<Rigidbody>()) rb.Integrate(Time.fixedDeltaTime);
-                RunCoroutines(Phase.Fixed);
                 Time.EndFixed();
             }
             Each("Update");
@@ -334,11 +331,9 @@ namespace UnityEngine
 
         static void RunCoroutines(Phase p)
         {
-            phase = p;
             foreach (var c in coroutines.ToArray())
                 if (!c.done && c.Ready(p)) c.Step();
             coroutines.RemoveAll(c => c.done);
-            phase = Phase.Update;
         }
 
         static void RunInvokes()

@@ -170,12 +170,11 @@ namespace UnityEngine
 
         // ---- devices ----
         public static RuntimePlatform Platform { get => Application.platform; set => Application.platform = value; }
-        public static void KeyDown(KeyCode key) { Input.down.Add(key); Input.held.Add(key); }
-        public static void KeyUp(KeyCode key) { Input.up.Add(key); Input.held.Remove(key); }
-        public static void MouseDown(int button = 0) { Input.mouseDown[button] = Input.mouseHeld[button] = true; }
-        public static void MouseUp(int button = 0) { Input.mouseUp[button] = true; Input.mouseHeld[button] = false; }
+        public static void KeyDown(KeyCode key) { Input.down.Add(key); }
+        public static void KeyUp(KeyCode key) { Input.up.Add(key); }
+        public static void MouseDown(int button = 0) { Input.mouseDown[button] = true; }
         /// <summary>A finger touches the screen (phase Began this frame, then Stationary).</summary>
-        public static void TouchBegin() { Input.touchList = new[] { new Touch { phase = TouchPhase.Began, tapCount = 1 } }; }
+        public static void TouchBegin() { Input.touchList = new[] { new Touch { phase = TouchPhase.Began } }; }
         /// <summary>The finger lifts (phase Ended this frame, then no touch).</summary>
         public static void TouchEnd()
         {

@@ -20,7 +20,6 @@ namespace UnityEngine
         public string name { get => GetName(); set => SetName(value); }
         internal virtual string GetName() { return nameValue; }
         internal virtual void SetName(string value) { nameValue = value; }
-        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -51,7 +50,7 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.sceneData = SceneManager.DontDestroyScene;
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
@@ -64,11 +63,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
             return (T)Engine.Clone(original, t => { t.SetParent(parent, false); t.position = position; t.rotation = rotation; });
-        }
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Engine.Clone(original, t => { t.position = position; t.rotation = rotation; });
         }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -87,8 +81,6 @@ namespace UnityEngine
             return found.ToArray();
         }
     }
-
-    [Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 
     public class ScriptableObject : Object
     {

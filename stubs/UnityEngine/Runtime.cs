@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float fixedTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time;
         public static int frameCount { get; private set; }
         public static float timeScale
         {
@@ -49,43 +48,34 @@ namespace UnityEngine
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
     public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
 
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        internal static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
+        internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        internal static readonly bool[] mouseDown = new bool[3];
         internal static Touch[] touchList = new Touch[0];
         public static Touch[] touches => (Touch[])touchList.Clone();
-        public static int touchCount => touchList.Length;
-        public static Touch GetTouch(int index) { return touchList[index]; }
         public static DeviceOrientation deviceOrientation { get; internal set; }
-        public static Vector3 mousePosition { get; internal set; }
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetMouseButton(int button) { return mouseHeld[button]; }
         public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
-        public static bool GetMouseButtonUp(int button) { return mouseUp[button]; }
 
         internal static void EndFrame()
         {
             down.Clear(); up.Clear();
-            Array.Clear(mouseDown, 0, 3); Array.Clear(mouseUp, 0, 3);
+            Array.Clear(mouseDown, 0, 3);
             // A touch that began moves on to stationary; an ended one is gone the next frame.
             touchList = Array.FindAll(touchList, t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled);
             for (int i = 0; i < touchList.Length; i++) if (touchList[i].phase == TouchPhase.Began) touchList[i].phase = TouchPhase.Stationary;
         }
         internal static void Reset()
         {
-            held.Clear(); EndFrame(); Array.Clear(mouseHeld, 0, 3);
-            touchList = new Touch[0]; deviceOrientation = DeviceOrientation.Unknown; mousePosition = Vector3.zero;
+            EndFrame();
+            touchList = new Touch[0]; deviceOrientation = DeviceOrientation.Unknown;
         }
     }
 
@@ -95,7 +85,6 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.LinuxPlayer;
         public static bool isPlaying => true;
-        public static bool isEditor => false;
         public static bool runInBackground { get; set; }
         static string dataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-standin");
         /// <summary>As on a device, the folder is there for the game to write in.</summary>
@@ -109,12 +98,10 @@ namespace UnityEngine
     }
 
     public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int SystemSetting = -2; }
 
     public static class Screen
     {
-        public static int width { get; internal set; } = 1920;
-        public static int height { get; internal set; } = 1080;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
         public static bool autorotateToPortrait { get; set; } = true;
@@ -126,14 +113,12 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Host.Print(message?.ToString() ?? "Null"); }
-        public static void LogWarning(object message) { Host.Print("Warning: " + message); }
         public static void LogError(object message) { Host.Print("Error: " + message, true); }
         public static void Log(object message, Object context) { Log(message); }
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e) { Host.Print("Exception: " + e, true); }
         public static void Break() { Host.breaks++; Host.Print("[debug] Break"); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
     }
 
     public static class Gizmos
@@ -149,13 +134,12 @@ namespace UnityEngine
         /// <summary>Labels drawn in the current frame's OnGUI (there is no screen to draw on).</summary>
         public static readonly List<string> labels = new List<string>();
         static int labelFrame;
-        public static void Label(string text, params GUILayoutOption[] options)
+        public static void Label(string text)
         {
             if (labelFrame != Time.frameCount) { labels.Clear(); labelFrame = Time.frameCount; }
             labels.Add(text);
         }
     }
-    public sealed class GUILayoutOption { }
 
     public static class Resources
     {
@@ -169,18 +153,12 @@ namespace UnityEngine
     public abstract class PropertyAttribute : Attribute { }
     public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
     public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    public sealed class RangeAttribute : PropertyAttribute
-    {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
+    public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
     public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     public sealed class ExecuteInEditMode : Attribute { }
@@ -188,6 +166,5 @@ namespace UnityEngine
     {
         public string menuName { get; set; }
         public string fileName { get; set; }
-        public int order { get; set; }
     }
 }
