@@ -13,7 +13,6 @@ namespace FluffyUnderware.Curvy
     public class CurvySpline : MonoBehaviour
     {
         [SerializeField] bool closed;
-        public bool Closed { get => closed; set => closed = value; }
 
         public CurvySplineSegment[] ControlPoints =>
             Enumerable.Range(0, transform.childCount).Select(i => transform.GetChild(i).GetComponent<CurvySplineSegment>()).Where(c => c != null).ToArray();
@@ -82,12 +81,11 @@ namespace FluffyUnderware.Curvy
 
     public class CurvySplineMoveEventArgs : EventArgs
     {
-        public Component Sender { get; }
         public CurvySpline Spline { get; }
         public CurvySplineSegment ControlPoint { get; }
         public CurvySplineMoveEventArgs(Component sender, CurvySpline spline, CurvySplineSegment controlPoint)
         {
-            Sender = sender; Spline = spline; ControlPoint = controlPoint;
+            Spline = spline; ControlPoint = controlPoint;
         }
     }
 
@@ -113,11 +111,9 @@ namespace FluffyUnderware.Curvy.Controllers
 
         public CurvySpline Spline { get => m_Spline; set { m_Spline = value; Apply(); } }
         public float Speed { get => m_Speed; set => m_Speed = value; }
-        public CurvyClamping Clamping { get => m_Clamping; set => m_Clamping = value; }
         /// <summary>Position along the spline as TF (relative, 0..1).</summary>
         public float Position { get => tf; set { tf = Mathf.Clamp01(value); Apply(); } }
         public float RelativePosition { get => tf; set => Position = value; }
-        public float AbsolutePosition { get => m_Spline == null ? 0f : m_Spline.TFToDistance(tf); set => Position = m_Spline == null ? 0f : m_Spline.DistanceToTF(value); }
         public bool IsPlaying => playing && enabled;
         public CurvySplineMoveEvent OnControlPointReached => m_OnControlPointReached;
         public CurvySplineMoveEvent OnEndReached => m_OnEndReached;
@@ -131,7 +127,6 @@ namespace FluffyUnderware.Curvy.Controllers
             playing = true;
             Apply();
         }
-        public void Pause() { playing = false; }
         public void Stop() { playing = false; }
 
         void Update()

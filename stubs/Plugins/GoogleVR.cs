@@ -6,7 +6,6 @@ public class Pose3D
 {
     public Vector3 Position { get; protected set; }
     public Quaternion Orientation { get; protected set; } = Quaternion.identity;
-    public Matrix4x4 Matrix => Matrix4x4.TRS(Position, Orientation, Vector3.one);
     public Pose3D() { }
     public Pose3D(Vector3 position, Quaternion orientation) { Position = position; Orientation = orientation; }
 }
@@ -30,14 +29,12 @@ public class GvrViewer : MonoBehaviour
     public static bool Exists() { return instance != null || FindObjectOfType<GvrViewer>() != null; }
     public bool VRModeEnabled { get => vrModeEnabled; set => vrModeEnabled = value; }
     public Pose3D HeadPose => headPose;
-    public void Recenter() { }
 }
 
 public class GvrHead : MonoBehaviour
 {
     public bool trackRotation = true;
     public bool trackPosition = true;
-    public Transform target;
 
     void Update()
     {

@@ -7,7 +7,6 @@ namespace I2.Loc
 {
     public static class LocalizationManager
     {
-        public static string CurrentLanguage { get; set; } = "English";
         public static string GetTranslation(string term) { return term; }
     }
 
@@ -16,7 +15,6 @@ namespace I2.Loc
         [SerializeField] string mTerm = "";
         [SerializeField] string mTermSecondary;
         public string Term { get => mTerm; set => SetTerm(value); }
-        public string SecondaryTerm { get => mTermSecondary; set => SetTerm(mTerm, value); }
 
         public void SetTerm(string primary) { SetTerm(primary, null); }
         public void SetTerm(string primary, string secondary)

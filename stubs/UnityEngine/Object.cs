@@ -15,7 +15,6 @@ namespace UnityEngine
         static int nextId;
         internal readonly int id = ++nextId;
         internal bool destroyed;
-        internal bool destroyPending;
         string nameValue = "";
         public string name { get => GetName(); set => SetName(value); }
         internal virtual string GetName() { return nameValue; }
@@ -40,7 +39,6 @@ namespace UnityEngine
         {
             if (IsNull(obj)) return;
             if (t > 0f) { Engine.DestroyLater(obj, Time.time + t); return; }
-            obj.destroyPending = true;
             Engine.pendingDestroy.Add(obj);
         }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }

@@ -40,18 +40,9 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
-    public sealed class BoxCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-    }
-    public sealed class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-    }
+    public sealed class BoxCollider : Collider { }
+    public sealed class SphereCollider : Collider { }
 
     public class Collision
     {

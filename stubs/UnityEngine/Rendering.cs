@@ -24,8 +24,6 @@ namespace UnityEngine
             get => instance ?? (instance = shared == null ? new Material() : new Material(shared) { name = shared.name + " (Instance)" });
             set { shared = instance = value; }
         }
-        public Material[] materials { get => new[] { material }; set => material = value.FirstOrDefault(); }
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
     public sealed class MeshRenderer : Renderer { }
     public sealed class TrailRenderer : Renderer

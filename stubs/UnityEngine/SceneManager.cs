@@ -94,8 +94,6 @@ namespace UnityEngine.SceneManagement
 
         [Obsolete("Use SceneManager.UnloadSceneAsync.")]
         public static bool UnloadScene(string sceneName) { return Unload(scenes.FirstOrDefault(s => s.name == sceneName)); }
-        [Obsolete("Use SceneManager.UnloadSceneAsync.")]
-        public static bool UnloadScene(Scene scene) { return Unload(scene.data); }
 
         static bool Unload(SceneData scene)
         {
