@@ -12,19 +12,9 @@ namespace FluffyUnderware.Curvy
 
     public class CurvySpline : MonoBehaviour
     {
-        [SerializeField] bool closed;
-
         public CurvySplineSegment[] ControlPoints =>
             Enumerable.Range(0, transform.childCount).Select(i => transform.GetChild(i).GetComponent<CurvySplineSegment>()).Where(c => c != null).ToArray();
-        Vector3[] Points
-        {
-            get
-            {
-                var pts = ControlPoints.Select(c => c.transform.localPosition).ToList();
-                if (closed && pts.Count > 1) pts.Add(pts[0]);
-                return pts.ToArray();
-            }
-        }
+        Vector3[] Points => ControlPoints.Select(c => c.transform.localPosition).ToArray();
         /// <summary>Length in the spline's local units.</summary>
         public float Length
         {
@@ -42,7 +32,7 @@ namespace FluffyUnderware.Curvy
         {
             float length = Length;
             if (length <= 0f) return 0f;
-            return closed ? Mathf.Repeat(distance, length) / length : Mathf.Clamp01(distance / length);
+            return Mathf.Clamp01(distance / length);
         }
         /// <summary>The local position at a TF.</summary>
         public Vector3 Interpolate(float tf)

@@ -29,7 +29,6 @@ namespace UnityEngine
         public Transform transform => (Transform)components[0];
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public Scene scene => new Scene(transform.root.gameObject.sceneData);
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
