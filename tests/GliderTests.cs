@@ -151,31 +151,34 @@ public class GliderTests : GameTest
         var sc = target.GetComponent<SplineController>();
         Host.Set(sc, "m_Speed", 1000f);
         Host.Listen(sc.OnEndReached, (UnityEngine.Events.UnityAction)target.SplineEndReached);
-        var zone = Thing("Auto path");
-        var spline = Host.Build(() => Add<CurvySpline>(Go("Spline", zone.transform)));
-        Host.Build(() =>
-        {
-            for (int i = 0; i < 3; i++) Add<CurvySplineSegment>(Go("Point", spline.transform, new Vector3(0, 80, 100 + 100 * i)));
-            Add<GliderAutoPath>(zone.gameObject);
-        });
         head.localRotation = Quaternion.Euler(0, 30, 0);
         Host.Frame(2);
+        for (int path = 0; path < 2; path++)   // a later path (the next sub-level's) flies as the first did
+        {
+            var zone = Thing("Auto path");
+            var spline = Host.Build(() => Add<CurvySpline>(Go("Spline", zone.transform)));
+            Host.Build(() =>
+            {
+                for (int i = 0; i < 3; i++) Add<CurvySplineSegment>(Go("Point", spline.transform, new Vector3(0, 80, 100 + 100 * i)));
+                Add<GliderAutoPath>(zone.gameObject);
+            });
+            Host.Frame();
+            Host.Contact(zone, body);
+            Host.Frame();
+            float fuelOnPath = fuel.CurrentFuel, healthOnPath = health.Health;
+            Host.Contact(Thing("Rock"), sensor);
+            Host.Frame(5);
+            Assert.Equal(healthOnPath, health.Health);
+            Assert.Equal(fuelOnPath, fuel.CurrentFuel);
+            Assert.Equal(0f, target.transform.position.x, 3);
 
-        Host.Contact(zone, body);
-        Host.Frame();
-        float fuelOnPath = fuel.CurrentFuel;
-        Host.Contact(Thing("Rock"), sensor);
-        Host.Frame(5);
-        Assert.Equal(100f, health.Health);
-        Assert.Equal(fuelOnPath, fuel.CurrentFuel);
-        Assert.Equal(0f, target.transform.position.x, 3);
-
-        Host.Seconds(0.3f);
-        Assert.True(spline == null);
-        Assert.True(fuel.CurrentFuel < fuelOnPath);
-        Assert.True(target.transform.position.x > 50f);
-        Host.Contact(Thing("Rock"), sensor);
-        Assert.Equal(75f, health.Health);
+            Host.Seconds(0.3f);
+            Assert.True(spline == null);
+            Assert.True(fuel.CurrentFuel < fuelOnPath);
+            Assert.True(target.transform.position.x > 50f);
+            Host.Contact(Thing("Rock"), sensor);
+            Assert.Equal(healthOnPath - 25f, health.Health);
+        }
     }
 
     [Fact]

@@ -99,7 +99,8 @@ namespace FluffyUnderware.Curvy.Controllers
         int direction = 1;
         bool playing;
 
-        public CurvySpline Spline { get => m_Spline; set { m_Spline = value; Apply(); } }
+        /// <summary>A controller that plays automatically moves along a new spline at once.</summary>
+        public CurvySpline Spline { get => m_Spline; set { m_Spline = value; if (m_PlayAutomatically) Play(); else Apply(); } }
         public float Speed { get => m_Speed; set => m_Speed = value; }
         /// <summary>Position along the spline as TF (relative, 0..1).</summary>
         public float Position { get => tf; set { tf = Mathf.Clamp01(value); Apply(); } }
@@ -108,7 +109,7 @@ namespace FluffyUnderware.Curvy.Controllers
         public CurvySplineMoveEvent OnControlPointReached => m_OnControlPointReached;
         public CurvySplineMoveEvent OnEndReached => m_OnEndReached;
 
-        void Start() { if (m_PlayAutomatically) Play(); }
+        void OnEnable() { if (m_PlayAutomatically) Play(); }
 
         /// <summary>Starts moving; from the end of a clamped path it starts over.</summary>
         public void Play()
