@@ -95,7 +95,7 @@ public class GameObjectActivateDeactivate : MonoBehaviour
 		yield return new WaitForSeconds(closeDownDelay);
 
 		if(isShowing == true){
-			GameObjectActivateDeactivate.isShowing = false;
+			GameObjectActivateDeactivate.isShowing = true;
 			if(activeCanvasGroupCoroutine != null){
 				StopCoroutine(activeCanvasGroupCoroutine);
 			}

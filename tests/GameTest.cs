@@ -21,6 +21,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Host.Reset();
+        GameObjectActivateDeactivate.isShowing = false;   // a static of the game's, fresh at each start of the app
         if (Directory.Exists(dataPath))
         {
             Directory.Delete(dataPath, true);

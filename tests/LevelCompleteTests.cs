@@ -24,34 +24,55 @@ public class LevelCompleteTests : HubTest
         Host.Seconds(4);
     }
 
-    [Fact]
-    public void Summary_FillsStarsScoreAndBonuses_OpensTheNewPrize_ThenGrantsIt()
+    /// <summary>The quest pop-up prefab: its panel (what it hides until shown), the group's progress text.</summary>
+    private static void QuestPopUps()
     {
-        EnterHub();
-        SceneSingleton<PrizeManager>.Instance.UnlockPrize(jake, PrizeManagerGameMode.SNOWBALL);
+        Host.Resource("Collectables Pop Up Pat", Host.Prefab("Pop Up", go =>
+        {
+            var panel = Add<CanvasGroup>(go, "Panel");
+            On<GameObjectActivateDeactivate>(panel);
+            Add<QuestUnlockUI>(go, null, "group", QUEST_GROUP.PARTY_PAT, "darkTint", Add<FadePanelColourChanger>(go, null), "clear", Add<FadePanelColourChanger>(go, null), "ui", panel.gameObject, "objectActivateDeactivate", panel.GetComponent<GameObjectActivateDeactivate>(),
+                "alphaMaterial", new Material(), "terms", new[] { "All found", "Keep looking" }, "localize", On<I2.Loc.Localize>(Label()));
+        }));
+    }
+
+    private static GameObject[] PopUpsShown => Object.FindObjectsOfType<GameObjectActivateDeactivate>().Where(p => p.gameObject.activeSelf).Select(p => p.gameObject).ToArray();
+
+    [Fact]
+    public void Summary_FillsStarsScoreAndBonuses_OpensTheNewPrizes_ThenGrantsThem_AndTheirQuestPopUpsClose()
+    {
+        QuestPopUps();
         PlayerPrefs.SetInt(((PASSIVE_POWER_UPS)0).ToString(), 1);
+        Host.Scene(HUB, () => { BuildHub(); jake.questGroup = gum.questGroup = marceline.questGroup = QUEST_GROUP.PARTY_PAT; });
         Summary(1, 250, 2, health: 40);
 
         Assert.Equal("250", Text("scoreTxt"));
         Assert.Equal("HEALTH BONUS: 40", Text("healthBonusText"));
         Assert.Equal("ENCHIRIDION BONUS: 105", Text("multiplierBonusText"));
         Assert.InRange(Host.Get<Image>(summary, "fillBar").fillAmount, 0.61f, 0.99f);
-        Assert.Equal("GC.", Shown(Host.Get<StarImage[]>(summary, "stars")));
-        Assert.Equal("Bubblegum(Clone)", Model);
+        Assert.Equal("CC.", Shown(Host.Get<StarImage[]>(summary, "stars")));
+        Assert.Equal("Jake(Clone)", Model);
         Assert.True(Host.Get<ParticleSystem>(summary, "confetti").isPlaying);
         Assert.False(continueButton.gameObject.activeSelf);
 
-        Crystal.SendMessage("OnIceCrystalAnimationFinished");
+        foreach (var crystal in Host.Get<LevelCompleteIceCrystalAnimationCallback[]>(summary, "prizeCrystals")) crystal.SendMessage("OnIceCrystalAnimationFinished");
         Host.Seconds(2);
-        Assert.Equal("Bubblegum Term", Host.Get<I2.Loc.Localize>(dialogue, "text").Term);
+        Assert.Equal("Jake Term", Host.Get<I2.Loc.Localize>(dialogue, "text").Term);
         Assert.True(continueButton.GetComponent<Button>().enabled);
         Close();
+        Assert.Equal(2, PopUpsShown.Length);
+        foreach (var popUp in Object.FindObjectsOfType<QuestUnlockUI>())
+        {
+            popUp.HidePanel();
+            Host.Seconds(1);
+        }
+        Assert.Empty(PopUpsShown);
         Assert.True(select.gameObject.activeSelf);
         Assert.False(window.gameObject.activeSelf);
 
         Host.Restart();
         EnterHub();
-        Assert.True(gum.unlocked);
+        Assert.True(gum.unlocked && jake.unlocked);
         Assert.Equal(0, SceneSingleton<SaveManager>.Instance.GetLastPlayedLevel().level);
     }
 
@@ -113,13 +134,7 @@ public class LevelCompleteTests : HubTest
     [Fact]
     public void QuestPopUp_OpensFromItsSelector_ShowsTheGroupsProgress_AndCloses()
     {
-        Host.Resource("Collectables Pop Up Pat", Host.Prefab("Pop Up", go =>
-        {
-            var panel = Add<CanvasGroup>(go, "Panel");
-            On<GameObjectActivateDeactivate>(panel);
-            Add<QuestUnlockUI>(go, null, "group", QUEST_GROUP.PARTY_PAT, "darkTint", Add<FadePanelColourChanger>(go, null), "clear", Add<FadePanelColourChanger>(go, null), "ui", go, "objectActivateDeactivate", panel.GetComponent<GameObjectActivateDeactivate>(),
-                "alphaMaterial", new Material(), "terms", new[] { "All found", "Keep looking" }, "localize", On<I2.Loc.Localize>(Label()));
-        }));
+        QuestPopUps();
         EnterHub();
         gum.questGroup = jake.questGroup = QUEST_GROUP.PARTY_PAT;
         var selector = Host.Build(() => Add<PartyPatCollectablesSelector>(null, null));
@@ -132,9 +147,8 @@ public class LevelCompleteTests : HubTest
             Assert.Equal(term, Host.Get<I2.Loc.Localize>(popUp, "localize").Term);
             popUp.HidePanel();
             Host.Seconds(1);
-            Assert.False(Host.Get<GameObjectActivateDeactivate>(popUp, "objectActivateDeactivate").gameObject.activeSelf);
+            Assert.Empty(PopUpsShown);
         }
-        GameObjectActivateDeactivate.isShowing = false;
     }
 
     [Fact]

@@ -104,7 +104,7 @@ public class SequenceTests : GameTest
     }
 
     [Fact]
-    public void HintPanel_FadesWithItsRenderer_AndAToggleMidFadeOutBringsItBack()
+    public void HintPanel_FadesWithItsRenderer_AndAShowMidFadeOutBringsItBack()
     {
         var group = Make<CanvasGroup>(null, g => g.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material());
         var panel = Host.Build(() => group.gameObject.AddComponent<GameObjectActivateDeactivate>());
@@ -119,9 +119,9 @@ public class SequenceTests : GameTest
         Toggle(1.1f);
         Assert.Equal((1f, 1f), (group.alpha, material.color.a));
         Toggle(0.2f);
-        Toggle(1.1f);
+        panel.SM_Activate();
+        Host.Seconds(1.1f);
         Assert.Equal((true, 1, 1f, 1f), (panel.gameObject.activeSelf, hidden, group.alpha, material.color.a));
-        GameObjectActivateDeactivate.isShowing = false;
     }
 
     [Fact]
