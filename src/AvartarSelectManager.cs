@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// After a high score, lets the player pick the avatar for the new leaderboard entry; the pick is
-/// kept as "Last Avartar" and the summary then finishes (OnEndOfLevelComplete).
+/// kept as "Last Avartar" and the summary then finishes (OnEndOfLevelComplete). A place that is not on
+/// the leaderboard (as the party button's sample game gives) keeps only the pick.
 /// </summary>
 public class AvartarSelectManager : MonoBehaviour
 {
@@ -10,7 +11,7 @@ public class AvartarSelectManager : MonoBehaviour
     {
         CharacterAvartar chosen = (CharacterAvartar)avartar;
         int location = SceneSingleton<SaveManager>.Instance.GetLastPlayedLevel().highScoreLocation;
-        if (location >= 0)
+        if (location >= 0 && location < SceneSingleton<SaveManager>.Instance.LeaderBoard.Count)
         {
             HighScoreEntry entry = SceneSingleton<HighScoreDisplay>.Instance.entries[location];
             entry.SetNewAvartar(chosen);

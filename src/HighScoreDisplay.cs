@@ -1,11 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// The leaderboard in the hub: one entry per row of the saved leaderboard.
+/// The leaderboard in the hub: one entry per row of the saved leaderboard; built again when unlocks
+/// are checked anew.
 /// </summary>
 public class HighScoreDisplay : SceneSingleton<HighScoreDisplay>
 {
     public HighScoreEntry[] entries = new HighScoreEntry[0];
+
+    private void Awake()
+    {
+        EventListener.Add<Utilities.CheckUnlockEvent>(gameObject, evt => Build());
+    }
 
     private void Start()
     {

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Keeps the leaderboard and the last game's result in PlayerPrefs ("SaveData"), loaded at first use.
+/// Keeps the leaderboard and the last game's result in PlayerPrefs ("SaveData"), loaded at first use
+/// and again after unlocks are checked anew (as after the saved progress is wiped).
 /// </summary>
 public class SaveManager : SceneSingleton<SaveManager>
 {
@@ -41,6 +42,11 @@ public class SaveManager : SceneSingleton<SaveManager>
             }
             return data;
         }
+    }
+
+    private void Awake()
+    {
+        EventListener.Add<Utilities.CheckUnlockEvent>(gameObject, evt => data = null);
     }
 
     public LastPlayedGameData GetLastPlayedLevel()

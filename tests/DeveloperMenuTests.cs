@@ -1,3 +1,4 @@
+using System.Linq;
 using SnowFight;
 using UnityEngine;
 using UnityEngine.Events;
@@ -73,28 +74,43 @@ public class DeveloperMenuTests : GameTest
     }
 
     [Fact]
-    public void ResetProgress_WipesTheSavedData_AndRebuildsTheWeaponsRoom()
+    public void ResetProgress_WipesTheSavedData_AndRebuildsTheWeaponsRoomAndTheLeaderboard()
     {
         PlayerPrefsX.SetBool("WeaponRoomButtonSWORD", true);
         PlayerPrefsX.SetBool("SWORDPrizeUnlocked", true);
+        var played = Make<SaveManager>();
+        played.AddToLeaderBoard(1, 500, 2, CharacterAvartar.FINN, out int rank);
+        played.Save();
+        Object.DestroyImmediate(played.gameObject);
         WeaponRoomButton sword = null;
         LevelSaveManager levels = null;
+        SaveManager saves = null;
+        HighScoreEntry row = null;
         var reset = Host.Build(() =>
         {
             levels = Add<LevelSaveManager>("Levels");
+            saves = Add<SaveManager>("Saves");
+            row = Set(Add<HighScoreEntry>("Row"), "levelNameTxt", Add<Text>("Level"), "highScoreValuetxt", Add<Text>("Score"), "avartar", Add<Image>("Avatar"));
+            Add<HighScoreDisplay>("Leaderboard").entries = new[] { row };
             var prizes = Add<PrizeManager>("Prizes").transform;
             sword = WeaponButton(Panel(), ACTIVE_POWER_UPS.SWORD, prizes);
             return Add<ResetProgressDeveloperButton>("Reset");
         });
         Assert.True(sword.GetComponent<Button>().enabled);
+        Host.Frame();
+        Assert.True(row.gameObject.activeSelf);
         levels.GetLevel(2).levelUnlocked = true;
         levels.Save();
         reset.OnButtonPress();
         Assert.False(sword.GetComponent<Button>().enabled);
         Assert.Equal(Host.Get<Color>(sword, "inactiveColor"), sword.GetComponent<Image>().color);
         Assert.False(levels.GetLevel(2).levelUnlocked);
+        Assert.False(row.gameObject.activeSelf);
+        saves.AddToLeaderBoard(2, 100, 1, CharacterAvartar.FINN, out rank);
+        saves.Save();
         Host.Restart();
         Assert.False(PlayerPrefs.HasKey("SWORDPrizeUnlocked"));
+        Assert.Equal(new[] { 100 }, Make<SaveManager>().LeaderBoard.Select(e => e.score));
     }
 
     [Fact]
@@ -119,20 +135,6 @@ public class DeveloperMenuTests : GameTest
         toggle.isOn = false;
         Assert.Equal(0, values.healthToHeal);
         Assert.Equal(0, PlayerPrefs.GetInt("EXTRA_AMMO"));
-    }
-
-    [Fact]
-    public void ThePartyButton_SavesASampleLastGame_KeepingTheLeaderboard()
-    {
-        var saves = Make<SaveManager>();
-        saves.AddToLeaderBoard(1, 500, 2, CharacterAvartar.FINN, out int rank);
-        saves.Save();
-        Make<PartyPatButton>().OnButtonPressed();
-        Host.Restart();
-        saves = Make<SaveManager>();
-        Assert.Equal(3, saves.GetLastPlayedLevel().level);
-        Assert.Equal(2000, saves.GetLastPlayedLevel().score);
-        Assert.Equal(500, saves.LeaderBoard[0].score);
     }
 
     [Fact]

@@ -121,6 +121,30 @@ public class LevelCompleteTests : HubTest
     }
 
     [Fact]
+    public void ThePartyButton_SavesASampleLastGame_WhoseSummaryFinishesOnTheAvatarPick_KeepingTheLeaderboard()
+    {
+        Make<PartyPatButton>().OnButtonPressed();
+        Host.Restart();
+        EnterHub();
+        window.SendMessage("OnObjectOpened");
+        Host.Seconds(4);
+        Assert.Equal("2000", Text("scoreTxt"));
+        Close();
+        avatars.SelectAvartar((int)CharacterAvartar.BMO);
+        Host.Seconds(3);
+        Assert.Equal("BMO", PlayerPrefs.GetString("Last Avartar"));
+        Host.Restart();
+        EnterHub();
+        Assert.True(select.gameObject.activeSelf);
+
+        Played(1, 500, 2);
+        Make<PartyPatButton>().OnButtonPressed();
+        Host.Restart();
+        var saves = Make<SaveManager>();
+        Assert.Equal((3, 2000, 500), (saves.GetLastPlayedLevel().level, saves.GetLastPlayedLevel().score, saves.LeaderBoard[0].score));
+    }
+
+    [Fact]
     public void Leaderboard_RanksScoresHighestFirst_AndShowsThem()
     {
         var save = Make<SaveManager>(null, s => Host.Set(s, "leaderBoardSize", 3));
