@@ -107,12 +107,16 @@ public class MenuTests : GameTest
     [Fact]
     public void Options_SlidersSetTheLevelsOfWhatPlays_AndKeepThemForTheNextStart()
     {
+        (Slider, Slider) Options()
+        {
+            var sliders = (Make<Slider>("Music Slider", s => Host.Set(s, "m_Value", 1f)), Make<Slider>("SFX Slider", s => Host.Set(s, "m_Value", 1f)));
+            var options = Make<Options2D>(null, o => Host.Set(Host.Set(o, "musicSlider", sliders.Item1), "sfxSlider", sliders.Item2));
+            Host.Listen(sliders.Item1.onValueChanged, (UnityAction<float>)options.OnMusicSliderChanged);
+            Host.Listen(sliders.Item2.onValueChanged, (UnityAction<float>)options.OnSFXSliderChanged);
+            return sliders;
+        }
         var audio = Menu();
-        var music = Make<Slider>("Music Slider");
-        var effects = Make<Slider>("SFX Slider");
-        var options = Make<Options2D>();
-        Host.Listen(music.onValueChanged, (UnityAction<float>)options.OnMusicSliderChanged);
-        Host.Listen(effects.onValueChanged, (UnityAction<float>)options.OnSFXSliderChanged);
+        var (music, effects) = Options();
         var clip = AudioClip.Create("Click", 4410, 1, 44100, false);
         Host.Seconds(3);
 
@@ -133,8 +137,10 @@ public class MenuTests : GameTest
 
         Host.Restart();
         audio = Menu();
+        (music, effects) = Options();
         Host.Seconds(3);
         Assert.Equal(0.5f, audio.musicSource.volume);
+        Assert.Equal((0.5f, 0.25f), (music.value, effects.value));
     }
 
     [Theory]
