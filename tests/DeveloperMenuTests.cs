@@ -78,10 +78,7 @@ public class DeveloperMenuTests : GameTest
     {
         PlayerPrefsX.SetBool("WeaponRoomButtonSWORD", true);
         PlayerPrefsX.SetBool("SWORDPrizeUnlocked", true);
-        var played = Make<SaveManager>();
-        played.AddToLeaderBoard(1, 500, 2, CharacterAvartar.FINN, out int rank);
-        played.Save();
-        Object.DestroyImmediate(played.gameObject);
+        HubTest.Played(1, 500, 2);
         WeaponRoomButton sword = null;
         LevelSaveManager levels = null;
         SaveManager saves = null;
@@ -106,7 +103,7 @@ public class DeveloperMenuTests : GameTest
         Assert.Equal(Host.Get<Color>(sword, "inactiveColor"), sword.GetComponent<Image>().color);
         Assert.False(levels.GetLevel(2).levelUnlocked);
         Assert.False(row.gameObject.activeSelf);
-        saves.AddToLeaderBoard(2, 100, 1, CharacterAvartar.FINN, out rank);
+        saves.AddToLeaderBoard(2, 100, 1, CharacterAvartar.FINN, out int rank);
         saves.Save();
         Host.Restart();
         Assert.False(PlayerPrefs.HasKey("SWORDPrizeUnlocked"));

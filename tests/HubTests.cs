@@ -121,7 +121,7 @@ public abstract class HubTest : GameTest
     }
 
     /// <summary>What a finished level saved (as PlayerScoreManager saves it), on the leaderboard or off it.</summary>
-    protected static void Played(int level, int score, int stars, int health = 0, bool ranked = true)
+    internal static void Played(int level, int score, int stars, int health = 0, bool ranked = true)
     {
         var save = Make<SaveManager>();
         int rank = -1;

@@ -5,7 +5,8 @@ using Xunit;
 
 public class LevelCompleteTests : HubTest
 {
-    private LevelCompleteIceCrystalAnimationCallback Crystal => Host.Get<LevelCompleteIceCrystalAnimationCallback[]>(summary, "prizeCrystals")[0];
+    private LevelCompleteIceCrystalAnimationCallback[] Crystals => Host.Get<LevelCompleteIceCrystalAnimationCallback[]>(summary, "prizeCrystals");
+    private LevelCompleteIceCrystalAnimationCallback Crystal => Crystals[0];
     private string Model => Host.Get<Transform>(Crystal, "objectParentLocation").GetChild(0).name;
     private string Text(string field) { return Host.Get<Text>(summary, field).text; }
 
@@ -36,7 +37,8 @@ public class LevelCompleteTests : HubTest
         }));
     }
 
-    private static GameObject[] PopUpsShown => Object.FindObjectsOfType<GameObjectActivateDeactivate>().Where(p => p.gameObject.activeSelf).Select(p => p.gameObject).ToArray();
+    /// <summary>The pop-up panels shown (the find sees active objects only).</summary>
+    private static int PopUpsShown => Object.FindObjectsOfType<GameObjectActivateDeactivate>().Length;
 
     [Fact]
     public void Summary_FillsStarsScoreAndBonuses_OpensTheNewPrizes_ThenGrantsThem_AndTheirQuestPopUpsClose()
@@ -55,18 +57,18 @@ public class LevelCompleteTests : HubTest
         Assert.True(Host.Get<ParticleSystem>(summary, "confetti").isPlaying);
         Assert.False(continueButton.gameObject.activeSelf);
 
-        foreach (var crystal in Host.Get<LevelCompleteIceCrystalAnimationCallback[]>(summary, "prizeCrystals")) crystal.SendMessage("OnIceCrystalAnimationFinished");
+        foreach (var crystal in Crystals) crystal.SendMessage("OnIceCrystalAnimationFinished");
         Host.Seconds(2);
         Assert.Equal("Jake Term", Host.Get<I2.Loc.Localize>(dialogue, "text").Term);
         Assert.True(continueButton.GetComponent<Button>().enabled);
         Close();
-        Assert.Equal(2, PopUpsShown.Length);
+        Assert.Equal(2, PopUpsShown);
         foreach (var popUp in Object.FindObjectsOfType<QuestUnlockUI>())
         {
             popUp.HidePanel();
             Host.Seconds(1);
         }
-        Assert.Empty(PopUpsShown);
+        Assert.Equal(0, PopUpsShown);
         Assert.True(select.gameObject.activeSelf);
         Assert.False(window.gameObject.activeSelf);
 
@@ -171,7 +173,7 @@ public class LevelCompleteTests : HubTest
             Assert.Equal(term, Host.Get<I2.Loc.Localize>(popUp, "localize").Term);
             popUp.HidePanel();
             Host.Seconds(1);
-            Assert.Empty(PopUpsShown);
+            Assert.Equal(0, PopUpsShown);
         }
     }
 
