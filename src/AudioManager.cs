@@ -269,7 +269,7 @@ public class AudioManager : SceneSingleton<AudioManager> {
         {
             GameObject go = new GameObject();
             go.name = clip.name;
-            go.transform.position = gameObject.transform.position;
+            go.transform.position = location;
 
             AudioSource source = go.AddComponent<AudioSource>();
             source.clip = clip;

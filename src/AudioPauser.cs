@@ -1,12 +1,13 @@
 /*
  * Pauses and resumes the AudioSource on this object, both on pause events and whenever the time
- * manager's scale reaches zero or rises above it.
+ * manager's scale reaches zero or rises above it, unless a pause event still holds it paused.
  */
 using UnityEngine;
 
 public class AudioPauser : MonoBehaviour
 {
     private AudioSource cachedSource;
+    private bool pausedByEvent;
 
 
     /// <summary>
@@ -36,13 +37,14 @@ public class AudioPauser : MonoBehaviour
         if (AudioSource.isPlaying && Mathf.Approximately(TimeManager.Instance.TimeScale, 0f)) {
             AudioSource.Pause();
         }
-        else if (!AudioSource.isPlaying && TimeManager.Instance.TimeScale > 0f) {
+        else if (!pausedByEvent && !AudioSource.isPlaying && TimeManager.Instance.TimeScale > 0f) {
             AudioSource.UnPause();
         }
     }
 
     private void HandlePauseEvent(PauseEvent pauseEvent)
     {
+        pausedByEvent = pauseEvent.isPaused;
         if (pauseEvent.isPaused)
         {
             AudioSource.Pause();

@@ -17,8 +17,8 @@ public class CombineMeshes : MonoBehaviour
         for (int i = 0; i < meshFilters.Length; i++)
         {
             combine[i].mesh = meshFilters[i].sharedMesh;
-            // Each part is baked with its world transform.
-            combine[i].transform = meshFilters[i].transform.localToWorldMatrix;
+            // Each part is baked relative to this object, whose own transform then places the result.
+            combine[i].transform = transform.worldToLocalMatrix * meshFilters[i].transform.localToWorldMatrix;
             meshFilters[i].gameObject.SetActive(false);
         }
 

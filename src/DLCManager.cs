@@ -33,7 +33,8 @@ public class DLCManager : SceneSingleton<DLCManager>
         if (unlockedDLC == null)
         {
             unlockedDLC = new DLCManager.UnlockedDLC();
-            unlockedDLC.unlockedDLC.Add(DLCCode.INCLUDED);
+            if (!unlockedDLC.unlockedDLC.Contains(DLCCode.INCLUDED))
+                unlockedDLC.unlockedDLC.Add(DLCCode.INCLUDED);
         }
     }
 

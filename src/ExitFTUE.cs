@@ -37,9 +37,10 @@ public class ExitFTUE : MonoBehaviour
 		}
 		else
         {
-			// Only the instance that the singleton reports is destroyed, and both prefabs are then
+			// Every existing instance, snowball and glider, is destroyed, and both prefabs are then
 			// instantiated.
-			DestroyImmediate(SceneSingleton<LevelSaveManager>.Instance);
+			foreach (LevelSaveManager old in FindObjectsOfType<LevelSaveManager>())
+				DestroyImmediate(old);
 
 			snowballManager = Instantiate(snowballLevelSaveManagerPrefab);
 			gliderManager = Instantiate(gliderLevelSaveManagerPrefab);

@@ -19,7 +19,7 @@ public class HeadFollower : MonoBehaviour
 
         if (this.followPosition)
         {
-            this.transform.position = cameraTransform.position + headPose.Position;
+            this.transform.position = cameraTransform.position + cameraTransform.rotation * headPose.Position;
         }
         if (this.followRotation)
         {

@@ -120,9 +120,12 @@ public class HubCanvasController : SceneSingleton<HubCanvasController> {
         {
             completeScreen.gameObject.SetActive(true);
             data = SceneSingleton<SaveManager>.Instance.GetLastPlayedLevel();
-            data.level = currentDebugLevel;
-            data.starsUnlocked = 3;
-            data.score = 3000;
+            if (data != null)
+            {
+                data.level = currentDebugLevel;
+                data.starsUnlocked = 3;
+                data.score = 3000;
+            }
 
             if (data != null && data.level > 0)
             {

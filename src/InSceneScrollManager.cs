@@ -123,14 +123,14 @@ public class InSceneScrollManager : SceneSingleton<InSceneScrollManager>
         }
 
         //Toggle left-right arrow buttons
-        if (activeIndex <= 0)
+        if (activeIndex <= 0 && newDataSet.individualEntries.Length > 1)
         {
             leftButton.gameObject.SetActive(false);
             rightButton.gameObject.SetActive(true);
         }
         else if (activeIndex >= newDataSet.individualEntries.Length - 1)
         {
-            leftButton.gameObject.SetActive(true);
+            leftButton.gameObject.SetActive(activeIndex > 0);
             rightButton.gameObject.SetActive(false);
             lastPageEvent.Invoke();
             lastPageEvent.RemoveAllListeners();

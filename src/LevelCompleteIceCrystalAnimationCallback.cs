@@ -103,7 +103,7 @@ public class LevelCompleteIceCrystalAnimationCallback : MonoBehaviour
     /// </summary>
     public void OnIceCrystalAnimationFinished()
     {
-        UISoundEffect bobbleObject = prizeObject.GetComponentInChildren<UISoundEffect>(true);
+        UISoundEffect bobbleObject = prizeObject != null ? prizeObject.GetComponentInChildren<UISoundEffect>(true) : null;
 
         if(bobbleObject != null)
         {

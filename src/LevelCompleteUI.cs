@@ -107,6 +107,8 @@ public class LevelCompleteUI : MonoBehaviour
 
     private bool animShown = false;
 
+    private string healthBonusPrefix;
+
     private void Awake()
     {
         EventsManager.AddListener<OnSceneTransitionToComplete>(OnSceneTransitionToComplete);
@@ -170,6 +172,9 @@ public class LevelCompleteUI : MonoBehaviour
 
         Debug.Log("Start Build");
 
+        animShown = false;
+        crystalsFinished = 0;
+
         data = SceneSingleton<SaveManager>.Instance.GetLastPlayedLevel();
 
         prizes = SceneSingleton<PrizeManager>.Instance.RetrievePrizes(data.level, gameMode);
@@ -189,7 +194,9 @@ public class LevelCompleteUI : MonoBehaviour
             multiplierBonusText.gameObject.SetActive(false);
         }
 
-        healthBonusText.text = healthBonusText.text + data.healthBonusScore;
+        if (healthBonusPrefix == null)
+            healthBonusPrefix = healthBonusText.text;
+        healthBonusText.text = healthBonusPrefix + data.healthBonusScore;
 
         scoreTxt.text = 0.ToString();
 

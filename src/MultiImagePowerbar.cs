@@ -48,6 +48,7 @@ public class MultiImagePowerbar : MonoBehaviour
             }
             tempImages.Reverse();
             images = tempImages.ToArray();
+            System.Array.Resize(ref backgroundImages, images.Length);
         }
 
         // force it to bar to the current values because I use fast euclid calculations

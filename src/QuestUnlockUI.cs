@@ -54,6 +54,7 @@ public class QuestUnlockUI : MonoBehaviour
         int termNum = terms.Length - (displayUntil + 1);
         localize.SetTerm(terms[termNum]);
         objectActivateDeactivate.Activate();
+        objectActivateDeactivate.onObjectHidden -= OnPopUpHidden;
         objectActivateDeactivate.onObjectHidden += OnPopUpHidden;
         alphaMaterial.color = new Color(1, 1, 1, 0);
         StartCoroutine(Utilities.ChangeMaterialColour(alphaMaterial, new Color(1, 1, 1, 1), 1f));
@@ -92,7 +93,7 @@ public class QuestUnlockUI : MonoBehaviour
         }
 
         objectActivateDeactivate.HidePanel();
-        StartCoroutine(Utilities.ChangeMaterialColour(alphaMaterial, new Color(1, 1, 1, 1), 1f));
+        StartCoroutine(Utilities.ChangeMaterialColour(alphaMaterial, new Color(1, 1, 1, 0), 1f));
     }
 
     private void OnPopUpHidden()

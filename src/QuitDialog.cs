@@ -32,11 +32,13 @@ public class QuitDialog : MonoBehaviour
         EventSystem es = EventSystem.current;
         if(es == null)
         {
+            if (timeLock == null) PauseManager.Instance.allowedToPause = pauseManagerAllowedToPause;
             return;
         }
         GazeInputModule gim = es.GetComponent<GazeInputModule>();
         if(gim == null)
         {
+            if (timeLock == null) PauseManager.Instance.allowedToPause = pauseManagerAllowedToPause;
             return;
         }
 

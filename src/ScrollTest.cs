@@ -20,14 +20,14 @@ public class ScrollTest : MonoBehaviour
         currentIndex += direction;
         SceneSingleton<ScrollPos>.Instance.Initialize(dataSets[currentIndex], 0);
 
-        if (currentIndex == 0)
+        if (currentIndex == 0 && dataSets.Length > 1)
         {
             leftButton.gameObject.SetActive(false);
             rightButton.gameObject.SetActive(true);
         }
         else if (currentIndex == dataSets.Length - 1)
         {
-            leftButton.gameObject.SetActive(true);
+            leftButton.gameObject.SetActive(currentIndex > 0);
             rightButton.gameObject.SetActive(false);
         }
         else

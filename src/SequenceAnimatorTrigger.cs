@@ -11,6 +11,7 @@ public class SequenceAnimatorTrigger : SequenceElementBase
 		if(anim == null) {
 			Debug.LogError("Field anim needs to be set" , this);
 			Debug.Break();
+			return;
 		}
 
 		anim.SetTrigger(trigger);

@@ -166,7 +166,7 @@ public class SpecialAbilitiesVignette : SceneSingleton<SpecialAbilitiesVignette>
         while (timer < multiBurstFadeOutTime)
         {
             timer += Timer.Instance.deltaTime;
-            vignetteAmt =  multiBurstBaseAlpha - (timer / multiBurstFadeOutTime);
+            vignetteAmt =  multiBurstBaseAlpha - (timer / multiBurstFadeOutTime) * multiBurstBaseAlpha;
             yield return 0;
         }
 

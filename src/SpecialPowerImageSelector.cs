@@ -14,6 +14,7 @@ public class SpecialPowerImageSelector : MonoBehaviour
     Localize text;
 
     Animator animator;
+    GameObject spawned;
     bool foundSpecial;
     Vector3 visiblePosition;
     Vector3 hidePosition;
@@ -62,6 +63,8 @@ public class SpecialPowerImageSelector : MonoBehaviour
     void Build()
     {
         foundSpecial = false;
+        if (spawned != null)
+            Destroy(spawned);
 
         bool foundPower = false;
 
@@ -86,7 +89,7 @@ public class SpecialPowerImageSelector : MonoBehaviour
         {
             if (actives[i].isActive)
             {
-                GameObject spawned = Instantiate(actives[i].model, placementContainer.position, placementContainer.rotation) as GameObject;
+                spawned = Instantiate(actives[i].model, placementContainer.position, placementContainer.rotation) as GameObject;
                 spawned.transform.SetParent(placementContainer);
                 spawned.transform.localScale = Vector3.one;
 
@@ -113,7 +116,7 @@ public class SpecialPowerImageSelector : MonoBehaviour
         {
             if (passives[i].isActive)
             {
-                GameObject spawned = Instantiate(passives[i].model, placementContainer.position, placementContainer.rotation) as GameObject;
+                spawned = Instantiate(passives[i].model, placementContainer.position, placementContainer.rotation) as GameObject;
                 spawned.transform.SetParent(placementContainer);
                 spawned.transform.localScale = Vector3.one;
 

@@ -1,9 +1,9 @@
 /*
  * Shows a timed dialogue pop-up. Display activates the object, sets the portrait and the localized
- * term, fires the reveal trigger and starts a coroutine. The coroutine waits timeToShow seconds,
- * or until ForceClose, then fires the hide trigger. ShowComplete and HideComplete run the stored
- * callbacks, and HideComplete also deactivates the object; this class never calls either of them
- * itself.
+ * term, fires the reveal trigger and starts a coroutine, stopping the one of an earlier showing.
+ * The coroutine waits timeToShow seconds, or until ForceClose, then fires the hide trigger.
+ * ShowComplete and HideComplete run the stored callbacks, and HideComplete also deactivates the
+ * object; this class never calls either of them itself.
  */
 using System;
 using System.Collections;
@@ -42,6 +42,7 @@ public class StoryDialogueUI : MonoBehaviour
         characterImage.sprite = sprite;
         text.SetTerm(term, null);
         animator.SetTrigger(revealTrigger);
+        StopAllCoroutines();
         StartCoroutine(DisplayElement(timeToShow));
     }
 

@@ -42,5 +42,6 @@ public class UnlockEverythingButton : MonoBehaviour
 	public void ToggleOn()
     {
 		Utilities.UNLOCK_EVERYTHING = true;
+		text.text = "UNLOCK EVERYTHING: " + Utilities.UNLOCK_EVERYTHING;
 	}
 }

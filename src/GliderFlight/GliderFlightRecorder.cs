@@ -49,6 +49,9 @@ namespace GliderFlight
 
         void OnDestroy()
         {
+            // The record is still written at teardown, but the scene change is left to whatever
+            // is tearing this recorder down.
+            loadSceneWhenDone = false;
             WriteFile();
         }
 

@@ -132,9 +132,9 @@ namespace GliderGame
             {
             case SFX_TYPE.ENGINE_SOUND:
                 source = SceneSingleton<AudioManager>.Instance.CreateAndPlayAudio(audioClips[(int)type].GetRandomClip(), transformOfObject.position, false, 0, 0.24f);
-				source.gameObject.AddComponent<AudioPauser>();
                 if(source != null)
                 {
+                    source.gameObject.AddComponent<AudioPauser>();
                     source.transform.parent = transformOfObject;
                     source.loop = true;
                 }

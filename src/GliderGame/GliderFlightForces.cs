@@ -38,6 +38,8 @@ namespace GliderGame
 
         private bool useFuel = true;
 
+        private bool outOfFuel;
+
         private GliderSettings settings;
         private GliderController gliderController;
 
@@ -103,8 +105,9 @@ namespace GliderGame
 
             hud.UpdateValue(hudKeyNormalizedFuel, fuel / startingFuel);
 
-            if (fuel <= 0f)
+            if (fuel <= 0f && !outOfFuel)
             {
+                outOfFuel = true;
                 EventsManager.Raise(new LevelFailedEvent());
             }
 

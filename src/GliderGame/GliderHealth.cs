@@ -47,7 +47,7 @@ namespace GliderGame
 
 		void Start()
 		{
-			gliderHud.UpdateNormalizedHealth(health / 100f);
+			gliderHud.UpdateNormalizedHealth(health / startingHealth);
 		}
 
 		void OnDestroy()
@@ -110,7 +110,7 @@ namespace GliderGame
 			health = Mathf.Clamp(health, 0f, startingHealth);
 
 			EventsManager.Raise(new PlayerHealthSetEvent(prevH, health, health * 0.01f));
-			gliderHud.UpdateNormalizedHealth(health * 0.01f);
+			gliderHud.UpdateNormalizedHealth(health / startingHealth);
 		}
 	}
 }

@@ -14,7 +14,8 @@ namespace GliderGame
 
 		void OnValidate()
 		{
-			transform.position = glider.position + Vector3.up * height;
+			if (glider != null)
+				transform.position = glider.position + Vector3.up * height;
 		}
 	}
 }

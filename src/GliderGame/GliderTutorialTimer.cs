@@ -55,6 +55,7 @@ namespace GliderGame
 				else
 				{		
 						yield return new WaitForSeconds(tutorialEntries[currentIndex].time - lastTime);					
+						maxWaitTime = 0;
 				}
 
 				distance = Mathf.Abs(glider.position.z - startZ);

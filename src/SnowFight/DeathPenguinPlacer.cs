@@ -36,7 +36,7 @@ namespace SnowFight
         // Spawns a death penguin on the  maps death location
         public void SpawnDeathPenguins()
         {
-            Quaternion angle = Quaternion.AngleAxis(360 / points, Vector3.up);
+            Quaternion angle = Quaternion.AngleAxis(360f / points, Vector3.up);
 
             // Find a direction vector for the point
             Vector3 rotationVector = Quaternion.AngleAxis(offsetAngle, Vector3.up) * Vector3.forward;
@@ -63,7 +63,7 @@ namespace SnowFight
         // Debug shows where the penguins will be placed relative to the object its attached to
         private void OnDrawGizmos()
         {
-            Quaternion angle = Quaternion.AngleAxis(360 / points, Vector3.up);
+            Quaternion angle = Quaternion.AngleAxis(360f / points, Vector3.up);
 
             // Find a direction vector for the point
             Vector3 rotationVector = Quaternion.AngleAxis(offsetAngle, Vector3.up) * Vector3.forward;

@@ -15,7 +15,7 @@ namespace SnowFight
             EventsManager.AddListener<PlayerDuckEvent>(HandlePlayerDuck);
         }
 
-        void Remove()
+        void OnDestroy()
         {
             EventsManager.RemoveListener<PlayerDuckEvent>(HandlePlayerDuck);
         }

@@ -140,12 +140,13 @@ namespace SnowFight
         public void AddPlayerHealth(HealEvent healEvent)
         {
             int addedHealth = healEvent.healthToAdd;
+            int oldHealth = currentHealth;
             int newHealth = currentHealth + addedHealth;
             newHealth = Mathf.Clamp(newHealth, 0, startingHealth);
             currentHealth = Mathf.Clamp(newHealth, 0, startingHealth);
 
 
-            EventsManager.Raise(new PlayerHealthSetEvent(currentHealth, newHealth, newHealth / 100f));
+            EventsManager.Raise(new PlayerHealthSetEvent(oldHealth, newHealth, newHealth / 100f));
         }
     }
 }

@@ -20,7 +20,7 @@ namespace SnowFight
             EventsManager.AddListener<PlayerHealthSetEvent> (HandlePlayerHealthSet);
         }
 
-        void OnDisable ()
+        void OnDestroy ()
         {
             EventsManager.RemoveListener<PlayerHealthSetEvent> (HandlePlayerHealthSet);
         }

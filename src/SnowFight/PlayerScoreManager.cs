@@ -163,9 +163,10 @@ namespace SnowFight
             var levelNumber = SceneSingleton<LevelManager>.Instance.LevelNumber;
             LevelSaveManager.Level thisLevel = SceneSingleton<LevelSaveManager>.Instance.GetLevel(levelNumber);
 
-            // Health bonus is current health times the global health multiplier, truncated. It is
-            // added to the score before stars are counted.
-            int heathPoints = (int)(currentHealth * SceneSingleton<GlobalValues>.Instance.healthMultiplier);
+            // Health bonus is current health times the global health multiplier, truncated, and
+            // none without the global values object. It is added to the score before stars are
+            // counted.
+            int heathPoints = SceneSingleton<GlobalValues>.Instance != null ? (int)(currentHealth * SceneSingleton<GlobalValues>.Instance.healthMultiplier) : 0;
 
             score += heathPoints;
 

@@ -26,7 +26,7 @@ namespace SnowFight
             }
         }
 
-        void OnDisable ()
+        void OnDestroy ()
         {
             EventsManager.RemoveListener<PlayerScoreSetEvent> (HandlePlayerScoreSet);
         }

@@ -79,7 +79,7 @@ namespace SnowFight
 
         private Snowball CreateSnowball (Transform target)
         {
-            if (SnowballAmmo > 0 || SceneSingleton<GlobalValues>.Instance.ignoreAmmo)
+            if (SnowballAmmo > 0 || (SceneSingleton<GlobalValues>.Instance != null && SceneSingleton<GlobalValues>.Instance.ignoreAmmo))
             {
                 // The spawn point is the head position moved throwOffset.x along the head's right
                 // and throwOffset.y along its up.

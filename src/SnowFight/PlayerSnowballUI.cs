@@ -20,7 +20,7 @@ namespace SnowFight
             EventsManager.AddListener<PlayerAmmoSetEvent> (HandleAmmoSet);
        }
 
-        void OnDisable ()
+        void OnDestroy ()
         {
             EventsManager.RemoveListener<PlayerAmmoSetEvent> (HandleAmmoSet);
         }

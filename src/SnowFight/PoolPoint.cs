@@ -31,6 +31,12 @@ namespace SnowFight
             pooledItems = new List<GameObject>();
         }
 
+        void OnDisable()
+        {
+            // Deactivation stops a running flush, so the next overflow may start a new one.
+            flushing = false;
+        }
+
         public void PoolMe(GameObject go)
         {
             go.SendMessage("SM_Stop");

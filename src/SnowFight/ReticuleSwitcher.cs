@@ -29,7 +29,7 @@ namespace SnowFight
             EventsManager.AddListener<TargetingSnowballEvent> (HandleTargetingSnowball);
         }
 
-        void OnDisable ()
+        void OnDestroy ()
         {
             EventsManager.RemoveListener<PlayerAmmoSetEvent> (HandlePlayerAmmoSet);
             EventsManager.RemoveListener<TargetingSnowballEvent> (HandleTargetingSnowball);

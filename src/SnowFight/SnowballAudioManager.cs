@@ -56,7 +56,7 @@ namespace SnowFight
 
         #region Initialization
 
-        public void Awake()
+        public void OnEnable()
         {
 
             // When the level starts we start background music 

@@ -149,6 +149,7 @@ public class ThrowerPenguin : PenguinEnemy {
                 {
                     StopAllCoroutines();
                     StartCoroutine(PenguinDeathRoutine(false));
+                    break;
                 }
             }
             
@@ -236,7 +237,7 @@ public class ThrowerPenguin : PenguinEnemy {
 
     IEnumerator DodgeSnowball(Transform incoming)
     {
-        while (true)
+        while (incoming.gameObject.activeInHierarchy)
         {
             float dist = Vector3.Distance(incoming .position ,transform.position);
             if (dist < dodgeDistance)

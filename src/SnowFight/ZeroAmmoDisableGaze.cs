@@ -1,7 +1,7 @@
 /*
  * Turns the scene's PhysicsRaycaster off while the player is ducking or has no ammo, unless
  * Utilities.GOD_MODE is set, so physics-based pointer events stop in those states. The raycaster
- * is looked up once in Awake.
+ * is looked up each time the component is enabled.
  */
 using UnityEngine;
 using System.Collections;
@@ -15,7 +15,7 @@ public class ZeroAmmoDisableGaze : MonoBehaviour {
     bool isDucking = false;
     bool hasAmmo = true;
 
-    void Awake()
+    void OnEnable()
     {
         raycaster = FindObjectOfType<PhysicsRaycaster>();
         EventsManager.AddListener<PlayerAmmoSetEvent>(HandlePlayerAmmoSet);
