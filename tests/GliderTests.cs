@@ -385,6 +385,8 @@ public class GliderTests : GameTest
         Host.Frame();
         Assert.True(bar.fillAmount > 0.9f);
         Assert.Equal(0, fails);
+        Host.Seconds(3f);
+        Assert.Equal((0f, 1), (bar.fillAmount, fails));
     }
 
     GameObject withJake, withoutJake;

@@ -93,7 +93,7 @@ public class LevelCompleteTests : HubTest
     }
 
     [Fact]
-    public void Summary_PrizeOfAPackNotOwned_ShowsItsLockedModel_AndStaysLocked()
+    public void Summary_PrizeOfAPackNotOwned_ShowsItsLockedModel_AndStaysLocked_ThenTheNextSummaryStartsAfresh()
     {
         Summary(2, 300, 3);
         Assert.Equal("Locked Marceline(Clone)", Model);
@@ -101,6 +101,16 @@ public class LevelCompleteTests : HubTest
         Host.Seconds(2);
         Close();
         Assert.False(marceline.unlocked);
+
+        hub.currentDebugLevel = 1;
+        Host.KeyDown(KeyCode.A);
+        Host.Seconds(1);
+        Assert.Equal("0", Text("scoreTxt"));
+        window.SendMessage("OnObjectOpened");
+        Host.Seconds(4);
+        Assert.Equal("HEALTH BONUS: 0", Text("healthBonusText"));
+        Crystal.SendMessage("OnIceCrystalAnimationFinished");
+        Assert.Equal("Jake Term", Host.Get<I2.Loc.Localize>(dialogue, "text").Term);
     }
 
     [Fact]

@@ -112,6 +112,16 @@ public class LevelFlowTests : GameTest
         var level = Saved(10, out var save);
         Assert.Equal((50, 0), (level.topScore, level.starsUnlocked));
         Assert.Equal(CharacterAvartar.FINN, save.LeaderBoard[0].avatar);
+
+        Host.Restart();
+        Level();
+        Object.DestroyImmediate(Object.FindObjectOfType<GlobalValues>().gameObject);
+        Flow();
+        Host.Frame();
+        Play("StartEndOfLevelEvent");
+        Host.Frame(3);
+        level = Saved(1, out save);
+        Assert.Equal((0, 3, 0), (level.topScore, level.starsUnlocked, save.GetLastPlayedLevel().healthBonusScore));
     }
 
     [Fact]

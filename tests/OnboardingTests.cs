@@ -86,6 +86,7 @@ public class OnboardingTests : GameTest
         ice.OnPointerClick(null);
         Host.Seconds(1f);
         Assert.Equal((false, false, "Ice_JAKE"), (ice.enabled, Host.Get<GameObject>(party, "iceStructure").activeSelf, Page));
+        Assert.False(Host.Get<Button>(Scroll, "leftButton").gameObject.activeSelf || Host.Get<Button>(Scroll, "rightButton").gameObject.activeSelf);
         CloseScroll();
         Assert.Equal("SelectBMO", Shown(UI));
         UI.SendMessage("HideComplete");

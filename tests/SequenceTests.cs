@@ -321,13 +321,14 @@ public class SequenceTests : GameTest
 
         var rocks = Make<MeshFilter>(null, f =>
         {
+            f.transform.position = Vector3.right * 5;
             var part = new GameObject("Part").AddComponent<MeshFilter>();
             part.sharedMesh = new Mesh { vertices = new[] { Vector3.zero } };
             part.transform.SetParent(f.transform);
             part.transform.position = Vector3.up;
             f.gameObject.AddComponent<CombineMeshes>();
         });
-        Assert.True(rocks.mesh.vertices[0] == Vector3.up && rocks.gameObject.activeSelf && !GameObject.Find("Part"));
+        Assert.True(rocks.transform.TransformPoint(rocks.mesh.vertices[0]) == Vector3.up && rocks.gameObject.activeSelf && !GameObject.Find("Part"));
 
         var walker = Make<SplineController>(null, c =>
         {

@@ -171,6 +171,8 @@ public class SnowballTests : GameTest
         });
         var penguin = Penguin(Ahead, Ahead);
         var needsAmmo = Host.Build(() => penguin.gameObject.AddComponent<GazeConditionNeedsAmmo>());
+        text.gameObject.SetActive(false);
+        text.gameObject.SetActive(true);
         Host.Frame();
         Host.GazeTarget = penguin.gameObject;
         Assert.True(Host.RunUntil(() => Flying() != null, 3f));
@@ -240,6 +242,10 @@ public class SnowballTests : GameTest
         Assert.True(animator.GetBool("KnockDown") && died == 1 && Enemy.ActiveEnemies == 0);
         Host.Seconds(2.1f);
         Assert.True(penguin == null);
+
+        ((SnowballGlobalValues)GlobalValues.Instance).damagePerHit = 3;
+        Penguin(Ahead, Ahead).SendMessage("SM_HitBySnowball");
+        Assert.Equal(1, Object.FindObjectsOfType<AudioSource>().Count(s => s.isPlaying && s.clip.name == "PENGUIN_HIT"));
     }
 
     [Fact]
@@ -263,10 +269,14 @@ public class SnowballTests : GameTest
         var ui = Host.Build(() =>
         {
             var go = Go("Score");
-            Add<MultiImagePowerbar>(Go("Bar", go), "autoSetImages", false, "images", Images(1), "backgroundImages", new Image[1]);
+            var bar = Go("Bar", go);
+            for (int i = 0; i < 2; i++) Go("Slot", Go("Slot", bar)).AddComponent<Image>();
+            Add<MultiImagePowerbar>(bar, "images", new Image[0], "backgroundImages", new Image[0]);
             go.AddComponent<Text>();
             return Add<PlayerScoreUI>(go, "scoreText", "Score ");
         });
+        ui.gameObject.SetActive(false);
+        ui.gameObject.SetActive(true);
         int score = 0;
         foreach (var (distance, band) in new[] { (0.5f, 10), (3f, 20), (5f, 30), (12f, 50) })
         {
@@ -274,6 +284,9 @@ public class SnowballTests : GameTest
             score += band * 2;
             Assert.Equal("Score " + score, ui.GetComponent<Text>().text);
         }
+        Host.Seconds(1);
+        Assert.Equal(new[] { 1f, 0.47f }, ui.GetComponentsInChildren<Image>().Reverse().Select(i => Mathf.Round(i.fillAmount * 100) / 100));
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]

@@ -244,6 +244,8 @@ public class SpecialPowerTests : GameTest
 
         Host.Seconds(1.1f);
         Assert.Equal("ROOMS", Term(ui));
+        Host.Seconds(3.2f);
+        Assert.False(ui.GetComponent<Animator>().GetBool("Hide"));
         ui.SendMessage("ShowComplete");
         Assert.False(Host.Get<Button>(transition, "roomsButton").enabled || Host.Get<GameObject>(transition, "firstArrow").activeSelf);
         Assert.True(second.activeSelf);
@@ -274,6 +276,9 @@ public class SpecialPowerTests : GameTest
         Assert.True(selector.GetComponent<Animator>().GetBool("Open"));
         Host.Seconds(0.3f);
         Assert.Equal(Vector3.zero, selector.transform.position);
+        EventsManager.Raise(new OnSceneTransitionToSelect(true));
+        Host.Frame();
+        Assert.Equal(1, Host.Get<Transform>(selector, "placementContainer").childCount);
 
         selector.ShowDialog();
         Assert.Equal("SHIELD_TEXT", Term(ui));
