@@ -25,22 +25,19 @@ public class QuitDialog : MonoBehaviour
         if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "UI Scene")
             return;
 
-        if (timeLock == null) pauseManagerAllowedToPause = PauseManager.Instance.allowedToPause;
-        PauseManager.Instance.allowedToPause = false;
-
-
         EventSystem es = EventSystem.current;
         if(es == null)
         {
-            if (timeLock == null) PauseManager.Instance.allowedToPause = pauseManagerAllowedToPause;
             return;
         }
         GazeInputModule gim = es.GetComponent<GazeInputModule>();
         if(gim == null)
         {
-            if (timeLock == null) PauseManager.Instance.allowedToPause = pauseManagerAllowedToPause;
             return;
         }
+
+        if (timeLock == null) pauseManagerAllowedToPause = PauseManager.Instance.allowedToPause;
+        PauseManager.Instance.allowedToPause = false;
 
         if (timeLock == null)
         {
