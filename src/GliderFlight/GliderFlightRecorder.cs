@@ -23,7 +23,7 @@ namespace GliderFlight
         [SerializeField]
         private float recordTime = 60f;
 
-        FlightPath path = new FlightPath();
+        FlightPath flightPath = new FlightPath();
 
         [SerializeField]
         bool loadSceneWhenDone;
@@ -40,8 +40,8 @@ namespace GliderFlight
 
                 recordTime -= Time.time - startWait;
 
-                path.path.Add(transform.position);
-                path.rotation.Add(transform.localRotation);
+                flightPath.path.Add(transform.position);
+                flightPath.rotation.Add(transform.localRotation);
             }
 
             WriteFile();
@@ -62,7 +62,7 @@ namespace GliderFlight
 
             fileWritten = true;
 
-            string json = JsonUtility.ToJson(path);
+            string json = JsonUtility.ToJson(flightPath);
             File.WriteAllText(Application.persistentDataPath + "/flightRecord.txt", json);
 
             if (loadSceneWhenDone)

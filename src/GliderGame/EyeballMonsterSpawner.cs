@@ -30,14 +30,14 @@ namespace GliderGame
         }
 
         IEnumerator SpawnRoutine() {
-            var gliderController = ServiceLocator.Main.GetService<GliderFollower>();
-            var targetDir = (gliderController.transform.position - transform.position).normalized;
+            var gliderFollower = ServiceLocator.Main.GetService<GliderFollower>();
+            var targetDir = (gliderFollower.transform.position - transform.position).normalized;
             for (int i = 0; i < number; i++) {
                 var go = Instantiate(prefab);
                 go.transform.position = transform.position;
                 go.transform.localRotation = Quaternion.LookRotation(Random.onUnitSphere * initailDirectionRandomness + targetDir * (1f-initailDirectionRandomness));
                 var monster = go.GetComponent<EyeballMonster>();
-                monster.Go(gliderController, rotationSpeed.RandomValue, speed.RandomValue, lifeTime);
+                monster.Go(gliderFollower, rotationSpeed.RandomValue, speed.RandomValue, lifeTime);
                 yield return new WaitForSeconds(spacing);
             }
             yield break;

@@ -128,8 +128,8 @@ namespace GliderGame
 			else
 			{
 				var pos = target.GetTargetPos(rbody.position);
-				var p1 = transform.position + transform.forward * 10;
-				pos = Vector3.Lerp(p1, pos, 0.125f);
+				var aheadPoint = transform.position + transform.forward * 10;
+				pos = Vector3.Lerp(aheadPoint, pos, 0.125f);
 				q = Quaternion.LookRotation(pos - rbody.position);
 			}
 

@@ -131,13 +131,13 @@ namespace GliderGame
             flightForce = range.Lerp(fuelPowerCurve.Evaluate(fuel));
 
             Vector3 forwardForce = Vector3.forward * flightForce;
-            Vector3 slowForce = Vector3.up * -Physics.gravity.y * range.NormalizeValue(flightForce);
+            Vector3 liftForce = Vector3.up * -Physics.gravity.y * range.NormalizeValue(flightForce);
 
             Vector3 localVelocity = transform.InverseTransformDirection(rbody.velocity);
             Vector3 sqrVelocity = VectorEx.SquaredKeepSign(localVelocity);
             Vector3 airResist = Vector3.Scale(sqrVelocity, -dragVector);
 
-            rbody.AddRelativeForce(forwardForce + slowForce + airResist);
+            rbody.AddRelativeForce(forwardForce + liftForce + airResist);
         }
     }
 }

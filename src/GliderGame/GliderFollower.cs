@@ -78,21 +78,21 @@ namespace GliderGame
 
         void FixedUpdate()
         {
-            float rotationGlider = ((globalValues.maneuverability - 1f) * rotationManeuverabilityMod) + 1f;
-            float dragGlider = ((globalValues.maneuverability - 1f) * dragManeuverabilityMod) + 1f;
+            float rotationMultiplier = ((globalValues.maneuverability - 1f) * rotationManeuverabilityMod) + 1f;
+            float dragMultiplier = ((globalValues.maneuverability - 1f) * dragManeuverabilityMod) + 1f;
 
             Vector3 dragActual = dragVector;
-            dragActual.x *= dragGlider;
-            dragActual.y *= dragGlider;
+            dragActual.x *= dragMultiplier;
+            dragActual.y *= dragMultiplier;
 
-            Vector3 futureForce = Vector3.forward * flightForce;
-            Vector3 slowForce = Vector3.up * -Physics.gravity.y * 0f;
+            Vector3 forwardForce = Vector3.forward * flightForce;
+            Vector3 liftForce = Vector3.up * -Physics.gravity.y * 0f;
 
             Vector3 localVelocity = transform.InverseTransformDirection(rbody.velocity);
             Vector3 sqrVelocity = VectorEx.SquaredKeepSign(localVelocity);
             Vector3 airResist = Vector3.Scale(sqrVelocity, -dragActual);
 
-            rbody.AddRelativeForce(futureForce + slowForce + airResist);
+            rbody.AddRelativeForce(forwardForce + liftForce + airResist);
 
             valueMonitor.UpdateFloatValue("Glider Speed", localVelocity.magnitude);
 
@@ -106,7 +106,7 @@ namespace GliderGame
             rbody.rotation = Quaternion.RotateTowards(
                 Quaternion.Euler(eulerRotation),
                 targetRotation,
-                maxDegreesPerSecond * rotationGlider * Time.fixedDeltaTime);
+                maxDegreesPerSecond * rotationMultiplier * Time.fixedDeltaTime);
 
             tiltAngle = Mathf.SmoothDamp(
                 tiltAngle,

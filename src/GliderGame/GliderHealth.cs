@@ -70,11 +70,11 @@ namespace GliderGame
 		{
 			if(!shield && canTakeDamage)
 			{
-				float nHealth = Mathf.Max(0f, health - impactDamage);
-				EventsManager.Raise(new PlayerHealthSetEvent(health, nHealth, nHealth * 0.01f));
-				gliderHud.UpdateNormalizedHealth(nHealth / startingHealth);
+				float newHealth = Mathf.Max(0f, health - impactDamage);
+				EventsManager.Raise(new PlayerHealthSetEvent(health, newHealth, newHealth * 0.01f));
+				gliderHud.UpdateNormalizedHealth(newHealth / startingHealth);
 
-				health = nHealth;
+				health = newHealth;
 
 				VignetteController.BurstMainVignette();
 				SceneSingleton<GliderAudioManager>.Instance.PlaySFX(GliderAudioManager.SFX_TYPE.CRASH_IMPACT_SFX, transform);
@@ -105,11 +105,11 @@ namespace GliderGame
 
 		private void OnHealEvent(HealthEvent evt)
 		{
-			float prevH = health;
+			float previousHealth = health;
 			health += evt.healthToRestore;
 			health = Mathf.Clamp(health, 0f, startingHealth);
 
-			EventsManager.Raise(new PlayerHealthSetEvent(prevH, health, health * 0.01f));
+			EventsManager.Raise(new PlayerHealthSetEvent(previousHealth, health, health * 0.01f));
 			gliderHud.UpdateNormalizedHealth(health / startingHealth);
 		}
 	}

@@ -11,10 +11,10 @@ namespace GliderGame
 
 		private GliderHUD gliderHud;
 
-		private int healthBonusMultipler = 10;
+		private int healthBonusMultiplier = 10;
 
 		public int Score { get { return score; } }
-		public int HealthMultiplier { get { return healthBonusMultipler; } }
+		public int HealthMultiplier { get { return healthBonusMultiplier; } }
 
 		void Awake()
 		{
@@ -38,10 +38,10 @@ namespace GliderGame
 				return;
 			}
 
-			int levelIndex = lnm.GetLevelNumber();
+			int levelNumber = lnm.GetLevelNumber();
 
 			//get the thresholds, grab them from the global values
-			int[] thresholds = gv.scoreThresholds[levelIndex - 1].thresholds;
+			int[] thresholds = gv.scoreThresholds[levelNumber - 1].thresholds;
 
 			//add 0 as a threshold
 			scoreThresholds = new int[thresholds.Length + 1];

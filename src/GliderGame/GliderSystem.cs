@@ -13,8 +13,8 @@ namespace GliderGame
 
     public class GliderSystem
     {
-        TargetController gliderTarget;
-        GliderFollower gliderController;
+        TargetController targetController;
+        GliderFollower gliderFollower;
         GliderFuel gliderFuel;
         HeadFlyer headFlyer;
         GliderHealth gliderHealth;
@@ -30,8 +30,8 @@ namespace GliderGame
 
         public GliderSystem(
             GliderSystemSettings settings,
-            TargetController gliderTarget,
-            GliderFollower gliderController,
+            TargetController targetController,
+            GliderFollower gliderFollower,
             HeadFlyer headFlyer,
             GliderFuel gliderFuel,
             GliderHealth gliderHealth,
@@ -39,14 +39,14 @@ namespace GliderGame
         {
             this.settings = settings;
 
-            this.gliderTarget = gliderTarget;
-            this.gliderController = gliderController;
+            this.targetController = targetController;
+            this.gliderFollower = gliderFollower;
             this.gliderFuel = gliderFuel;
             this.headFlyer = headFlyer;
             this.gliderHealth = gliderHealth;
             this.obstacleRemover = obstacleRemover;
 
-            gliderTarget.splineEndReached += TargetReachedSplineEnd;
+            targetController.splineEndReached += TargetReachedSplineEnd;
 
             headStartPosition = headFlyer.transform.position;
         }
@@ -105,12 +105,12 @@ namespace GliderGame
             headFlyer.SetMinMaxHeight(s.minHeadHeight, s.maxHeadHeight);
             headFlyer.SetLeftRightBounds(s.leftHeadBound, s.rightHeadBound);
 
-            gliderTarget.SetMinMaxHeight(s.minTargetHeight, s.maxTargetHeight);
-            gliderTarget.SetLeftRightBounds(s.leftBound, s.rightBound);
+            targetController.SetMinMaxHeight(s.minTargetHeight, s.maxTargetHeight);
+            targetController.SetLeftRightBounds(s.leftBound, s.rightBound);
 
             gliderFuel.UseFuel(s.useFuel);
 
-            gliderController.SetSpeed(s.initialSpeed);
+            gliderFollower.SetSpeed(s.initialSpeed);
         }
 
         void HandleAutoPathActivated(AutoPathActivatedEvent evt)
@@ -118,15 +118,15 @@ namespace GliderGame
             if (evt.autoPath.TriggerOnAwake)
             {
                 Vector3 startPos = evt.autoPath.GetSpline().transform.GetChild(0).position;
-                startPos.z -= gliderController.GetDesiredTargetDistance();
+                startPos.z -= gliderFollower.GetDesiredTargetDistance();
 
-                gliderController.WarpTo(startPos);
+                gliderFollower.WarpTo(startPos);
                 headFlyer.WarpTo(headStartPosition);
 
                 EventsManager.Raise(new CollectedFuelEvent(gliderFuel.StartingFuel - gliderFuel.CurrentFuel));
             }
 
-            gliderTarget.FollowPath(evt.autoPath.GetSpline());
+            targetController.FollowPath(evt.autoPath.GetSpline());
             headFlyer.AutoFly();
 
             gliderFuel.StopUsingFuel();
@@ -142,12 +142,12 @@ namespace GliderGame
         {
             if (settings.useLegacyCamera)
             {
-                gliderTarget.LockGliderToHead(headFlyer.GetHeadTransform(), gliderController.transform);
-                headFlyer.FollowTarget(gliderController.transform);
+                targetController.LockGliderToHead(headFlyer.GetHeadTransform(), gliderFollower.transform);
+                headFlyer.FollowTarget(gliderFollower.transform);
             }
             else
             {
-                gliderTarget.FollowHead(headFlyer.GetHeadTransform(), gliderController.transform);
+                targetController.FollowHead(headFlyer.GetHeadTransform(), gliderFollower.transform);
                 headFlyer.TakePlayerControl();
             }
 

@@ -8,7 +8,7 @@ namespace GliderGame
         [SerializeField] private float maxDegPerSecond = 90f;
         [SerializeField] private FloatRange duration = new FloatRange(1f, 5f, 1f, 5f);
         [SerializeField] private int maxLevelNumber = 5;
-        private Transform t1;
+        private Transform head;
         private bool canSpawnInLevel = true;
 
 
@@ -32,8 +32,8 @@ namespace GliderGame
         }
 
         IEnumerator Start() {
-            t1 = ServiceLocator.Main.GetService<HeadFlyer>().GetHeadTransform();
-            var spawnChance = 1f * Mathf.Pow(0.5f, 6);
+            head = ServiceLocator.Main.GetService<HeadFlyer>().GetHeadTransform();
+            var spawnChance = Mathf.Pow(0.5f, 6);
             for (; ; ) {
                 yield return new WaitForSeconds(20);
                 if (Random.value < spawnChance && canSpawnInLevel) {
@@ -50,10 +50,10 @@ namespace GliderGame
         }
 
         IEnumerator HideRoutine() {
-            var startDown = -t1.up;
+            var startDown = -head.up;
             var t = 0f;
             while (t < 1) {
-                transform.position = Vector3.Lerp(t1.position, t1.position + startDown * 10, t);
+                transform.position = Vector3.Lerp(head.position, head.position + startDown * 10, t);
                 SetRotation();
                 t += Time.deltaTime;
                 yield return null;
@@ -69,10 +69,10 @@ namespace GliderGame
 
             SceneSingleton<GliderAudioManager>.Instance.PlaySFX(GliderAudioManager.SFX_TYPE.ANGRY_GNOME, transform);
 
-            var startUp = t1.up;
+            var startUp = head.up;
             var t = 0f;
             while (t < 1) {
-                transform.position = Vector3.Lerp(t1.position + startUp * 10, t1.position, t);
+                transform.position = Vector3.Lerp(head.position + startUp * 10, head.position, t);
                 SetRotation();
                 t += Time.deltaTime *0.25f;
                 yield return null;
@@ -83,14 +83,14 @@ namespace GliderGame
         }
 
         void SetRotation() {
-            transform.rotation = Quaternion.RotateTowards(transform.rotation, t1.rotation, maxDegPerSecond * Time.deltaTime);
+            transform.rotation = Quaternion.RotateTowards(transform.rotation, head.rotation, maxDegPerSecond * Time.deltaTime);
         }
 
         IEnumerator UpdateRoutine() {
             var t = duration.RandomValue;
             while (t > 0) {
                 t -= Time.deltaTime;
-                transform.position = t1.position;
+                transform.position = head.position;
                 SetRotation();
                 yield return null;
             }

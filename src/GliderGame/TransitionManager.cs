@@ -245,18 +245,18 @@ namespace GliderGame
 				int score = gliderScore.Score;
 				int healthBonus = (int)((ServiceLocator.Main.GetService<GliderHealth>().Health) * SceneSingleton<GlobalValues>.Instance.healthMultiplier);
 				score += healthBonus;
-				int starFavorite = gliderScore.GetStars(healthBonus);
+				int stars = gliderScore.GetStars(healthBonus);
 				LevelSaveManager.Level thisLevel = levelSaveManager.GetLevel(levelNumber);
 				if (score > thisLevel.topScore)
 				{
 					thisLevel.topScore = score;
-					thisLevel.starsUnlocked = starFavorite;
+					thisLevel.starsUnlocked = stars;
 					thisLevel.levelPlayed = true;
 					thisLevel.levelUnlocked = true;
 				}
 
-                saveManager.AddToLeaderBoard(levelNumber, score, starFavorite, (CharacterAvartar)System.Enum.Parse(typeof(CharacterAvartar), UnityEngine.PlayerPrefs.GetString("Last Avartar", "FINN")), out highScoreLocation);
-                saveManager.StoreLastGameData(levelNumber, score, starFavorite, highScoreLocation, healthBonus);
+                saveManager.AddToLeaderBoard(levelNumber, score, stars, (CharacterAvartar)System.Enum.Parse(typeof(CharacterAvartar), UnityEngine.PlayerPrefs.GetString("Last Avartar", "FINN")), out highScoreLocation);
+                saveManager.StoreLastGameData(levelNumber, score, stars, highScoreLocation, healthBonus);
 				
                 saveManager.Save();
                 levelSaveManager.Save();
