@@ -48,7 +48,7 @@ namespace SnowFight
                 Vector3 spawnPosition = this.transform.position + rotationVector * radius;
 
                 // spawn penguins
-                GameObject clone = Instantiate(deathPenguinPrefab, spawnPosition, Quaternion.identity) as GameObject;
+                GameObject clone = Instantiate(deathPenguinPrefab, spawnPosition, Quaternion.identity);
 
                 clone.transform.LookAt(this.transform.position);
                 clone.transform.SetParent(this.transform);

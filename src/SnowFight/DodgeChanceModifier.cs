@@ -10,8 +10,7 @@ namespace SnowFight
         
         public override void ApplyModifier(GameObject target)
         {
-            PenguinEnemy temp = target.GetComponent<PenguinEnemy>();
-            temp.SetDodgeChance(newDodgeChance);
+            target.GetComponent<PenguinEnemy>().SetDodgeChance(newDodgeChance);
         }
     }
 }

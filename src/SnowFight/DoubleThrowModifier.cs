@@ -10,8 +10,7 @@ namespace SnowFight
 
         public override void ApplyModifier(GameObject target)
         {
-            ThrowerPenguin temp = target.GetComponent<ThrowerPenguin>();
-            temp.SetDoubleThrowChance(newDoubleThrowChance);
+            target.GetComponent<ThrowerPenguin>().SetDoubleThrowChance(newDoubleThrowChance);
         }
     }
 }

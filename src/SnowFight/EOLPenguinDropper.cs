@@ -28,7 +28,7 @@ namespace SnowFight
 					// 3 tries to find someone to destroy
 					for (int i = 0; i < 3; i++)
 					{
-						int enemyIndex = (int)Mathf.Round(UnityEngine.Random.Range(0, enemies.Count));
+						int enemyIndex = UnityEngine.Random.Range(0, enemies.Count);
 
 						if (enemies[enemyIndex] != null)
 						{

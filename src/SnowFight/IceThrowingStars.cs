@@ -8,9 +8,9 @@ namespace SnowFight
         public void DropPenguinsRoutine()
         {
             List<Enemy> enemyList = Enemy.GetEnemiesList();
-            int maxAmmount = ((SnowballGlobalValues)SceneSingleton<GlobalValues>.Instance).maxNumberOfEnemiesToKill;
+            int maxAmount = ((SnowballGlobalValues)SceneSingleton<GlobalValues>.Instance).maxNumberOfEnemiesToKill;
 
-            int limit = Mathf.Min(enemyList.Count, maxAmmount);
+            int limit = Mathf.Min(enemyList.Count, maxAmount);
 
             for (int i = 0; i < limit; i++)
             {

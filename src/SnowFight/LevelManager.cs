@@ -32,14 +32,14 @@ namespace SnowFight
                 Destroy(this);
             }
 
-            LevelLoadObject scene = ServiceLocator.Main.GetService<LevelLoadObject>();
-            if (scene == null)
+            LevelLoadObject levelLoad = ServiceLocator.Main.GetService<LevelLoadObject>();
+            if (levelLoad == null)
             {
                 hubSceneName = "Snowball Fight HUB";
             }
             else
             {
-                hubSceneName = scene.levelToLoad;
+                hubSceneName = levelLoad.levelToLoad;
             }
         }
 

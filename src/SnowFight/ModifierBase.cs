@@ -4,7 +4,7 @@ namespace SnowFight
 {
     public class ModifierBase : MonoBehaviour
     {
-        public virtual void ApplyModifier(GameObject ob)
+        public virtual void ApplyModifier(GameObject target)
         {
 
         }

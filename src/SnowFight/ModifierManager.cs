@@ -13,7 +13,7 @@ namespace SnowFight
             {
                 if (transform.GetChild(i).name == modifierName)
                 {
-                    ModifierBase[] mods = transform.GetChild(i).GetComponents<ModifierBase>() as ModifierBase[];
+                    ModifierBase[] mods = transform.GetChild(i).GetComponents<ModifierBase>();
                     for (int j = 0; j < mods.Length; j++)
                     {
                         mods[j].ApplyModifier(targetObject);

@@ -76,8 +76,8 @@ namespace SnowFight
         {
             currentHealth = startingHealth;
             // Announces the starting value so the meters fill before any hit. The value is divided
-            // by 100, so 100 health gives 1.
-            EventsManager.Raise (new PlayerHealthSetEvent (currentHealth, currentHealth, currentHealth / 100f));
+            // by NORMAL_MAX_HEALTH, so 100 health gives 1.
+            EventsManager.Raise (new PlayerHealthSetEvent (currentHealth, currentHealth, currentHealth / (float)NORMAL_MAX_HEALTH));
         }
 
         void HandlePlayerHitBySnowballEvent (PlayerHitBySnowballEvent evt)
@@ -116,7 +116,7 @@ namespace SnowFight
         public void DeductPlayerHealth ()
         {
             int newHealth = currentHealth - damageTakenFromEnemies;
-            EventsManager.Raise (new PlayerHealthSetEvent (currentHealth, newHealth, newHealth / 100f));
+            EventsManager.Raise (new PlayerHealthSetEvent (currentHealth, newHealth, newHealth / (float)NORMAL_MAX_HEALTH));
             currentHealth = newHealth;
 
             // Every deduction shakes the camera and flashes the vignette, even when damage is zero
@@ -146,7 +146,7 @@ namespace SnowFight
             currentHealth = Mathf.Clamp(newHealth, 0, startingHealth);
 
 
-            EventsManager.Raise(new PlayerHealthSetEvent(oldHealth, newHealth, newHealth / 100f));
+            EventsManager.Raise(new PlayerHealthSetEvent(oldHealth, newHealth, newHealth / (float)NORMAL_MAX_HEALTH));
         }
     }
 }

@@ -54,7 +54,7 @@ namespace SnowFight
             EventsManager.AddListener<TallyScoreable> (HandleAddScoreEvent);
             EventsManager.AddListener<LevelCompletedEvent> (HandleLevelCompleted);
             EventsManager.AddListener<LevelFailedEvent> (HandleLevelFailed);
-            EventsManager.AddListener<PlayerHealthSetEvent>(SetHealEvent);
+            EventsManager.AddListener<PlayerHealthSetEvent>(HandlePlayerHealthSet);
             score = 0;
             if (SceneSingleton<GlobalValues>.Instance != null)
             {
@@ -84,7 +84,7 @@ namespace SnowFight
             EventsManager.RemoveListener<TallyScoreable> (HandleAddScoreEvent);
             EventsManager.RemoveListener<LevelCompletedEvent> (HandleLevelCompleted);
             EventsManager.RemoveListener<LevelFailedEvent> (HandleLevelFailed);
-            EventsManager.RemoveListener<PlayerHealthSetEvent>(SetHealEvent);
+            EventsManager.RemoveListener<PlayerHealthSetEvent>(HandlePlayerHealthSet);
 
         }
 
@@ -142,7 +142,7 @@ namespace SnowFight
             {
                 if (score < scoreThresholds[i + 1])
                 {
-                    value += ((float)score - (float)scoreThresholds[i]) / ((float)scoreThresholds[i + 1] - (float)scoreThresholds[i]);
+                    value += ((float)score - scoreThresholds[i]) / ((float)scoreThresholds[i + 1] - scoreThresholds[i]);
                     break;
                 }
                 else
@@ -150,10 +150,10 @@ namespace SnowFight
                     value += 1;
                 }
             }
-            return value / (float)(scoreThresholds.Length - 1);
+            return value / (scoreThresholds.Length - 1);
         }
 
-        public void SetHealEvent(PlayerHealthSetEvent evt)
+        public void HandlePlayerHealthSet(PlayerHealthSetEvent evt)
         {
             currentHealth = evt.newValue;
         }
@@ -166,9 +166,9 @@ namespace SnowFight
             // Health bonus is current health times the global health multiplier, truncated, and
             // none without the global values object. It is added to the score before stars are
             // counted.
-            int heathPoints = SceneSingleton<GlobalValues>.Instance != null ? (int)(currentHealth * SceneSingleton<GlobalValues>.Instance.healthMultiplier) : 0;
+            int healthPoints = SceneSingleton<GlobalValues>.Instance != null ? (int)(currentHealth * SceneSingleton<GlobalValues>.Instance.healthMultiplier) : 0;
 
-            score += heathPoints;
+            score += healthPoints;
 
             // Stars are the highest index whose threshold the score reaches. With thresholds 0,
             // 100, 200, 300, a score of 250 gives 2.
@@ -206,7 +206,7 @@ namespace SnowFight
                 thisLevel.levelUnlocked = true;
             }
 
-            SceneSingleton<SaveManager>.Instance.StoreLastGameData(levelNumber, score, stars, index,heathPoints);
+            SceneSingleton<SaveManager>.Instance.StoreLastGameData(levelNumber, score, stars, index,healthPoints);
 
             // Both save managers write only after every field has been updated.
             SceneSingleton<SaveManager>.Instance.Save();

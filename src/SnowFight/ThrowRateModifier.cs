@@ -11,8 +11,7 @@ namespace SnowFight
 
         public override void ApplyModifier(GameObject target)
         {
-            ThrowerPenguin temp = target.GetComponent<ThrowerPenguin>();
-            temp.SetThrowRate(newMinThrowRate, newMaxThrowRate);
+            target.GetComponent<ThrowerPenguin>().SetThrowRate(newMinThrowRate, newMaxThrowRate);
         }
     }
 }
