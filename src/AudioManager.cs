@@ -281,11 +281,10 @@ public class AudioManager : SceneSingleton<AudioManager> {
     }
 
     /// <summary>
-    /// The returned source is never destroyed here, so the caller must stop and remove it. spread
-    /// is written to spatialBlend, where 0 is fully 2D and 1 fully 3D. Returns null for a null
-    /// clip.
+    /// The returned source is never destroyed here, so the caller must stop and remove it. For
+    /// spatialBlend, 0 is fully 2D and 1 fully 3D. Returns null for a null clip.
     /// </summary>
-    public AudioSource CreateAndPlayAudio(AudioClip clip, Vector3 location, bool loop = false, float spread = 1, float volume = 1)
+    public AudioSource CreateAndPlayAudio(AudioClip clip, Vector3 location, bool loop = false, float spatialBlend = 1, float volume = 1)
     {
         if (clip != null)
         {
@@ -294,7 +293,7 @@ public class AudioManager : SceneSingleton<AudioManager> {
             go.transform.position = location;
                         
             AudioSource source = go.AddComponent<AudioSource>();
-            source.spatialBlend = spread;
+            source.spatialBlend = spatialBlend;
 
             source.clip = clip;
             source.loop = loop;

@@ -25,10 +25,9 @@ public class AudioPitchVolumeEditor : MonoBehaviour
         float volumeRange = maxVolume - minVolume;
         // Strength is normalised against the maximum and clamped to 0..1. For example, min volume
         // 0.2, max volume 1 and strength at half the maximum give a volume of 0.6.
-        float val = Mathf.Clamp01(currentDirectionChangeStrength / maximumStrengthValue);
-        source.volume = minVolume + (volumeRange * val);
-        float newPitch = minimumPitch + (pitchRange * val);
-        source.pitch = newPitch;
+        float normalizedStrength = Mathf.Clamp01(currentDirectionChangeStrength / maximumStrengthValue);
+        source.volume = minVolume + (volumeRange * normalizedStrength);
+        source.pitch = minimumPitch + (pitchRange * normalizedStrength);
     }
     
 }

@@ -31,13 +31,11 @@ public class AvartarEnumController : SceneSingleton<AvartarEnumController>
     public static Sprite GetSprite(CharacterAvartar character)
     {
 
-        Sprite sprite = null;
         // Any failure, such as an index past the table, is caught and logged, and the lookup
         // returns null.
         try
         {
-            sprite = Instance.avartarContainer[(int) character].sprite;
-            return sprite;
+            return Instance.avartarContainer[(int) character].sprite;
         }
         catch
         {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TargetCallState = UnityEngine.Events.UnityEventCallState;
 using UnityEngine.Events;
 
 public class FadePanelColourChanger : MonoBehaviour

@@ -117,9 +117,9 @@ public class FrameRateMonitor : MonoBehaviour
         float timeConstant = 0.5f;
         float t = deltaTime / (timeConstant + deltaTime);
 
-        float _fps = 1.0f / deltaTime;
+        float currentFps = 1.0f / deltaTime;
 
-        fps = Mathf.Lerp(fps, _fps, t);
+        fps = Mathf.Lerp(fps, currentFps, t);
 
         if (doWarnAction)
         {

@@ -75,8 +75,7 @@ public class GameObjectActivateDeactivate : MonoBehaviour
 		StartCoroutine(activeCanvasGroupCoroutine);
 
 		if(rnd != null){
-			Color set = rnd.sharedMaterial.color;
-			Color newA = set;
+			Color newA = rnd.sharedMaterial.color;
 			newA.a = 1;
 			activeRendererCoroutine = Utilities.LerpToNewColourAlbedo(rnd, newA, FADE_IN_TIME);
 			StartCoroutine(activeRendererCoroutine);

@@ -14,8 +14,7 @@ public class GlobalValues : SceneSingleton<GlobalValues>
 
     public int GetScoreThreshold(int level, int star)
     {
-        int score = scoreThresholds[level-1].thresholds[star-1];
-        return score;
+        return scoreThresholds[level-1].thresholds[star-1];
     }
 }
 

@@ -336,7 +336,7 @@ public class LevelCompleteUI : MonoBehaviour
                 cTime += Time.deltaTime / fillStarDuration;
 
                 fillBar.fillAmount = Mathf.Lerp(startFill, starFillLevels[i], cTime);
-                scoreTxt.text = ((int)Mathf.Lerp((float)lerpStartingValue, (float)threshold.thresholds[thresholdIndex], cTime)).ToString();
+                scoreTxt.text = ((int)Mathf.Lerp(lerpStartingValue, threshold.thresholds[thresholdIndex], cTime)).ToString();
                 yield return null;
             }
 
@@ -374,7 +374,7 @@ public class LevelCompleteUI : MonoBehaviour
 
             float distancePercentage = (starFillLevels[thresholdIndex] - (thresholdIndex > 0 ? starFillLevels[thresholdIndex - 1] : 0)) * Mathf.Clamp(scoreIntoBracket / totalScoreBracketLength, 0, 0.93f);
 
-            float speed = distancePercentage * fillStarDuration;
+            float fillDuration = distancePercentage * fillStarDuration;
 
             float endAmount = 0;
 
@@ -389,10 +389,10 @@ public class LevelCompleteUI : MonoBehaviour
 
             while (cTime < 1)
             {
-                cTime += Time.deltaTime / speed;
+                cTime += Time.deltaTime / fillDuration;
 
                 fillBar.fillAmount = Mathf.Lerp(startFill, endAmount, cTime);
-                scoreTxt.text = ((int)Mathf.Lerp((float)lerpStartingValue, (float)data.score, cTime)).ToString();
+                scoreTxt.text = ((int)Mathf.Lerp(lerpStartingValue, data.score, cTime)).ToString();
                 yield return null;
             }
 
@@ -413,7 +413,7 @@ public class LevelCompleteUI : MonoBehaviour
                 {
                     cTime += Time.deltaTime / fillStarDuration;
 
-                    scoreTxt.text = ((int)Mathf.Lerp((float)lerpStartingValue, (float)data.score, cTime)).ToString();
+                    scoreTxt.text = ((int)Mathf.Lerp(lerpStartingValue, data.score, cTime)).ToString();
                     yield return 0;
                 }
             }

@@ -20,9 +20,7 @@ public class MainMenuInstaller : MonoBehaviour
 
 	private void Awake()
 	{
-		Menu2DInstaller instance = SceneSingleton<Menu2DInstaller>.Instance;
-
-		instance.ConstructMainMenuInstaller(this);
+		SceneSingleton<Menu2DInstaller>.Instance.ConstructMainMenuInstaller(this);
 
 		policyPopup.Construct(privacyPolicyPopup, termsOfUsePopup);
 	}

@@ -53,22 +53,22 @@ public class MeleePoolManager : SceneSingleton<MeleePoolManager>
             }
         }
 
-        int fur = 0;
-        float furDistance = float.MaxValue;
+        int nearest = 0;
+        float nearestDistance = float.MaxValue;
 
         for (int i = 0; i < freePoints.Count; i++)
         {
             float distance = (freePoints[i].transform.position - requester.transform.position).sqrMagnitude;
-            if (distance < furDistance)
+            if (distance < nearestDistance)
             {
-                fur = i;
-                furDistance = distance;
+                nearest = i;
+                nearestDistance = distance;
             }
         }
 
-        var point = freePoints[fur];
+        var point = freePoints[nearest];
 
-        freePoints.RemoveAt(fur);
+        freePoints.RemoveAt(nearest);
         occupiedPoints.Add(point);
 
         point.PoolThis(requester);
@@ -98,7 +98,7 @@ public class MeleePoolManager : SceneSingleton<MeleePoolManager>
 
     private Vector3 GetPointPos(int index)
     {
-        float angle = (float)poolAngle / (float)(points - 1) * (float)index;
+        float angle = poolAngle / (points - 1) * index;
         Quaternion q = Quaternion.AngleAxis(angle, transform.up);
         return transform.position + q * transform.right * radius;
     }

@@ -13,9 +13,9 @@ public class OnSceneTransitionToSelect : GameEvent
     /// <summary>
     /// HubCanvasController's Start and its debug key pass false.
     /// </summary>
-    public OnSceneTransitionToSelect(bool previousLevel)
+    public OnSceneTransitionToSelect(bool previousLevelComplete)
     {
-        this.previousLevelComplete = previousLevel;
+        this.previousLevelComplete = previousLevelComplete;
     }
 }
 

@@ -108,8 +108,7 @@ public class QuestUnlockUI : MonoBehaviour
             }
             else
             {
-                OnSceneTransitionToSelect evt = new OnSceneTransitionToSelect(true);
-                EventsManager.Raise(evt);
+                EventsManager.Raise(new OnSceneTransitionToSelect(true));
             }
         }
     } 

@@ -11,7 +11,7 @@ public class SpecialPowerDataBool : SpecialPowerDataBase {
             if (info != null)
                 info.SetValue(requiredObject, targetValueWithoutPassiveBoost);
             if (propertyInfo != null)
-                propertyInfo.SetValue(requiredObject, (object)targetValueWithoutPassiveBoost, null);
+                propertyInfo.SetValue(requiredObject, targetValueWithoutPassiveBoost, null);
         }
     }
 }

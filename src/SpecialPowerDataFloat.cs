@@ -12,7 +12,7 @@ public class SpecialPowerDataFloat : SpecialPowerDataBase {
             if (info != null && requiredObject != null)
                 info.SetValue(requiredObject, passiveBoostEnabled ? targetValueWithPassiveBoost : targetValueWithoutPassiveBoost);
             if (propertyInfo != null)
-                propertyInfo.SetValue(requiredObject, (object)(passiveBoostEnabled ? targetValueWithPassiveBoost : targetValueWithoutPassiveBoost), null);
+                propertyInfo.SetValue(requiredObject, passiveBoostEnabled ? targetValueWithPassiveBoost : targetValueWithoutPassiveBoost, null);
         }
     }
 }

@@ -89,7 +89,7 @@ public class SpecialPowerImageSelector : MonoBehaviour
         {
             if (actives[i].isActive)
             {
-                spawned = Instantiate(actives[i].model, placementContainer.position, placementContainer.rotation) as GameObject;
+                spawned = Instantiate(actives[i].model, placementContainer.position, placementContainer.rotation);
                 spawned.transform.SetParent(placementContainer);
                 spawned.transform.localScale = Vector3.one;
 
@@ -116,7 +116,7 @@ public class SpecialPowerImageSelector : MonoBehaviour
         {
             if (passives[i].isActive)
             {
-                spawned = Instantiate(passives[i].model, placementContainer.position, placementContainer.rotation) as GameObject;
+                spawned = Instantiate(passives[i].model, placementContainer.position, placementContainer.rotation);
                 spawned.transform.SetParent(placementContainer);
                 spawned.transform.localScale = Vector3.one;
 

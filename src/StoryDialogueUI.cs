@@ -46,13 +46,13 @@ public class StoryDialogueUI : MonoBehaviour
         StartCoroutine(DisplayElement(timeToShow));
     }
 
-    public void Display(Sprite sprite, string textToShow, float timeToShow, Action showAction, Action hideAction)
+    public void Display(Sprite sprite, string term, float timeToShow, Action showAction, Action hideAction)
     {
         // The callbacks stay stored after this call, so later calls to the three-argument overload
         // run them again.
         showComplete = showAction;
         hideComplete = hideAction;
-        Display(sprite, textToShow, timeToShow);
+        Display(sprite, term, timeToShow);
     }
 
     public void ShowComplete()

@@ -16,11 +16,11 @@ public class TimeMachine : SpecialPowerBase
     {
         float speed = 0f;
 
-        float t = Singleton<TimeManager>.Instance.TimeScale;
-        while (Mathf.Abs(t - newValue) > 0.01f)
+        float scale = Singleton<TimeManager>.Instance.TimeScale;
+        while (Mathf.Abs(scale - newValue) > 0.01f)
         {
-            t = Mathf.SmoothDamp(t, newValue, ref speed, 1f);
-            timeLock.SetScale(t);
+            scale = Mathf.SmoothDamp(scale, newValue, ref speed, 1f);
+            timeLock.SetScale(scale);
             yield return null;
         }
         if (clearLock && timeLock != null)

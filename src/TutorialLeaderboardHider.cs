@@ -11,15 +11,15 @@ public class TutorialLeaderboardHider : MonoBehaviour {
 
     void Awake()
     {
-        EventsManager.AddListener<OnSceneTransitionToSelect>(OnTransitionComplete);
+        EventsManager.AddListener<OnSceneTransitionToSelect>(OnTransitionToSelect);
     }
 
     void OnDestroy()
     {
-        EventsManager.RemoveListener<OnSceneTransitionToSelect>(OnTransitionComplete);
+        EventsManager.RemoveListener<OnSceneTransitionToSelect>(OnTransitionToSelect);
     }
 
-    void OnTransitionComplete(OnSceneTransitionToSelect sceneTransition)
+    void OnTransitionToSelect(OnSceneTransitionToSelect sceneTransition)
     {
         if (sceneTransition.previousLevelComplete == true)
             StartCoroutine(Utilities.FadeOutCanvasGroup(canvasGroup, 1.0f, 0.0f));

@@ -83,18 +83,18 @@ public class WeaponRoomButton : MonoBehaviour
                     isFTUE)
         {
             string playerPrefsKey;
-            int tempPref = 0;
+            int selectedPref = 0;
             if (specialPowerData.abilityType == ABILITY_TYPE.Active)
             {
-                tempPref = PlayerPrefs.GetInt(((ACTIVE_POWER_UPS)specialPowerData.chosenEnumIndex).ToString(), 0);
+                selectedPref = PlayerPrefs.GetInt(((ACTIVE_POWER_UPS)specialPowerData.chosenEnumIndex).ToString(), 0);
                 playerPrefsKey = PLAYER_PREFS_KEY + (((ACTIVE_POWER_UPS)specialPowerData.chosenEnumIndex).ToString());
             }
             else
             {
-                tempPref = PlayerPrefs.GetInt(((PASSIVE_POWER_UPS)specialPowerData.chosenEnumIndex).ToString(), 0);
+                selectedPref = PlayerPrefs.GetInt(((PASSIVE_POWER_UPS)specialPowerData.chosenEnumIndex).ToString(), 0);
                 playerPrefsKey = PLAYER_PREFS_KEY + (((PASSIVE_POWER_UPS)specialPowerData.chosenEnumIndex).ToString());
             }
-            if (tempPref == 1 && !isFTUE)
+            if (selectedPref == 1 && !isFTUE)
             {
                 GetComponent<Button>().onClick.Invoke();
             }
