@@ -219,7 +219,7 @@ namespace UnityEngine
             }
             var sourceGo = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
-            bool prefab = creatingPrefab;
+            bool wasCreatingPrefab = creatingPrefab;
             creatingPrefab = false;
             loading++;
             try
@@ -232,7 +232,7 @@ namespace UnityEngine
                 if (!deferred.Contains(clone)) deferred.Add(clone);
                 return map[original];
             }
-            finally { creatingPrefab = prefab; EndLoading(); }
+            finally { creatingPrefab = wasCreatingPrefab; EndLoading(); }
         }
 
         static GameObject CloneObject(GameObject src, Transform parent, Dictionary<Object, Object> map)

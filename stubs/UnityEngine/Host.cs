@@ -33,8 +33,8 @@ namespace UnityEngine
         public static bool Logged(string part) { return Log.Any(l => l.Contains(part)); }
         public static IEnumerable<string> Errors => Log.Where(l => l.StartsWith("Error:") || l.StartsWith("Exception:"));
 
-        /// <summary>Clears every object, scene, input, time, registration and the log. dataPath is where PlayerPrefs are saved.</summary>
-        public static void Reset(string dataPath = null)
+        /// <summary>Clears every object, scene, input, time, registration and the log. persistentDataPath is where PlayerPrefs are saved.</summary>
+        public static void Reset(string persistentDataPath = null)
         {
             Engine.Reset();
             SceneManager.Reset();
@@ -48,7 +48,7 @@ namespace UnityEngine
             GazePoint = Vector3.zero;
             Application.platform = RuntimePlatform.LinuxPlayer;
             Application.quitRequested = false;
-            if (dataPath != null) Application.persistentDataPath = dataPath;
+            if (persistentDataPath != null) Application.persistentDataPath = persistentDataPath;
             PlayerPrefs.Unload();
             EventSystems.EventSystem.current = null;
             GUILayout.labels.Clear();

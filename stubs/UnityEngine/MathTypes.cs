@@ -107,28 +107,28 @@ namespace UnityEngine
 
     public sealed class AnimationCurve
     {
-        Keyframe[] k = new Keyframe[0];
+        Keyframe[] frames = new Keyframe[0];
 
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
         public Keyframe[] keys
         {
-            get => (Keyframe[])k.Clone();
+            get => (Keyframe[])frames.Clone();
             set
             {
-                k = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-                Array.Sort(k, (p, q) => p.time.CompareTo(q.time));
+                frames = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
+                Array.Sort(frames, (p, q) => p.time.CompareTo(q.time));
             }
         }
 
         public float Evaluate(float time)
         {
-            if (k.Length == 0) return 0f;
-            if (time <= k[0].time) return k[0].value;
-            if (time >= k[k.Length - 1].time) return k[k.Length - 1].value;
+            if (frames.Length == 0) return 0f;
+            if (time <= frames[0].time) return frames[0].value;
+            if (time >= frames[frames.Length - 1].time) return frames[frames.Length - 1].value;
             int i = 1;
-            while (k[i].time < time) i++;
-            Keyframe a = k[i - 1], b = k[i];
+            while (frames[i].time < time) i++;
+            Keyframe a = frames[i - 1], b = frames[i];
             float dt = b.time - a.time;
             if (dt <= 0f) return b.value;
             if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent)) return a.value;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's physics (Unity does not run here): rigidbodies integrate gravity, forces, drag and
-// velocity each fixed step; there is no collision detection: the host sends the contacts (Host.Touch...).
+// velocity each fixed step; there is no collision detection: the host sends the contacts (Host.Contact).
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -86,9 +86,9 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.LinuxPlayer;
         public static bool isPlaying => true;
         public static bool runInBackground { get; set; }
-        static string dataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-standin");
+        static string persistentPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-standin");
         /// <summary>As on a device, the folder is there for the game to write in.</summary>
-        public static string persistentDataPath { get => System.IO.Directory.CreateDirectory(dataPath).FullName; internal set => dataPath = value; }
+        public static string persistentDataPath { get => System.IO.Directory.CreateDirectory(persistentPath).FullName; internal set => persistentPath = value; }
         public static bool quitRequested { get; internal set; }
         public static void Quit()
         {
