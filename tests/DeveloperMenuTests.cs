@@ -103,7 +103,7 @@ public class DeveloperMenuTests : GameTest
         Assert.Equal(Host.Get<Color>(sword, "inactiveColor"), sword.GetComponent<Image>().color);
         Assert.False(levels.GetLevel(2).levelUnlocked);
         Assert.False(row.gameObject.activeSelf);
-        saves.AddToLeaderBoard(2, 100, 1, CharacterAvartar.FINN, out int rank);
+        saves.AddToLeaderBoard(2, 100, 1, CharacterAvartar.FINN, out _);
         saves.Save();
         Host.Restart();
         Assert.False(PlayerPrefs.HasKey("SWORDPrizeUnlocked"));

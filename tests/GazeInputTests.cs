@@ -126,7 +126,7 @@ public class GazeInputTests : GameTest
     [Fact]
     public void ReArm_ResetGazeTargetsEvent_LetsTheStillGazedWeaponButtonClickAgain()
     {
-        PlayerPrefs.SetInt("WeaponRoomButton" + (ACTIVE_POWER_UPS)0, 1); // its unlock was seen before
+        PlayerPrefs.SetInt("WeaponRoomButton" + ACTIVE_POWER_UPS.AIRSTRIKE, 1); // its unlock was seen before
         GazeScene(t =>
         {
             t.AddComponent<Animator>();

@@ -544,7 +544,7 @@ public class GliderTests : GameTest
         Assert.Equal("", dialogText.Term);
 
         Host.Reset();
-        PlayerPrefs.SetInt(((ACTIVE_POWER_UPS)0).ToString(), 1);
+        PlayerPrefs.SetInt(ACTIVE_POWER_UPS.AIRSTRIKE.ToString(), 1);
         BuildTutorial<GliderTutorialTimerLevelTwo>(1, 0.3f);
         var power = Object.FindObjectOfType<GliderActiveSpecialPowerClickListener>();
         Host.Seconds(0.35f);

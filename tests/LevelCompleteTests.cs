@@ -44,7 +44,7 @@ public class LevelCompleteTests : HubTest
     public void Summary_FillsStarsScoreAndBonuses_OpensTheNewPrizes_ThenGrantsThem_AndTheirQuestPopUpsClose()
     {
         QuestPopUps();
-        PlayerPrefs.SetInt(((PASSIVE_POWER_UPS)0).ToString(), 1);
+        PlayerPrefs.SetInt(PASSIVE_POWER_UPS.ENCHIRIDION.ToString(), 1);
         Host.Scene(HUB, () => { BuildHub(); jake.questGroup = gum.questGroup = marceline.questGroup = QUEST_GROUP.PARTY_PAT; });
         Summary(1, 250, 2, health: 40);
 

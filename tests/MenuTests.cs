@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Boot and main menu (area 2): the start, splash, menu, options, start button and quit dialog.</summary>
+/// <summary>Boot and main menu: the start, splash, menu, options, start button and quit dialog.</summary>
 public class MenuTests : GameTest
 {
     private static string Active => SceneManager.GetActiveScene().name;
