@@ -16,7 +16,7 @@ namespace SnowFight
         /// at this object.
         /// </summary>
         private void SM_SnowballIncoming(Transform snowball){
-            incoming = snowball.transform;
+            incoming = snowball;
         }
 
         void OnDrawGizmos(){

@@ -141,7 +141,7 @@ namespace SnowFight
             {
                 case SFX_TYPE.SNOWBALL_INCOMING:
                     playingSFX = SceneSingleton<AudioManager>.Instance.CreateAndPlayAudio(snowballAudioClips[(int)type].GetRandomClip(), transformOfObject.position, true);
-                    playingSFX.transform.transform.parent = transformOfObject;
+                    playingSFX.transform.parent = transformOfObject;
                     playingSFX.loop = true;
                     break;
 
@@ -149,14 +149,14 @@ namespace SnowFight
                 case SFX_TYPE.FLIGHT_MIDDLE:
                 case SFX_TYPE.FLIGHT_END:
                     playingSFX = SceneSingleton<AudioManager>.Instance.CreateAndPlayAudio(snowballAudioClips[(int)type].GetRandomClip(), transformOfObject.position, true);
-                    playingSFX.transform.transform.parent = transformOfObject;
+                    playingSFX.transform.parent = transformOfObject;
                     playingSFX.gameObject.AddComponent<AudioPauser>();
                     break;
 
 
                 case SFX_TYPE.FLIGHT_BMO_SPEECH:
                     playingSFX = SceneSingleton<AudioManager>.Instance.CreateAndPlayAudio(snowballAudioClips[(int)type].GetRandomClip(), transformOfObject.position, false);
-                    playingSFX.transform.transform.parent = transformOfObject;
+                    playingSFX.transform.parent = transformOfObject;
                     playingSFX.rolloffMode = AudioRolloffMode.Linear;
                     Destroy(playingSFX.gameObject, playingSFX.clip.length);
                     break;
@@ -177,7 +177,7 @@ namespace SnowFight
                 case SFX_TYPE.SNOWMAN_MELEE_ATTACK:
                 case SFX_TYPE.PENGUIN_MELEE_ATTACK:
                     playingSFX = SceneSingleton<AudioManager>.Instance.CreateAndPlayAudio(snowballAudioClips[(int)type].GetRandomClip(), transformOfObject.position);
-                    playingSFX.transform.transform.parent = transformOfObject;
+                    playingSFX.transform.parent = transformOfObject;
                     playingSFX.transform.localPosition = Vector3.zero;
                     playingSFX.minDistance = 1.0f;
                     playingSFX.maxDistance = 10.0f;
@@ -199,7 +199,7 @@ namespace SnowFight
                 case SFX_TYPE.PICKUP_COLLECTED:
                 case SFX_TYPE.FINN_INTERCEPT:
                     playingSFX = SceneSingleton<AudioManager>.Instance.CreateAndPlayAudio(snowballAudioClips[(int)type].GetRandomClip(), transformOfObject.position, false, .7f);
-                    playingSFX.transform.transform.parent = transformOfObject;
+                    playingSFX.transform.parent = transformOfObject;
                     Destroy(playingSFX.gameObject, playingSFX.clip.length);
                     break;
 
